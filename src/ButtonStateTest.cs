@@ -1,0 +1,9 @@
+/// <summary>
+/// Chooses held, just pressed, or just released when testing a button.
+/// </summary>
+public enum ButtonStateTest 
+{ 
+	TestHold, 
+	TestDown, 
+	TestUp
+}

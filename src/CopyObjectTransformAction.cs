@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class CopyObjectTransformAction : ObjectAction
+{
+    public Transform m_CopyToObject;
+    public Transform m_CopyFromObject;
+
+    public bool m_Position = true;
+    public bool m_Rotation = true;
+
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+    /// <summary>
+    /// Acts only on the first test object: with m_CopyToObject set it copies that object's pose
+    /// onto this transform, not onto m_CopyToObject.
+    /// </summary>
+    protected override void OnObjectsAction()
+    {
+        if (m_TestObjects.Count > 0)
+        {
+            if (m_CopyToObject != null)
+            {
+                if (m_Position)
+                    transform.position = Helpers.First(m_TestObjects).transform.position;
+
+                if (m_Rotation)
+                    transform.rotation = Helpers.First(m_TestObjects).transform.rotation;
+            }
+
+            // With m_CopyFromObject set, the first object takes its pose after any copy onto this
+            // transform.
+            if (m_CopyFromObject != null)
+            {
+                if (m_Position)
+                    Helpers.First(m_TestObjects).transform.position = m_CopyFromObject.transform.position;
+
+                if (m_Rotation)
+                    Helpers.First(m_TestObjects).transform.rotation = m_CopyFromObject.transform.rotation;
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class DestroyAction : SingleAction
+{
+    [Tooltip("Uses current object if null.")]
+    public GameObject m_Target;
+    public bool m_UseSelf;
+    public bool m_TargetChildren;
+    public bool m_UseTarget = true;
+
+    public bool m_Immediate = true;
+
+    /// <summary>
+    /// The three flags act independently; m_UseTarget and m_TargetChildren both use m_Target as
+    /// set.
+    /// </summary>
+    public override void OnAction()
+    {
+        if (m_UseSelf)
+            Destroy(gameObject);
+
+        if (m_UseTarget)
+            Destroy(m_Target);
+
+        if (m_TargetChildren)
+            Helpers.DestroyChildren(m_Target.transform, m_Immediate);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker type; adds nothing to BackgroundEffect.
+/// </summary>
+public class PauseBackgroundEffect : BackgroundEffect
+{
+}

@@ -1,0 +1,62 @@
+using System.Linq;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SailsDecoration : MajorDecoration
+{
+	public Transform m_TopTransform;
+	public Transform m_ForeTransform;
+	public Transform m_LowerTransform;
+
+	public override void Setup(ShipLayout a_ShipLayout, Dictionary<Vector2Int, Placement> a_Placed)
+	{
+		// On empty input, FirstOrDefault yields a default pair with a null Value, so the check
+		// below fails.
+		var topMaxY = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YPositive)).OrderByDescending(kvp => kvp.Key.y).FirstOrDefault().Value;
+		if (topMaxY)
+		{
+			m_TopTransform.position = topMaxY.GetDecorationPosition(Axis.YPositive);
+			// Marking the edge keeps later decorations from choosing the same spot.
+			topMaxY.m_ExcludeDecorationEdges.AddOnce(Axis.YPositive);
+		}
+		else
+		{
+			Debug.LogWarning("Could not find a section to place the top sails! Disabling ...", gameObject);
+			m_TopTransform.gameObject.SetActiveT(false);
+		}
+
+		var topMinY = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YNegative)).OrderByDescending(kvp => kvp.Key.x).FirstOrDefault().Value;
+		if (topMinY)
+		{
+			m_LowerTransform.position = topMinY.GetDecorationPosition(Axis.YNegative);
+			topMinY.m_ExcludeDecorationEdges.AddOnce(Axis.YNegative);
+		}
+		else
+		{
+			Debug.LogWarning("Could not find a section to place the lower sails! Disabling ...", gameObject);
+			m_LowerTransform.gameObject.SetActiveT(false);
+		}
+
+		var placements = a_ShipLayout.GetComponentsInChildren<Placement>();
+		// LINQ sorts are stable, so the y order survives only as a tiebreak: highest x wins, and
+		// ties go to the lowest y.
+		var topXScale = placements
+			.Where(p => !p.m_ExcludeDecorationEdges.Contains(Axis.XPositive))
+			.OrderBy(p => p.transform.position.y)
+			.OrderByDescending(p => p.transform.position.x)
+			.FirstOrDefault();
+		if (topXScale)
+		{
+			m_ForeTransform.position = topXScale.GetDecorationPosition(Axis.XPositive);
+			topXScale.m_ExcludeDecorationEdges.AddOnce(Axis.XPositive);
+		}
+		else
+		{
+			Debug.LogWarning("Could not find a section to place the forward sails! Disabling ...", gameObject);
+			m_ForeTransform.gameObject.SetActiveT(false);
+		}
+
+		// Sail positions are set before the base attaches ropes.
+		base.Setup(a_ShipLayout, a_Placed);
+	}
+}

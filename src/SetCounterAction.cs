@@ -1,0 +1,16 @@
+public class SetCounterAction : SingleAction
+{
+	public CounterAction m_CounterAction;
+
+	public int m_SetToCount;
+
+	public override void OnAction()
+	{
+		if ((bool)m_CounterAction)
+		{
+			// Sets the count directly and refreshes the display, with no event or clamping.
+			m_CounterAction.m_Count = m_SetToCount;
+			m_CounterAction.UpdateDisplay();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How speech advances between lines.
+/// </summary>
+public enum SpeechCycle
+{
+	Continuous,
+	Pause,
+	Hold
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+[Serializable]
+public class SpeechLines
+{
+	[SerializeField]
+	private List<SpeechLine> m_Lines = new List<SpeechLine>();
+
+	[HideInInspector]
+	public string m_DisplayName = string.Empty;
+
+	public SpeechLines(string a_DisplayName)
+	{
+		this.m_DisplayName = a_DisplayName;
+	}
+
+	public List<SpeechLine> Lines
+	{
+		get
+		{
+			return this.m_Lines;
+		}
+	}
+
+	/// <summary>
+	/// Returns the single line whose identity matches. Returns null if several match, and whatever
+	/// Helpers.First gives when none match.
+	/// </summary>
+	public SpeechLine Get(Identity a_Identity)
+	{
+		List<SpeechLine> list = this.Lines.Where((SpeechLine l) => Helpers.Match(l.Identity, a_Identity)).ToList<SpeechLine>();
+		if (list.Count > 1)
+		{
+			Debug.LogError("Found " + list.Count + " lines for identity " + a_Identity + " in " + Helpers.First<SpeechLine>(list).PathId + ". Expected 1.");
+			return null;
+		}
+		return Helpers.First<SpeechLine>(list);
+	}
+}

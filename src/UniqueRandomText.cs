@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a compare value and calls OnValueUpdated each time it is set through the property.
+/// </summary>
+public class Unique : MonoBehaviour
+{
+    [SerializeField]
+    private int m_CompareValue;
+
+    public int CompareValue { get { return m_CompareValue; } set { m_CompareValue = value; OnValueUpdated(); } }
+
+    public virtual void OnValueUpdated()
+    {
+    }
+}
+
+[RequireComponent(typeof(RandomText))]
+public class UniqueRandomText : Unique
+{
+    /// <summary>
+    /// Points the RandomText at the compare value as its index and refreshes the shown text.
+    /// </summary>
+    public override void OnValueUpdated()
+    {
+        RandomText text = GetComponent<RandomText>();
+        text.m_ReadFromIndex = CompareValue;
+        text.Refresh();
+
+        base.OnValueUpdated();
+    }
+}
