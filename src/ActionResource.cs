@@ -44,7 +44,7 @@ public class ActionResource : MonoBehaviour
     public float m_ActionTime = 1.0f;
     public float m_WaitTime = 1.0f;
     [Tooltip("Combine inputs for singleplayer")]
-    public Separation m_Control = Separation.None;
+    public Separation m_Control = Separation.Individual;
 
     Character m_Character;
     AnimationEventProxy m_Proxy;

@@ -21,7 +21,7 @@ public class BehaviourAction : SingleAction
         {
             characters.ForEach(c =>
             {
-                c.DisableAllBehaviours(null);
+                c.DisableAllBehaviours((CharacterBehaviour)null);
             });
         }
 

@@ -37,7 +37,7 @@ public class Cage : MonoBehaviour
     public bool CanBeMovedBy(Identity a_Identity)
     {
         // In singleplayer a grip held by Baxter blocks movement for every identity.
-        bool baxterGripped = DeepSingleton<GameState>.Instance.CoopType == GameState.Coop.Singleplayer && 
+        bool baxterGripped = DeepSingleton<GameState>.Instance.CoopType == CoopType.Singleplayer && 
             m_CageGrips.Find(g => g.m_Identity == Identity.Baxter).IsGripped;
         return m_CageGrips.Find(g => g.m_Identity == a_Identity).IsGripped && !baxterGripped;
     }

@@ -4,12 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum ButtonStateTest {
-	Held,    // button is held down
-	TestUp,  // button is the frame it's released
-	TestDown // button is the frame it's pressed
-}
-
 public class Controls : DeepSingleton<Controls> {
 
 	public event Action ControllerChanged;
@@ -282,7 +276,7 @@ public class Controls : DeepSingleton<Controls> {
 
 			AxisButton axisButton = GetAxisButton(keyCode);
 			if(axisButton != null) {
-				if(a_Test == ButtonStateTest.Held) {
+				if(a_Test == ButtonStateTest.TestHold) {
 					result |= axisButton.Held();
 				} else if (a_Test == ButtonStateTest.TestDown) {
 					result |= axisButton.Down();
@@ -294,7 +288,7 @@ public class Controls : DeepSingleton<Controls> {
 
 			KeyCode kc = Helpers.ToKeyCode(keyCode);
 			if(kc != KeyCode.None) {
-				if(a_Test == ButtonStateTest.Held) {
+				if(a_Test == ButtonStateTest.TestHold) {
 					result |= InputProxy.GetKey(kc);
 				} else if (a_Test == ButtonStateTest.TestUp) {
 					result |= InputProxy.GetKeyUp(kc);
@@ -309,7 +303,7 @@ public class Controls : DeepSingleton<Controls> {
 				// A controller button is read through its prefixed Button name converted to a
 				// KeyCode, not through the code the caller passed.
 				kc = Helpers.ToKeyCode(ctrlButton.Button);
-				if(a_Test == ButtonStateTest.Held) {
+				if(a_Test == ButtonStateTest.TestHold) {
 					result |= InputProxy.GetKey(kc);
 				} else if (a_Test == ButtonStateTest.TestUp) {
 					result |= InputProxy.GetKeyUp(kc);

@@ -1,4 +1,6 @@
 using UnityEngine;
+using StateDelegate = Fsm.StateDelegate;
+using Step = Fsm.Step;
 
 
 /// <summary>

@@ -275,7 +275,7 @@ public class MicroObject : MonoBehaviour, IPointerTarget
         {
             // Only characters whose pointers are visible and in micro view count toward the
             // outline.
-            List<Pointer> pointers = MonoSingleton<Level>.Instance.GetCharacters().Select(c => c.m_Pointer).Where(p => p.Visible && p.InMicro).ToList();
+            List<Pointer> pointers = MonoSingleton<Level>.Instance.GetCharacters(Identity.All).Select(c => c.m_Pointer).Where(p => p.Visible && p.InMicro).ToList();
             if (pointers.Count > 0)
             {
                 float closestDistance = pointers.Min(p => Vector2.Distance(p.transform.position, m_Outline.Center));

@@ -28,7 +28,7 @@ public class Octopus : MonoBehaviour
             // Looks at the head of one randomly picked character, chosen once at start.
             m_LookAtCharacter.m_Transform = MonoSingleton<Level>.Instance.GetCharacters(Identity.All).PickRandom().m_Head.transform;
         }
-        if (DeepSingleton<GameState>.Instance.CoopType == GameState.Coop.Singleplayer)
+        if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Singleplayer)
         {
             // Raises every child sprite's sorting order once so singleplayer layering sits above
             // other sprites by the set amount.

@@ -14,7 +14,7 @@ public class PathBehaviour : CharacterBehaviour
 	private float m_SearchDistance = 0.1f;
 	private float m_FacingThreshold = 0.1f;
 	private float m_MatchDistanceThreshold = 0.01f;
-	private FootstepSurface m_Surface = null;
+	private FootstepSurface m_Surface = FootstepSurface.General;
 
 	bool m_ActiveControl = true;
 

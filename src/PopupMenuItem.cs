@@ -29,7 +29,7 @@ public class PopupMenuItem : DataMenuItem
 			// The popup is created once here and its type and player icons are hidden before the
 			// first selection.
 			m_Popup.Create(null);
-			m_Popup.Popup.Type = m_Coop ? PopupType.Coop : PopupType.Normal;
+			m_Popup.Popup.Type = m_Coop ? PopupType.TWOPLAYER : PopupType.DEFAULT;
 			m_Popup.Popup.m_TypeIcons.ForEach(i => i.m_TypeIcon.SetActive(false));
 			m_Popup.Popup.m_PlayerIcons.ForEach(i => i.m_TypeIcon.SetActive(false));
 		}

@@ -169,7 +169,7 @@ public class ShipLayout : MonoBehaviour
 
 					// While any axis still owes placements, only moves whose axis has a non-zero
 					// requirement are allowed. Once both reach zero, every direction is open.
-					if (t_RequiredValidIterations == Vector2Int.zero || Vector2Int.Dot(t_RequiredValidIterations, axis.ToVector2Int()) != 0)
+					if (t_RequiredValidIterations == Vector2Int.zero || Vector2.Dot(t_RequiredValidIterations, axis.ToVector2Int()) != 0)
 					{
 						t_ValidPosition = true;
 					}
@@ -210,7 +210,7 @@ public class ShipLayout : MonoBehaviour
 			// Each step clears one pending slot on the axis it expanded along, clamped at zero.
 			// For example (2,1) after an XPositive step becomes (2,0), which then allows only X
 			// moves until Y is satisfied too.
-			t_RequiredValidIterations = Vector2Int.Max(Vector2Int.zero, t_RequiredValidIterations - Vector2Int.Abs(t_ExpandDirection.ToVector2Int()));
+			t_RequiredValidIterations = Vector2Int.Max(Vector2Int.zero, t_RequiredValidIterations - Vector2Int.Max(t_ExpandDirection.ToVector2Int(), Vector2Int.zero - t_ExpandDirection.ToVector2Int()));
 		}
 	}
 
@@ -396,7 +396,7 @@ public class ShipLayout : MonoBehaviour
 			// Everything right of this column is shifted by the connector width after the column
 			// is done. Later columns read positions that already include earlier shifts, so
 			// columns must run left to right.
-			t_MovedPlacements.ForEach(p => p.transform.position += t_ConnectorToUse.m_Offset);
+			t_MovedPlacements.ForEach(p => p.transform.position += (Vector3)t_ConnectorToUse.m_Offset);
 		}
 
 		return true;

@@ -89,7 +89,7 @@ public class SteamController : IController
 		bool _Input = TestInputState(m_PrimaryHandle, ButtonStateTest.TestHold);
 		// In local co-op a combined query also includes the auxiliary controller; Individual stops
 		// that controller adding its own auxiliary again.
-		if (DeepSingleton<GameState>.Instance.CoopType == CoopTypes.LocalCoOp && a_Separation == Separation.Combined)
+		if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Multiplayer && a_Separation == Separation.Combined)
 		{
 			_Input |= AuxController.Primary(Separation.Individual);
 		}
@@ -101,7 +101,7 @@ public class SteamController : IController
 	{
 		ResolveConnectedController();
 		bool _Input = TestInputState(m_PrimaryHandle, ButtonStateTest.TestDown);
-		if (DeepSingleton<GameState>.Instance.CoopType == CoopTypes.LocalCoOp && a_Separation == Separation.Combined)
+		if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Multiplayer && a_Separation == Separation.Combined)
 		{
 			_Input |= AuxController.PrimaryDown(Separation.Individual);
 		}
@@ -113,7 +113,7 @@ public class SteamController : IController
 	{
 		ResolveConnectedController();
 		bool _Input = TestInputState(m_PrimaryHandle, ButtonStateTest.TestUp);
-		if (DeepSingleton<GameState>.Instance.CoopType == CoopTypes.LocalCoOp && a_Separation == Separation.Combined)
+		if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Multiplayer && a_Separation == Separation.Combined)
 		{
 			_Input |= AuxController.PrimaryUp(Separation.Individual);
 		}
@@ -180,7 +180,7 @@ public class SteamController : IController
 
 		_Direction = MonoSingleton<CameraController>.Instance.RotateToCamera(_Direction);
 
-		if (DeepSingleton<GameState>.Instance.CoopType == CoopTypes.LocalCoOp && a_Separation == Separation.Combined)
+		if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Multiplayer && a_Separation == Separation.Combined)
 		{
 			_Direction += AuxController.Direction(Separation.Individual);
 			// The summed co-op direction is normalized, so two inputs give unit length and not

@@ -92,7 +92,7 @@ public class SteamManager : DeepSingleton<SteamManager>
 			return;
 		}
 
-		SteamController.Init();
+		Steamworks.SteamController.Init();
 
 		// Set only after a successful Init; a failed Init leaves later attempts free to try again.
 		s_EverInialized = true;
@@ -127,7 +127,7 @@ public class SteamManager : DeepSingleton<SteamManager>
 		}
 
 		// The controller is shut down before the API that it relies on.
-		SteamController.Shutdown();
+		Steamworks.SteamController.Shutdown();
 
 		// 'Steam_Shutdown' will throw a CallbackUnregistrationFailureExeption on shutdown if you have not freed your CallbackHandles.
 		// Steam_Shutdown is generally the last thing that gets called in an application, so this usually will not come up as an issue.

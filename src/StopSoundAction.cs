@@ -6,7 +6,7 @@ public class StopSoundAction : SingleAction
     [SerializeField]
     bool m_StopLayer = false;
     [SerializeField]
-    SoundLayer m_Layer = null;
+    SoundLayer m_Layer = SoundLayer.Unknown;
     [SerializeField]
     bool m_StopProperties = false;
     [SerializeField]

@@ -42,7 +42,7 @@ public class TriggerMonitor : PhysicsMonitor
         
         if (other == m_Collider || m_Collider == null)
         {
-            if (m_SendOn == EnterExit.Enter || m_SendOn == EnterExit.All)
+            if (m_SendOn == EnterExit.Enter || m_SendOn == EnterExit.Both)
             {
                 OnTrigger( other.gameObject );
             }
@@ -56,7 +56,7 @@ public class TriggerMonitor : PhysicsMonitor
 
         if (other == m_Collider || m_Collider == null)
         {
-            if (m_SendOn == EnterExit.Exit || m_SendOn == EnterExit.All)
+            if (m_SendOn == EnterExit.Exit || m_SendOn == EnterExit.Both)
             {
                 OnTrigger( other.gameObject );
             }

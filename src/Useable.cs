@@ -652,7 +652,7 @@ public class Useable : SuccessAction, IPointerTarget
     public PointerIcon GetPointerIcon()
     {
         // Talk-only objects show the talk cursor; all others show the hand.
-        return (m_TalkOnly) ? PointerIcon.Talk : PointerIcon.Hand;
+        return (m_TalkOnly) ? PointerIcon.Speech : PointerIcon.Hover;
     }
 
     public GameObject GetGameObject()

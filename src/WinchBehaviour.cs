@@ -25,7 +25,7 @@ public class WinchBehaviour : CharacterBehaviour
     {
         // In single player, Baxter shows the winch animation only while primary is held; otherwise
         // it always shows.
-        if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Single && Character.m_Identity == Identity.Baxter)
+        if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Singleplayer && Character.m_Identity == Identity.Baxter)
             Character.AnimIsWinch = Character.Controller.Primary(Separation.Individual);
         else
             Character.AnimIsWinch = true;

@@ -1,0 +1,128 @@
+// Stand-in for the Unity engine (UnityEngine): Application (paths, version, Quit, OpenURL, log event). Draws nothing.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>Facts about the running program; Quit() only sets Engine.QuitRequested.</summary>
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        private static string s_PersistentDataPath = Path.Combine(AppContext.BaseDirectory.TrimEnd('/', '\\'), "PersistentData");
+        private static bool s_InLogCallback;
+
+        public static event LogCallback logMessageReceived;
+
+        public static event LogCallback logMessageReceivedThreaded;
+
+        /// <summary>Folder of saved data (the host sets it). No trailing separator.</summary>
+        public static string persistentDataPath
+        {
+            get { return s_PersistentDataPath; }
+            set { s_PersistentDataPath = value == null ? null : value.TrimEnd('/', '\\'); }
+        }
+
+        /// <summary>Folder of the game's data (settable by the host).</summary>
+        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(dataPath, "StreamingAssets"); }
+        }
+
+        public static string temporaryCachePath
+        {
+            get { return Path.GetTempPath().TrimEnd('/', '\\'); }
+        }
+
+        /// <summary>Game version (settable by the host).</summary>
+        public static string version { get; set; } = "1.0";
+
+        public static string productName { get; set; } = "Game";
+
+        public static string companyName { get; set; } = "Company";
+
+        public static string unityVersion
+        {
+            get { return "2017.4.0f1"; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        /// <summary>Whether the window has focus (settable by the host; true by default).</summary>
+        public static bool isFocused { get; set; } = true;
+
+        public static bool runInBackground { get; set; }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.WindowsPlayer; }
+        }
+
+        public static void Quit()
+        {
+            Engine.QuitRequested = true;
+        }
+
+        public static void Quit(int exitCode)
+        {
+            Engine.QuitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            Console.Out.WriteLine("OpenURL: " + url);
+        }
+
+        internal static void RaiseLog(string a_Condition, string a_StackTrace, LogType a_Type)
+        {
+            if (s_InLogCallback)
+            {
+                return;
+            }
+            s_InLogCallback = true;
+            try
+            {
+                LogCallback handler = logMessageReceived;
+                if (handler != null)
+                {
+                    handler(a_Condition, a_StackTrace, a_Type);
+                }
+                handler = logMessageReceivedThreaded;
+                if (handler != null)
+                {
+                    handler(a_Condition, a_StackTrace, a_Type);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.Out.WriteLine("[Exception] " + e.GetType().Name + ": " + e.Message + " (in a logMessageReceived handler)");
+            }
+            finally
+            {
+                s_InLogCallback = false;
+            }
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
+    }
+}

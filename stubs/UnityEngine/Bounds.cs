@@ -1,0 +1,114 @@
+// Stand-in for the Unity engine (UnityEngine): Bounds, an axis-aligned box given by centre and extents (half size).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Bounds : IEquatable<Bounds>
+    {
+        [SerializeField] private Vector3 m_Center;
+        [SerializeField] private Vector3 m_Extent;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            m_Center = center;
+            m_Extent = size * 0.5f;
+        }
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Extent * 2f; } set { m_Extent = value * 0.5f; } }
+        public Vector3 extents { get { return m_Extent; } set { m_Extent = value; } }
+        public Vector3 min { get { return m_Center - m_Extent; } set { SetMinMax(value, max); } }
+        public Vector3 max { get { return m_Center + m_Extent; } set { SetMinMax(min, value); } }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            m_Extent = (max - min) * 0.5f;
+            m_Center = min + m_Extent;
+        }
+
+        public void Encapsulate(Vector3 point)
+        {
+            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+        }
+
+        public void Encapsulate(Bounds bounds)
+        {
+            Encapsulate(bounds.center - bounds.extents);
+            Encapsulate(bounds.center + bounds.extents);
+        }
+
+        public void Expand(float amount)
+        {
+            amount *= 0.5f;
+            m_Extent += new Vector3(amount, amount, amount);
+        }
+
+        public void Expand(Vector3 amount)
+        {
+            m_Extent += amount * 0.5f;
+        }
+
+        /// <summary>True when the point lies inside or on the box.</summary>
+        public bool Contains(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return point.x >= lo.x && point.x <= hi.x
+                && point.y >= lo.y && point.y <= hi.y
+                && point.z >= lo.z && point.z <= hi.z;
+        }
+
+        public bool Intersects(Bounds bounds)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            Vector3 otherLo = bounds.min;
+            Vector3 otherHi = bounds.max;
+            return lo.x <= otherHi.x && hi.x >= otherLo.x
+                && lo.y <= otherHi.y && hi.y >= otherLo.y
+                && lo.z <= otherHi.z && hi.z >= otherLo.z;
+        }
+
+        public Vector3 ClosestPoint(Vector3 point)
+        {
+            return Vector3.Min(Vector3.Max(point, min), max);
+        }
+
+        public float SqrDistance(Vector3 point)
+        {
+            return (ClosestPoint(point) - point).sqrMagnitude;
+        }
+
+        public static bool operator ==(Bounds lhs, Bounds rhs)
+        {
+            return lhs.center == rhs.center && lhs.extents == rhs.extents;
+        }
+
+        public static bool operator !=(Bounds lhs, Bounds rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Bounds bounds && Equals(bounds);
+        }
+
+        public bool Equals(Bounds other)
+        {
+            return m_Center.Equals(other.m_Center) && m_Extent.Equals(other.m_Extent);
+        }
+
+        public override int GetHashCode()
+        {
+            return m_Center.GetHashCode() ^ (m_Extent.GetHashCode() << 2);
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extent);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine (UnityEngine): Keyframe, one key of an AnimationCurve (time, value, tangents).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        /// <summary>Slope arriving at the key.</summary>
+        public float inTangent;
+        /// <summary>Slope leaving the key.</summary>
+        public float outTangent;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+            inTangent = 0f;
+            outTangent = 0f;
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+}
