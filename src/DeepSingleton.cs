@@ -10,7 +10,7 @@ public class DeepSingleton<T> : MonoBehaviour where T : MonoBehaviour
 
 	/// <summary>
 	/// The one instance; when none exists yet it is looked for in the scene, and failing that made
-	/// on a new GameObject named after T.
+	/// from the prefab "Singletons/T" or on a new GameObject named after T.
 	/// </summary>
 	public static T Instance
 	{
@@ -21,9 +21,10 @@ public class DeepSingleton<T> : MonoBehaviour where T : MonoBehaviour
 				m_Instance = FindObjectOfType<T>();
 				if (m_Instance == null)
 				{
-					// AddComponent runs Awake, which registers the new component as the instance.
-					GameObject go = new GameObject(typeof(T).Name);
-					T created = go.AddComponent<T>();
+					// A prefab under Singletons/ carries the settings a manager is made with; Instantiate
+					// and AddComponent run Awake, which registers the new component as the instance.
+					GameObject prefab = Resources.Load<GameObject>("Singletons/" + typeof(T).Name);
+					T created = prefab != null ? Instantiate(prefab).GetComponent<T>() : new GameObject(typeof(T).Name).AddComponent<T>();
 					if (m_Instance == null)
 					{
 						m_Instance = created;

@@ -16,6 +16,13 @@ namespace UnityEngine
         /// <summary>Unscaled seconds one frame lasts.</summary>
         public static float FrameTime = 1f / 60f;
 
+        /// <summary>
+        /// When true (default false), each frame runs Physics2D.Simulate(Time.fixedDeltaTime) after
+        /// FixedUpdate while Physics2D.autoSimulation is on. Off by default: the stand-in physics has no
+        /// contacts, so dynamic bodies would fall through everything.
+        /// </summary>
+        public static bool SimulatePhysics;
+
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested;
 
@@ -64,6 +71,7 @@ namespace UnityEngine
             Screen.ResetState();
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
+            ComponentGlobals.Reset();
         }
 
         /// <summary>Runs one frame.</summary>
@@ -76,6 +84,10 @@ namespace UnityEngine
             {
                 Time.s_InFixedStep = true;
                 CallOnAll("FixedUpdate");
+                if (SimulatePhysics && Physics2D.autoSimulation)
+                {
+                    Physics2D.Simulate(Time.fixedDeltaTime);
+                }
                 Time.s_InFixedStep = false;
             }
             CallOnAll("Update");

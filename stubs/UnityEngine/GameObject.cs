@@ -136,9 +136,9 @@ namespace UnityEngine
                 Debug.LogError("AddComponent asking for invalid type " + componentType);
                 return null;
             }
-            if (componentType == typeof(Transform))
+            if (typeof(Transform).IsAssignableFrom(componentType))
             {
-                return m_Transform;
+                return ReplaceTransform(componentType);
             }
             if (Attribute.IsDefined(componentType, typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
             {
@@ -167,6 +167,37 @@ namespace UnityEngine
                 Engine.SyncBehaviour(behaviour);
             }
             return component;
+        }
+
+        /// <summary>AddComponent of a Transform subclass (RectTransform) replaces the Transform, as Unity does.</summary>
+        private Transform ReplaceTransform(Type a_Type)
+        {
+            if (a_Type.IsInstanceOfType(m_Transform))
+            {
+                return m_Transform;
+            }
+            Transform old = m_Transform;
+            Transform replacement = (Transform)Activator.CreateInstance(a_Type, true);
+            replacement.m_GameObject = this;
+            replacement.m_LocalPosition = old.m_LocalPosition;
+            replacement.m_LocalRotation = old.m_LocalRotation;
+            replacement.m_LocalScale = old.m_LocalScale;
+            replacement.m_Parent = old.m_Parent;
+            if (old.m_Parent != null)
+            {
+                int index = old.m_Parent.m_Children.IndexOf(old);
+                old.m_Parent.m_Children[index] = replacement;
+            }
+            foreach (Transform child in old.m_Children)
+            {
+                child.m_Parent = replacement;
+                replacement.m_Children.Add(child);
+            }
+            old.m_Children.Clear();
+            m_Components[m_Components.IndexOf(old)] = replacement;
+            m_Transform = replacement;
+            old.m_Destroyed = true;
+            return replacement;
         }
 
         /// <summary>Attaches a component without sending messages (used by AddComponent and Instantiate).</summary>

@@ -140,11 +140,8 @@ namespace UnityEngine
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
-            if (m_Parent == null)
-            {
-                // A root keeps its scene only while it is a root.
-            }
-            else
+            SceneManagement.SceneData oldScene = go.RootObject.m_Scene;
+            if (m_Parent != null)
             {
                 m_Parent.m_Children.Remove(this);
             }
@@ -155,7 +152,8 @@ namespace UnityEngine
             }
             else
             {
-                go.m_Scene = SceneManagement.SceneManager.SceneForNewObjects;
+                // A child that becomes a root stays in the scene of its former root.
+                go.m_Scene = oldScene ?? SceneManagement.SceneManager.SceneForNewObjects;
             }
             if (worldPositionStays)
             {
