@@ -2,68 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A single object that belongs to one scene (the interface, the micro loader): found in the scene
-/// when first asked, never created, and gone with its scene. When two exist the first one found or
-/// awoken stays the instance.
+/// when first asked, never created, and gone with its scene, as a MonoSingleton is.
 /// </summary>
-public class SceneSingleton<T> : MonoBehaviour where T : MonoBehaviour
+public class SceneSingleton<T> : MonoSingleton<T> where T : MonoBehaviour
 {
-	private static T m_Instance;
-
-	/// <summary>
-	/// The scene's instance, or null when the scene has none.
-	/// </summary>
-	public static T Instance
-	{
-		get
-		{
-			if (m_Instance == null)
-			{
-				m_Instance = FindObjectOfType<T>();
-			}
-			return m_Instance;
-		}
-	}
-
-	/// <summary>
-	/// True when the scene holds an instance.
-	/// </summary>
-	public static bool Instantiated
-	{
-		get { return Instance != null; }
-	}
-
-	/// <summary>
-	/// Does nothing itself: reaching it through Instance is what finds the singleton.
-	/// </summary>
-	public void Resolve()
-	{
-		if (m_Instance == null)
-		{
-			m_Instance = this as T;
-		}
-	}
-
-	/// <summary>
-	/// Registers this object unless another live one already is the instance; a duplicate is only
-	/// reported.
-	/// </summary>
-	protected virtual void Awake()
-	{
-		if (m_Instance == null)
-		{
-			m_Instance = this as T;
-		}
-		else if (m_Instance != this)
-		{
-			Debug.LogWarning("A second " + typeof(T).Name + " awoke; " + m_Instance.name + " stays the instance.", gameObject);
-		}
-	}
-
-	protected virtual void OnEnable()
-	{
-		if (m_Instance == null)
-		{
-			m_Instance = this as T;
-		}
-	}
 }

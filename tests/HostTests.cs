@@ -1,0 +1,45 @@
+// Boots the main menu through the host's own scene registration.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class HostTests
+{
+    [Fact]
+    public void MenuReadyBootsAndAKeyJoinsAPlayer()
+    {
+        Engine.Reset();
+        string data = Path.Combine(Path.GetTempPath(), "HostTests" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        Application.persistentDataPath = data;
+        try
+        {
+            Scenes.Register();
+            SceneManager.LoadScene("MenuReady");
+            Engine.Seconds(1f);
+
+            Assert.Equal("MenuReady", SceneManager.GetActiveScene().name);
+            Assert.Equal("en", Language.Instance.LanguageCode);
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            Assert.NotNull(albert);
+            Assert.NotNull(Level.Instance.GetCharacter(Identity.Baxter));
+            // The menu initialised: the cup follows Albert's hand.
+            MainMenu menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+            Assert.Equal("attach", menu.transform.Find("Cup").GetComponent<CopyTransform>().m_Target.name);
+
+            Input.SetKey(KeyCode.Space, true);
+            Engine.Frame();
+            Input.SetKey(KeyCode.Space, false);
+            Engine.Frames(10);
+            Assert.Equal("KeyboardLeft", albert.Controller.name);
+            Assert.Equal(0, menu.Selected);
+        }
+        finally
+        {
+            Engine.Reset();
+            Directory.Delete(data, true);
+        }
+    }
+}
