@@ -14,17 +14,6 @@ public class BackgroundEffect : MonoBehaviour
 
 	private float m_Blur = 0f;
 	private float m_BlurTarget = 0f;
-	private bool m_BlurOn = false;
-
-	/// <summary>
-	/// True after RunBlur(true) until RunBlur(false).
-	/// </summary>
-	public bool BlurShown { get { return m_BlurOn; } }
-
-	/// <summary>
-	/// Current blur amount, between 0 and m_BlurShown.
-	/// </summary>
-	public float Blur { get { return m_Blur; } }
 
 	/// <summary>
 	/// Starts fading the blur in (a_Show) or out. A fade already running turns round from where it
@@ -32,7 +21,6 @@ public class BackgroundEffect : MonoBehaviour
 	/// </summary>
 	public void RunBlur(bool a_Show)
 	{
-		m_BlurOn = a_Show;
 		m_BlurTarget = a_Show ? m_BlurShown : 0f;
 	}
 

@@ -18,8 +18,7 @@ public static class Helpers
 	{
 		All,
 		Any,
-		None,
-		Never
+		None
 	}
 
 	/// <summary>
@@ -1133,7 +1132,7 @@ public static class Helpers
 
 	/// <summary>
 	/// All: the list is not empty and every value is true. Any: at least one is true. None: none is
-	/// true. Never: always false, for monitors that only use a count.
+	/// true.
 	/// </summary>
 	public static bool ApplyConditionToBooleans(TrueCondition a_Condition, List<bool> a_Values)
 	{

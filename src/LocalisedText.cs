@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps a TextMesh in the current language: the text of m_Id (when set) and the language's
-/// replacement for the original font, scaled by the replacement's scale.
+/// Puts a TextMesh in the current language when enabled and on each UpdateText: the text of m_Id
+/// (when set) and the language's replacement for the original font, scaled by the replacement's
+/// scale.
 /// </summary>
 [RequireComponent(typeof(TextMesh))]
 public class LocalisedText : MonoBehaviour
@@ -21,19 +22,7 @@ public class LocalisedText : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (DeepSingleton<Language>.Instantiated)
-		{
-			DeepSingleton<Language>.Instance.OnLanguageChanged += UpdateText;
-		}
 		UpdateText();
-	}
-
-	private void OnDisable()
-	{
-		if (DeepSingleton<Language>.Instantiated)
-		{
-			DeepSingleton<Language>.Instance.OnLanguageChanged -= UpdateText;
-		}
 	}
 
 	/// <summary>

@@ -26,15 +26,13 @@ public class Micro : SuccessAction
 	[Tooltip("Where each pointer starts when it has no level position to carry over. Micro centre if null.")]
 	public Transform m_PointerStartAlbert;
 	public Transform m_PointerStartBaxter;
-	[Tooltip("Horizontal spacing of the two pointers around the micro centre when no start is set.")]
-	public float m_PointerStartSpacing = 0.5f;
+	/// <summary>
+	/// Horizontal spacing of the two pointers around the micro centre when no start is set.
+	/// </summary>
+	private const float m_PointerStartSpacing = 0.5f;
 
 	private List<Character> m_Users = new List<Character>();
 	private List<MicroBehaviour> m_AddedBehaviours = new List<MicroBehaviour>();
-	/// <summary>
-	/// Level position the micro was opened from (kept; nothing reads it while drawing is a stand-in).
-	/// </summary>
-	private Vector2 m_Position = Vector2.zero;
 	private UsedState m_EndState = UsedState.Undefined;
 
 	/// <summary>
@@ -43,13 +41,12 @@ public class Micro : SuccessAction
 	public bool AllowCancel { get { return m_AllowCancel; } set { m_AllowCancel = value; } }
 
 	/// <summary>
-	/// Opens the micro for its users, opened from a_Position in the level. Each user's
-	/// MicroBehaviour is pointed at this micro (and added when the user has none running), then
-	/// the user's pointer moves to the micro layer.
+	/// Opens the micro for its users; a_Position, where it was opened in the level, is unused. Each
+	/// user's MicroBehaviour is pointed at this micro (and added when the user has none running),
+	/// then the user's pointer moves to the micro layer.
 	/// </summary>
 	public void Show(List<Character> a_Users, Vector2 a_Position)
 	{
-		m_Position = a_Position;
 		m_Users = a_Users != null ? new List<Character>(a_Users) : new List<Character>();
 		foreach (Character user in m_Users)
 		{

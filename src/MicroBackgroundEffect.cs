@@ -12,24 +12,12 @@ public class MicroBackgroundEffect : BackgroundEffect
 
 	private float m_Ink = 0f;
 	private float m_InkTarget = 0f;
-	private bool m_InkOn = false;
-
-	/// <summary>
-	/// True after RunInk(true) until RunInk(false).
-	/// </summary>
-	public bool InkShown { get { return m_InkOn; } }
-
-	/// <summary>
-	/// Current ink amount, between 0 and m_InkShown.
-	/// </summary>
-	public float Ink { get { return m_Ink; } }
 
 	/// <summary>
 	/// Starts washing the ink in (a_Show) or out.
 	/// </summary>
 	public void RunInk(bool a_Show)
 	{
-		m_InkOn = a_Show;
 		m_InkTarget = a_Show ? m_InkShown : 0f;
 	}
 

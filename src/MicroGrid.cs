@@ -7,10 +7,14 @@ using UnityEngine;
 /// </summary>
 public class MicroGrid : MonoBehaviour
 {
-	[Tooltip("Width and height of one cell in world units.")]
-	public Vector2 m_CellSize = new Vector2(0.5f, 0.5f);
-	[Tooltip("Cells NextPoint walks through: columns, rows.")]
-	public Vector2Int m_Size = new Vector2Int(4, 4);
+	/// <summary>
+	/// Width and height of one cell in world units.
+	/// </summary>
+	private const float m_CellSize = 0.5f;
+	/// <summary>
+	/// Columns and rows of cells NextPoint walks through.
+	/// </summary>
+	private const int m_Size = 4;
 
 	private int m_NextIndex = 0;
 
@@ -20,7 +24,7 @@ public class MicroGrid : MonoBehaviour
 	public Vector2Int GetGridPosition(Vector3 a_Position)
 	{
 		Vector2 local = (Vector2)(a_Position - transform.position);
-		return new Vector2Int(Mathf.RoundToInt(local.x / m_CellSize.x), Mathf.RoundToInt(local.y / m_CellSize.y));
+		return new Vector2Int(Mathf.RoundToInt(local.x / m_CellSize), Mathf.RoundToInt(local.y / m_CellSize));
 	}
 
 	/// <summary>
@@ -29,7 +33,7 @@ public class MicroGrid : MonoBehaviour
 	private Vector3 GetWorldPosition(Vector2Int a_GridPosition)
 	{
 		Vector3 origin = transform.position;
-		return new Vector3(origin.x + a_GridPosition.x * m_CellSize.x, origin.y + a_GridPosition.y * m_CellSize.y, origin.z);
+		return new Vector3(origin.x + a_GridPosition.x * m_CellSize, origin.y + a_GridPosition.y * m_CellSize, origin.z);
 	}
 
 	/// <summary>
@@ -43,26 +47,25 @@ public class MicroGrid : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Centre of the next cell, walking the m_Size cells row by row from cell (0, 0) (x first,
-	/// then y) and starting over after the last one.
+	/// Centre of the next cell, walking the m_Size by m_Size cells row by row from cell (0, 0)
+	/// (x first, then y) and starting over after the last one.
 	/// </summary>
 	public Vector3 NextPoint()
 	{
-		int columns = Mathf.Max(1, m_Size.x);
-		int count = columns * Mathf.Max(1, m_Size.y);
+		int count = m_Size * m_Size;
 		int index = m_NextIndex % count;
 		m_NextIndex = (index + 1) % count;
-		return GetWorldPosition(new Vector2Int(index % columns, index / columns));
+		return GetWorldPosition(new Vector2Int(index % m_Size, index / m_Size));
 	}
 
 	private void OnDrawGizmos()
 	{
 		Gizmos.color = Color.cyan;
-		for (int y = 0; y < m_Size.y; ++y)
+		for (int y = 0; y < m_Size; ++y)
 		{
-			for (int x = 0; x < m_Size.x; ++x)
+			for (int x = 0; x < m_Size; ++x)
 			{
-				Gizmos.DrawWireCube(GetWorldPosition(new Vector2Int(x, y)), new Vector3(m_CellSize.x, m_CellSize.y, 0f));
+				Gizmos.DrawWireCube(GetWorldPosition(new Vector2Int(x, y)), new Vector3(m_CellSize, m_CellSize, 0f));
 			}
 		}
 	}

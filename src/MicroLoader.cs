@@ -10,9 +10,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class MicroLoader : SceneSingleton<MicroLoader>
 {
-	[Tooltip("Frames to wait for the loaded scene's Micro before giving up.")]
-	public int m_LoadFrames = 10;
-
 	/// <summary>
 	/// Loads a_SceneName additively. The scene is added at the end of the frame, so its Micro is
 	/// looked for from the next frame on. A scene that brings no Micro logs an error and finishes
@@ -28,8 +25,10 @@ public class MicroLoader : SceneSingleton<MicroLoader>
 
 	private IEnumerator WaitForMicro(string a_SceneName, List<Micro> a_Existing, Action<Micro> a_OnLoaded, Action<UsedState> a_OnFinished)
 	{
+		// Frames to wait for the loaded scene's Micro before giving up.
+		const int loadFrames = 10;
 		Micro micro = null;
-		for (int frame = 0; frame < m_LoadFrames && micro == null; ++frame)
+		for (int frame = 0; frame < loadFrames && micro == null; ++frame)
 		{
 			yield return null;
 			foreach (Micro candidate in FindObjectsOfType<Micro>())

@@ -10,7 +10,6 @@ using System;
 [Flags]
 public enum TweenAction
 {
-	None = 0,
 	MoveX = 1 << 0,
 	MoveLocalX = 1 << 1,
 	RotateX = 1 << 2,

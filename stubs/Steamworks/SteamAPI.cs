@@ -10,17 +10,8 @@ namespace Steamworks
     /// </summary>
     public static class SteamAPI
     {
-        private static bool s_Initialized;
-
-        /// <summary>True between a successful Init and Shutdown.</summary>
-        internal static bool IsInitialized
-        {
-            get { return s_Initialized; }
-        }
-
         public static bool Init()
         {
-            s_Initialized = true;
             return true;
         }
 
@@ -40,7 +31,6 @@ namespace Steamworks
 
         public static void Shutdown()
         {
-            s_Initialized = false;
             CallbackDispatcher.ClearPending();
         }
     }

@@ -38,12 +38,9 @@ namespace Steamworks
 
     public static class SteamClient
     {
-        private static SteamAPIWarningMessageHook_t s_WarningMessageHook;
-
-        /// <summary>Keeps the hook; the stand-in has no warnings to send to it.</summary>
+        /// <summary>Ignores the hook; the stand-in has no warnings to send to it.</summary>
         public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction)
         {
-            s_WarningMessageHook = pFunction;
         }
     }
 

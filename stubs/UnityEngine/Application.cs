@@ -26,56 +26,33 @@ namespace UnityEngine
         /// <summary>Folder of the game's data (settable by the host).</summary>
         public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets"); }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return Path.GetTempPath().TrimEnd('/', '\\'); }
-        }
-
         /// <summary>Game version (settable by the host).</summary>
         public static string version { get; set; } = "1.0";
-
-        public static string productName { get; set; } = "Game";
-
-        public static string companyName { get; set; } = "Company";
-
-        public static string unityVersion
-        {
-            get { return "2017.4.0f1"; }
-        }
 
         public static bool isPlaying
         {
             get { return true; }
         }
 
-        public static bool isEditor
+        private static bool s_IsFocused = true;
+
+        /// <summary>Whether the window has focus (true by default); a change set by the host sends OnApplicationFocus.</summary>
+        public static bool isFocused
         {
-            get { return false; }
+            get { return s_IsFocused; }
+            set
+            {
+                if (s_IsFocused != value)
+                {
+                    s_IsFocused = value;
+                    Engine.SendToAll("OnApplicationFocus", value);
+                }
+            }
         }
-
-        /// <summary>Whether the window has focus (settable by the host; true by default).</summary>
-        public static bool isFocused { get; set; } = true;
-
-        public static bool runInBackground { get; set; }
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.WindowsPlayer; }
-        }
-
         public static void Quit()
-        {
-            Engine.QuitRequested = true;
-        }
-
-        public static void Quit(int exitCode)
         {
             Engine.QuitRequested = true;
         }
@@ -114,15 +91,5 @@ namespace UnityEngine
                 s_InLogCallback = false;
             }
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
     }
 }

@@ -16,92 +16,41 @@ namespace UnityEngine
 
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true)]
     public class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-
         public SpaceAttribute()
         {
-            height = 8f;
         }
 
         public SpaceAttribute(float height)
         {
-            this.height = height;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, Inherited = true)]
-    public class TextAreaAttribute : PropertyAttribute
-    {
-        public readonly int minLines;
-        public readonly int maxLines;
-
-        public TextAreaAttribute()
-        {
-            minLines = 3;
-            maxLines = 3;
-        }
-
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-            this.minLines = minLines;
-            this.maxLines = maxLines;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, Inherited = true)]
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public readonly int lines;
-
-        public MultilineAttribute()
-        {
-            lines = 3;
-        }
-
-        public MultilineAttribute(int lines)
-        {
-            this.lines = lines;
         }
     }
 
@@ -117,19 +66,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     /// <summary>AddComponent refuses a second component of the marked class on one GameObject.</summary>
@@ -141,29 +77,10 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
-        public string menuName { get; set; }
-        public string fileName { get; set; }
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed class ExecuteInEditMode : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName)
-        {
-        }
     }
 }

@@ -3,15 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         private float m_Aspect = -1f;
@@ -41,22 +32,10 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current { get { return null; } }
-
-        public static Camera[] allCameras
-        {
-            get { return Array.FindAll(FindObjectsOfType<Camera>(), c => c.isActiveAndEnabled); }
-        }
-
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
         public RenderTexture targetTexture { get; set; }
 
         /// <summary>Part of the screen drawn to, in viewport units (the whole screen by default).</summary>
@@ -90,11 +69,6 @@ namespace UnityEngine
                 return pixels.height > 0f ? pixels.width / pixels.height : 1f;
             }
             set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         /// <summary>Nothing is drawn: a target texture is only cleared to the background colour.</summary>

@@ -4,19 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class PhysicsMaterial2D : Object
-    {
-        public float friction { get; set; } = 0.4f;
-        public float bounciness { get; set; }
-    }
-
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public bool usedByEffector { get; set; }
-        public float density { get; set; } = 1f;
-        public PhysicsMaterial2D sharedMaterial { get; set; }
 
         /// <summary>The Rigidbody2D on this object or its nearest parent.</summary>
         public Rigidbody2D attachedRigidbody
@@ -41,33 +32,6 @@ namespace UnityEngine
         public bool OverlapPoint(Vector2 point)
         {
             return ContainsWorldPoint(point);
-        }
-
-        /// <summary>The point of the shape nearest to position (position itself when inside).</summary>
-        public Vector2 ClosestPoint(Vector2 position)
-        {
-            if (ContainsWorldPoint(position))
-            {
-                return position;
-            }
-            return ClosestOutlinePoint(position);
-        }
-
-        public bool IsTouching(Collider2D collider)
-        {
-            return Physics2D.IsTouching(this, collider);
-        }
-
-        public bool IsTouchingLayers(int layerMask = Physics2D.AllLayers)
-        {
-            foreach (Collider2D other in Physics2D.ActiveColliders())
-            {
-                if (other != this && (layerMask & (1 << other.gameObject.layer)) != 0 && Physics2D.IsTouching(this, other))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         internal abstract void WorldExtents(out Vector2 a_Min, out Vector2 a_Max);
@@ -172,8 +136,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public float edgeRadius { get; set; }
-        public bool autoTiling { get; set; }
 
         /// <summary>The four corners in world space (counter-clockwise from lower left).</summary>
         internal Vector2[] WorldCorners()
@@ -317,53 +279,6 @@ namespace UnityEngine
             new Vector2[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) }
         };
 
-        /// <summary>The first path's points, in local space.</summary>
-        public Vector2[] points
-        {
-            get { return (Vector2[])m_Paths[0].Clone(); }
-            set { m_Paths[0] = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
-
-        public int pathCount
-        {
-            get { return m_Paths.Count; }
-            set
-            {
-                while (m_Paths.Count > Math.Max(1, value))
-                {
-                    m_Paths.RemoveAt(m_Paths.Count - 1);
-                }
-                while (m_Paths.Count < value)
-                {
-                    m_Paths.Add(new Vector2[0]);
-                }
-            }
-        }
-
-        public Vector2[] GetPath(int index)
-        {
-            return (Vector2[])m_Paths[index].Clone();
-        }
-
-        public void SetPath(int index, Vector2[] points)
-        {
-            if (index >= m_Paths.Count)
-            {
-                pathCount = index + 1;
-            }
-            m_Paths[index] = points != null ? (Vector2[])points.Clone() : new Vector2[0];
-        }
-
-        public int GetTotalPointCount()
-        {
-            int count = 0;
-            foreach (Vector2[] path in m_Paths)
-            {
-                count += path.Length;
-            }
-            return count;
-        }
-
         private List<Vector2[]> WorldPaths()
         {
             Matrix4x4 matrix = transform.localToWorldMatrix;
@@ -422,16 +337,6 @@ namespace UnityEngine
         private Vector2[] m_Points = new Vector2[] { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 
         public float edgeRadius { get; set; }
-
-        /// <summary>The points of the line, in local space.</summary>
-        public Vector2[] points
-        {
-            get { return (Vector2[])m_Points.Clone(); }
-            set { m_Points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
-
-        public int pointCount { get { return m_Points.Length; } }
-        public int edgeCount { get { return Math.Max(0, m_Points.Length - 1); } }
 
         private Vector2[] WorldPoints()
         {

@@ -24,12 +24,6 @@ namespace UnityEngine
             get { return m_GameObject != null ? m_GameObject.m_Transform : null; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         internal override string GetName()
         {
             return m_GameObject != null ? m_GameObject.name : m_Name;
@@ -57,11 +51,6 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
         public Component GetComponent(string type)
         {
             return m_GameObject.GetComponent(type);
@@ -70,16 +59,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return m_GameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            m_GameObject.GetComponents(results);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -92,11 +71,6 @@ namespace UnityEngine
             return m_GameObject.GetComponentInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren(type, includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return m_GameObject.GetComponentsInChildren<T>(false);
@@ -107,40 +81,9 @@ namespace UnityEngine
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            m_GameObject.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return m_GameObject.GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInParent<T>(includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInParent(type, includeInactive);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
-        /// <summary>Calls the named method on every enabled MonoBehaviour of this object (as Unity's SendMessage).</summary>
-        public void SendMessage(string methodName, object value = null)
-        {
-            Engine.Send(m_GameObject, methodName, value);
         }
     }
 
@@ -195,39 +138,12 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            System.Reflection.MethodInfo method = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            if (method == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            IEnumerator routine = method.Invoke(this, value == null ? null : new object[] { value }) as IEnumerator;
-            return routine == null ? null : StartCoroutine(routine);
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null && routine.m_Owner == this)
             {
                 Engine.StopCoroutine(routine);
             }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopAllCoroutines(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -258,11 +174,6 @@ namespace UnityEngine
             Engine.RegisterScriptableObject(instance);
             Engine.AwakenScriptableObject(instance);
             return instance;
-        }
-
-        public static ScriptableObject CreateInstance(string className)
-        {
-            return CreateInstance(Engine.FindTypeByName(className));
         }
     }
 }

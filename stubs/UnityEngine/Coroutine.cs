@@ -56,11 +56,6 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Waits until the next FixedUpdate (here: the next frame).</summary>
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     /// <summary>Base for yield instructions that wait while keepWaiting is true.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -90,15 +85,6 @@ namespace UnityEngine
         {
             get { return m_IsDone; }
         }
-
-        public float progress
-        {
-            get { return m_IsDone ? 1f : 0f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         public event System.Action<AsyncOperation> completed;
 

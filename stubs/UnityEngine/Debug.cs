@@ -28,11 +28,6 @@ namespace UnityEngine
             Write(LogType.Log, message, context);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(LogType.Log, string.Format(format, args), null);
-        }
-
         public static void LogWarning(object message)
         {
             Write(LogType.Warning, message, null);
@@ -43,11 +38,6 @@ namespace UnityEngine
             Write(LogType.Warning, message, context);
         }
 
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write(LogType.Warning, string.Format(format, args), null);
-        }
-
         public static void LogError(object message)
         {
             Write(LogType.Error, message, null);
@@ -56,11 +46,6 @@ namespace UnityEngine
         public static void LogError(object message, Object context)
         {
             Write(LogType.Error, message, context);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write(LogType.Error, string.Format(format, args), null);
         }
 
         public static void LogException(Exception exception)
@@ -76,43 +61,6 @@ namespace UnityEngine
             }
             string condition = exception.GetType().Name + ": " + exception.Message;
             Emit(LogType.Exception, condition, exception.StackTrace ?? string.Empty);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, "Assertion failed", null);
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, message, null);
-            }
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f)
-        {
-        }
-
-        public static bool isDebugBuild
-        {
-            get { return true; }
         }
 
         private static void Write(LogType a_Type, object a_Message, Object a_Context)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -15,13 +16,6 @@ namespace UnityEngine
     {
         /// <summary>Unscaled seconds one frame lasts.</summary>
         public static float FrameTime = 1f / 60f;
-
-        /// <summary>
-        /// When true (default false), each frame runs Physics2D.Simulate(Time.fixedDeltaTime) after
-        /// FixedUpdate while Physics2D.autoSimulation is on. Off by default: the stand-in physics has no
-        /// contacts, so dynamic bodies would fall through everything.
-        /// </summary>
-        public static bool SimulatePhysics;
 
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested;
@@ -84,10 +78,6 @@ namespace UnityEngine
             {
                 Time.s_InFixedStep = true;
                 CallOnAll("FixedUpdate");
-                if (SimulatePhysics && Physics2D.autoSimulation)
-                {
-                    Physics2D.Simulate(Time.fixedDeltaTime);
-                }
                 Time.s_InFixedStep = false;
             }
             CallOnAll("Update");
@@ -144,6 +134,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sends a message to every active GameObject in the scenes, as Unity does for application events.</summary>
+        public static void SendToAll(string a_Message, object a_Argument = null)
+        {
+            foreach (GameObject go in LiveGameObjects().ToArray())
+            {
+                if (go.activeInHierarchy)
+                {
+                    Send(go, a_Message, a_Argument);
+                }
+            }
+        }
+
         /// <summary>
         /// Creates an empty prefab root: a GameObject in no scene whose scripts (and those of children
         /// parented under it) get no messages; Instantiate makes live copies. Parent children first, then
@@ -167,21 +169,6 @@ namespace UnityEngine
             if (wasActive)
             {
                 HierarchyActiveChanged(a_Root, false);
-            }
-        }
-
-        /// <summary>
-        /// Sends a message (e.g. "OnApplicationFocus", "OnApplicationQuit") to every enabled MonoBehaviour
-        /// on every active GameObject in the scenes, as Unity does for application events.
-        /// </summary>
-        public static void SendToAll(string a_Message, object a_Argument = null)
-        {
-            foreach (GameObject go in LiveGameObjects())
-            {
-                if (go.activeInHierarchy)
-                {
-                    Send(go, a_Message, a_Argument);
-                }
             }
         }
 
@@ -719,17 +706,6 @@ namespace UnityEngine
             if (a_Coroutine.m_Child != null)
             {
                 StopCoroutine(a_Coroutine.m_Child);
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour a_Owner, IEnumerator a_Routine)
-        {
-            foreach (Coroutine coroutine in s_Coroutines.ToArray())
-            {
-                if (coroutine.m_Owner == a_Owner && coroutine.m_Routine == a_Routine)
-                {
-                    StopCoroutine(coroutine);
-                }
             }
         }
 

@@ -27,14 +27,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         internal GameObject(string a_Name, bool a_Register)
         {
             m_Name = a_Name ?? string.Empty;
@@ -74,11 +66,6 @@ namespace UnityEngine
         }
 
         public bool isStatic { get; set; }
-
-        public Scene scene
-        {
-            get { return new Scene(RootObject.m_Scene); }
-        }
 
         internal GameObject RootObject
         {
@@ -257,13 +244,6 @@ namespace UnityEngine
             CollectOwn(typeof(T), results);
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            CollectOwn(type, result);
-            return result.ToArray();
-        }
-
         private void CollectOwn<T>(Type a_Type, List<T> a_Results)
         {
             foreach (Component component in m_Components)
@@ -319,19 +299,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            CollectInChildren(typeof(T), includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> result = new List<Component>();
-            CollectInChildren(type, includeInactive, result);
-            return result.ToArray();
-        }
-
         private void CollectInChildren<T>(Type a_Type, bool a_IncludeInactive, List<T> a_Results)
         {
             if (!a_IncludeInactive && !activeInHierarchy)
@@ -371,20 +338,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> result = new List<T>();
-            for (Transform current = m_Transform; current != null; current = current.m_Parent)
-            {
-                GameObject go = current.m_GameObject;
-                if (includeInactive || go.activeInHierarchy)
-                {
-                    go.CollectOwn(typeof(T), result);
-                }
-            }
-            return result.ToArray();
         }
 
         // ---- Static ----

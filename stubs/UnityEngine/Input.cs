@@ -48,13 +48,7 @@ namespace UnityEngine
             s_JoystickNames = a_Names == null ? new string[0] : (string[])a_Names.Clone();
         }
 
-        /// <summary>Sets mousePosition (screen pixels).</summary>
-        public static void SetMousePosition(Vector3 a_Position)
-        {
-            mousePosition = a_Position;
-        }
-
-        /// <summary>Releases every key, clears axes, joystick names and the mouse position.</summary>
+        /// <summary>Releases every key, clears axes and joystick names.</summary>
         public static void ResetAll()
         {
             s_Held.Clear();
@@ -62,7 +56,6 @@ namespace UnityEngine
             s_Up.Clear();
             s_Axes.Clear();
             s_JoystickNames = new string[0];
-            mousePosition = Vector3.zero;
         }
 
         /// <summary>End of frame: down/up flags are cleared.</summary>
@@ -73,18 +66,6 @@ namespace UnityEngine
         }
 
         // ---- Unity API ----
-
-        public static Vector3 mousePosition { get; private set; }
-
-        public static bool anyKey
-        {
-            get { return s_Held.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return s_Down.Count > 0; }
-        }
 
         public static bool GetKey(KeyCode key)
         {
@@ -101,36 +82,6 @@ namespace UnityEngine
             return s_Up.Contains(key);
         }
 
-        public static bool GetKey(string name)
-        {
-            return GetKey(KeyFromName(name));
-        }
-
-        public static bool GetKeyDown(string name)
-        {
-            return GetKeyDown(KeyFromName(name));
-        }
-
-        public static bool GetKeyUp(string name)
-        {
-            return GetKeyUp(KeyFromName(name));
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return GetKey(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
-        }
-
         public static float GetAxis(string axisName)
         {
             float value;
@@ -145,38 +96,6 @@ namespace UnityEngine
         public static string[] GetJoystickNames()
         {
             return (string[])s_JoystickNames.Clone();
-        }
-
-        /// <summary>Unity's key names: "a", "1", "space", "left shift", "up", "[1]", "mouse 0", "joystick 1 button 0"...</summary>
-        private static KeyCode KeyFromName(string a_Name)
-        {
-            string name = (a_Name ?? string.Empty).Trim().ToLowerInvariant();
-            KeyCode key;
-            switch (name)
-            {
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "enter": return KeyCode.KeypadEnter;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right ctrl": return KeyCode.RightControl;
-                case "left cmd": return KeyCode.LeftCommand;
-                case "right cmd": return KeyCode.RightCommand;
-            }
-            if (name.Length == 1 && char.IsDigit(name[0]))
-            {
-                return KeyCode.Alpha0 + (name[0] - '0');
-            }
-            if (name.Length == 3 && name[0] == '[' && name[2] == ']' && char.IsDigit(name[1]))
-            {
-                return KeyCode.Keypad0 + (name[1] - '0');
-            }
-            if (name.Length > 0 && Enum.TryParse(name.Replace(" ", string.Empty), true, out key) && !char.IsDigit(name[0]))
-            {
-                return key;
-            }
-            throw new ArgumentException("Input Key named: " + a_Name + " is unknown");
         }
     }
 }

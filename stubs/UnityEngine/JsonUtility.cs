@@ -17,11 +17,6 @@ namespace UnityEngine
     /// </summary>
     public static class JsonUtility
     {
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
         public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null)
@@ -37,33 +32,6 @@ namespace UnityEngine
                 }
                 return Encoding.UTF8.GetString(stream.ToArray());
             }
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (type == null)
-            {
-                throw new ArgumentNullException("type");
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            }
-            object instance = Serialization.CreateInstance(type);
-            if (string.IsNullOrWhiteSpace(json))
-            {
-                return instance;
-            }
-            using (JsonDocument document = JsonDocument.Parse(json))
-            {
-                Populate(instance, document.RootElement, 0);
-            }
-            return instance;
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)

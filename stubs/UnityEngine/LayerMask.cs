@@ -25,8 +25,6 @@ namespace UnityEngine
             { "PointerRegion", 13 },
         };
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
         public static implicit operator LayerMask(int intVal)
@@ -45,33 +43,6 @@ namespace UnityEngine
                 return layer;
             }
             return -1;
-        }
-
-        /// <summary>The name of a layer number, or "" when it has none.</summary>
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> pair in s_Layers)
-            {
-                if (pair.Value == layer)
-                {
-                    return pair.Key;
-                }
-            }
-            return string.Empty;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
         }
     }
 }

@@ -31,33 +31,10 @@ namespace UnityEngine
 
         public static void EnableKeyword(string keyword) { s_GlobalKeywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { s_GlobalKeywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return s_GlobalKeywords.Contains(keyword); }
 
         public static void SetGlobalFloat(string name, float value) { s_GlobalFloats[name] = value; }
-        public static float GetGlobalFloat(string name)
-        {
-            float value;
-            return s_GlobalFloats.TryGetValue(name, out value) ? value : 0f;
-        }
-
-        public static void SetGlobalColor(string name, Color value) { s_GlobalColors[name] = value; }
-        public static Color GetGlobalColor(string name)
-        {
-            Color value;
-            return s_GlobalColors.TryGetValue(name, out value) ? value : Color.clear;
-        }
 
         public static void SetGlobalTexture(string name, Texture value) { s_GlobalTextures[name] = value; }
-        public static Texture GetGlobalTexture(string name)
-        {
-            Texture value;
-            return s_GlobalTextures.TryGetValue(name, out value) ? value : null;
-        }
-
-        public static int PropertyToID(string name)
-        {
-            return name == null ? 0 : name.GetHashCode();
-        }
 
         /// <summary>Clears the global keywords and values (for resets between runs).</summary>
         internal static void ResetGlobals()
@@ -120,12 +97,6 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         /// <summary>True when the property has been given a value (the host declares a material's properties by setting them).</summary>
         public bool HasProperty(string name)
         {
@@ -139,9 +110,6 @@ namespace UnityEngine
             return m_Floats.TryGetValue(name, out value) ? value : 0f;
         }
 
-        public void SetInt(string name, int value) { m_Floats[name] = value; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
-
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
         public Color GetColor(string name)
         {
@@ -154,48 +122,8 @@ namespace UnityEngine
         }
 
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-        public Texture GetTexture(string name)
-        {
-            Texture value;
-            return m_Textures.TryGetValue(name, out value) ? value : null;
-        }
 
         public void EnableKeyword(string keyword) { m_Keywords[keyword] = true; }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.ContainsKey(keyword); }
-
-        public string[] shaderKeywords
-        {
-            get { return new List<string>(m_Keywords.Keys).ToArray(); }
-            set
-            {
-                m_Keywords.Clear();
-                if (value != null)
-                {
-                    foreach (string keyword in value)
-                    {
-                        m_Keywords[keyword] = true;
-                    }
-                }
-            }
-        }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            Material copy = new Material(mat);
-            foreach (KeyValuePair<string, float> pair in copy.m_Floats)
-            {
-                m_Floats[pair.Key] = pair.Value;
-            }
-            foreach (KeyValuePair<string, Color> pair in copy.m_Colors)
-            {
-                m_Colors[pair.Key] = pair.Value;
-            }
-            foreach (KeyValuePair<string, Texture> pair in copy.m_Textures)
-            {
-                m_Textures[pair.Key] = pair.Value;
-            }
-            shaderKeywords = copy.shaderKeywords;
-        }
     }
 }

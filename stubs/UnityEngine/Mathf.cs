@@ -6,8 +6,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI * 2f / 360f;
         public const float Rad2Deg = 1f / Deg2Rad;
         /// <summary>The smallest positive float (like Unity's, which is float.Epsilon off consoles).</summary>
@@ -15,21 +13,12 @@ namespace UnityEngine
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Tan(float f) { return (float)Math.Tan(f); }
-        public static float Asin(float f) { return (float)Math.Asin(f); }
         public static float Acos(float f) { return (float)Math.Acos(f); }
-        public static float Atan(float f) { return (float)Math.Atan(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int value) { return Math.Abs(value); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Exp(float power) { return (float)Math.Exp(power); }
-        public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-        public static float Log(float f) { return (float)Math.Log(f); }
-        public static float Log10(float f) { return (float)Math.Log10(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-        public static float Floor(float f) { return (float)Math.Floor(f); }
         /// <summary>Rounds to the nearest integer; halves go to the even one (like Unity).</summary>
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
@@ -43,74 +32,6 @@ namespace UnityEngine
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
-
-        public static float Min(params float[] values)
-        {
-            if (values.Length == 0)
-            {
-                return 0f;
-            }
-            float result = values[0];
-            for (int i = 1; i < values.Length; ++i)
-            {
-                if (values[i] < result)
-                {
-                    result = values[i];
-                }
-            }
-            return result;
-        }
-
-        public static int Min(params int[] values)
-        {
-            if (values.Length == 0)
-            {
-                return 0;
-            }
-            int result = values[0];
-            for (int i = 1; i < values.Length; ++i)
-            {
-                if (values[i] < result)
-                {
-                    result = values[i];
-                }
-            }
-            return result;
-        }
-
-        public static float Max(params float[] values)
-        {
-            if (values.Length == 0)
-            {
-                return 0f;
-            }
-            float result = values[0];
-            for (int i = 1; i < values.Length; ++i)
-            {
-                if (values[i] > result)
-                {
-                    result = values[i];
-                }
-            }
-            return result;
-        }
-
-        public static int Max(params int[] values)
-        {
-            if (values.Length == 0)
-            {
-                return 0;
-            }
-            int result = values[0];
-            for (int i = 1; i < values.Length; ++i)
-            {
-                if (values[i] > result)
-                {
-                    result = values[i];
-                }
-            }
-            return result;
-        }
 
         public static float Clamp(float value, float min, float max)
         {
@@ -154,12 +75,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
 
-        /// <summary>Lerp between angles in degrees, the short way round.</summary>
-        public static float LerpAngle(float a, float b, float t)
-        {
-            return a + DeltaAngle(a, b) * Clamp01(t);
-        }
-
         /// <summary>Where value lies between a and b, clamped to 0..1; 0 when a equals b.</summary>
         public static float InverseLerp(float a, float b, float value)
         {
@@ -179,33 +94,10 @@ namespace UnityEngine
             return current + Sign(target - current) * maxDelta;
         }
 
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float delta = DeltaAngle(current, target);
-            if (-maxDelta < delta && delta < maxDelta)
-            {
-                return target;
-            }
-            return MoveTowards(current, current + delta, maxDelta);
-        }
-
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
-
         /// <summary>Loops t into [0, length).</summary>
         public static float Repeat(float t, float length)
         {
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
         }
 
         /// <summary>Shortest difference from current to target in degrees, in [-180, 180].</summary>
@@ -217,17 +109,6 @@ namespace UnityEngine
                 delta -= 360f;
             }
             return delta;
-        }
-
-        /// <summary>True when the floats are equal within a small relative tolerance.</summary>
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-        }
-
-        public static bool IsPowerOfTwo(int value)
-        {
-            return value > 0 && (value & (value - 1)) == 0;
         }
 
         /// <summary>Critically damped spring: moves current towards target, smoothTime being about the time to reach it.</summary>
@@ -252,31 +133,11 @@ namespace UnityEngine
             return output;
         }
 
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-        }
-
         /// <summary>SmoothDamp between angles in degrees, the short way round.</summary>
         public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             target = current + DeltaAngle(current, target);
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-        }
-
-        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
-        {
-            return SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
         }
 
         // Gradient noise: a fixed permutation of 0..255 (shuffled once with a fixed seed), repeated.

@@ -24,8 +24,6 @@ namespace UnityEngine
         public float m23;
         public float m33;
 
-        public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
         public static Matrix4x4 identity
         {
             get
@@ -130,146 +128,6 @@ namespace UnityEngine
             return m;
         }
 
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            return TRS(vector, Quaternion.identity, Vector3.one);
-        }
-
-        public static Matrix4x4 Rotate(Quaternion q)
-        {
-            return TRS(Vector3.zero, q, Vector3.one);
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            return TRS(Vector3.zero, Quaternion.identity, vector);
-        }
-
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            this = TRS(pos, q, s);
-        }
-
-        public bool isIdentity { get { return Equals(identity); } }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 result = new Matrix4x4();
-                for (int row = 0; row < 4; ++row)
-                {
-                    for (int column = 0; column < 4; ++column)
-                    {
-                        result[row, column] = this[column, row];
-                    }
-                }
-                return result;
-            }
-        }
-
-        public float determinant
-        {
-            get
-            {
-                float[] inverse;
-                return Invert(out inverse);
-            }
-        }
-
-        /// <summary>The inverse matrix; the zero matrix when it is singular.</summary>
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                float[] cofactors;
-                float det = Invert(out cofactors);
-                Matrix4x4 result = new Matrix4x4();
-                if (det == 0f)
-                {
-                    return result;
-                }
-                float invDet = 1f / det;
-                for (int i = 0; i < 16; ++i)
-                {
-                    result[i] = cofactors[i] * invDet;
-                }
-                return result;
-            }
-        }
-
-        /// <summary>Computes the adjugate (in column-major order) and returns the determinant.</summary>
-        private float Invert(out float[] a_Adjugate)
-        {
-            float[] m = new float[16];
-            for (int i = 0; i < 16; ++i)
-            {
-                m[i] = this[i];
-            }
-            float[] inv = new float[16];
-            inv[0] = m[5] * m[10] * m[15] - m[5] * m[11] * m[14] - m[9] * m[6] * m[15] + m[9] * m[7] * m[14] + m[13] * m[6] * m[11] - m[13] * m[7] * m[10];
-            inv[4] = -m[4] * m[10] * m[15] + m[4] * m[11] * m[14] + m[8] * m[6] * m[15] - m[8] * m[7] * m[14] - m[12] * m[6] * m[11] + m[12] * m[7] * m[10];
-            inv[8] = m[4] * m[9] * m[15] - m[4] * m[11] * m[13] - m[8] * m[5] * m[15] + m[8] * m[7] * m[13] + m[12] * m[5] * m[11] - m[12] * m[7] * m[9];
-            inv[12] = -m[4] * m[9] * m[14] + m[4] * m[10] * m[13] + m[8] * m[5] * m[14] - m[8] * m[6] * m[13] - m[12] * m[5] * m[10] + m[12] * m[6] * m[9];
-            inv[1] = -m[1] * m[10] * m[15] + m[1] * m[11] * m[14] + m[9] * m[2] * m[15] - m[9] * m[3] * m[14] - m[13] * m[2] * m[11] + m[13] * m[3] * m[10];
-            inv[5] = m[0] * m[10] * m[15] - m[0] * m[11] * m[14] - m[8] * m[2] * m[15] + m[8] * m[3] * m[14] + m[12] * m[2] * m[11] - m[12] * m[3] * m[10];
-            inv[9] = -m[0] * m[9] * m[15] + m[0] * m[11] * m[13] + m[8] * m[1] * m[15] - m[8] * m[3] * m[13] - m[12] * m[1] * m[11] + m[12] * m[3] * m[9];
-            inv[13] = m[0] * m[9] * m[14] - m[0] * m[10] * m[13] - m[8] * m[1] * m[14] + m[8] * m[2] * m[13] + m[12] * m[1] * m[10] - m[12] * m[2] * m[9];
-            inv[2] = m[1] * m[6] * m[15] - m[1] * m[7] * m[14] - m[5] * m[2] * m[15] + m[5] * m[3] * m[14] + m[13] * m[2] * m[7] - m[13] * m[3] * m[6];
-            inv[6] = -m[0] * m[6] * m[15] + m[0] * m[7] * m[14] + m[4] * m[2] * m[15] - m[4] * m[3] * m[14] - m[12] * m[2] * m[7] + m[12] * m[3] * m[6];
-            inv[10] = m[0] * m[5] * m[15] - m[0] * m[7] * m[13] - m[4] * m[1] * m[15] + m[4] * m[3] * m[13] + m[12] * m[1] * m[7] - m[12] * m[3] * m[5];
-            inv[14] = -m[0] * m[5] * m[14] + m[0] * m[6] * m[13] + m[4] * m[1] * m[14] - m[4] * m[2] * m[13] - m[12] * m[1] * m[6] + m[12] * m[2] * m[5];
-            inv[3] = -m[1] * m[6] * m[11] + m[1] * m[7] * m[10] + m[5] * m[2] * m[11] - m[5] * m[3] * m[10] - m[9] * m[2] * m[7] + m[9] * m[3] * m[6];
-            inv[7] = m[0] * m[6] * m[11] - m[0] * m[7] * m[10] - m[4] * m[2] * m[11] + m[4] * m[3] * m[10] + m[8] * m[2] * m[7] - m[8] * m[3] * m[6];
-            inv[11] = -m[0] * m[5] * m[11] + m[0] * m[7] * m[9] + m[4] * m[1] * m[11] - m[4] * m[3] * m[9] - m[8] * m[1] * m[7] + m[8] * m[3] * m[5];
-            inv[15] = m[0] * m[5] * m[10] - m[0] * m[6] * m[9] - m[4] * m[1] * m[10] + m[4] * m[2] * m[9] + m[8] * m[1] * m[6] - m[8] * m[2] * m[5];
-            a_Adjugate = inv;
-            return m[0] * inv[0] + m[1] * inv[4] + m[2] * inv[8] + m[3] * inv[12];
-        }
-
-        public static Matrix4x4 Inverse(Matrix4x4 m)
-        {
-            return m.inverse;
-        }
-
-        public static Matrix4x4 Transpose(Matrix4x4 m)
-        {
-            return m.transpose;
-        }
-
-        /// <summary>The translation part.</summary>
-        public Vector3 GetPosition()
-        {
-            return new Vector3(m03, m13, m23);
-        }
-
-        /// <summary>The scale of each axis (lengths of the first three columns).</summary>
-        public Vector3 lossyScale
-        {
-            get
-            {
-                return new Vector3(
-                    new Vector3(m00, m10, m20).magnitude,
-                    new Vector3(m01, m11, m21).magnitude,
-                    new Vector3(m02, m12, m22).magnitude);
-            }
-        }
-
-        /// <summary>Transforms a position with the full matrix, dividing by w.</summary>
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            float x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            float y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            float z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            if (w != 0f && w != 1f)
-            {
-                float invW = 1f / w;
-                return new Vector3(x * invW, y * invW, z * invW);
-            }
-            return new Vector3(x, y, z);
-        }
-
         /// <summary>Transforms a position by the affine part (no projection).</summary>
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
@@ -277,15 +135,6 @@ namespace UnityEngine
                 m00 * point.x + m01 * point.y + m02 * point.z + m03,
                 m10 * point.x + m11 * point.y + m12 * point.z + m13,
                 m20 * point.x + m21 * point.y + m22 * point.z + m23);
-        }
-
-        /// <summary>Transforms a direction (no translation).</summary>
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            return new Vector3(
-                m00 * vector.x + m01 * vector.y + m02 * vector.z,
-                m10 * vector.x + m11 * vector.y + m12 * vector.z,
-                m20 * vector.x + m21 * vector.y + m22 * vector.z);
         }
 
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)

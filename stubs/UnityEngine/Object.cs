@@ -139,11 +139,6 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Cloner.Instantiate(original, null, false, true, position, rotation);
@@ -152,26 +147,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, true, position, rotation);
         }
 
         // ---- Destroy ----
@@ -225,16 +200,6 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T), false);
         }
 
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T), includeInactive);
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectOfType(type, false);
-        }
-
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
             foreach (Object found in Engine.FindObjects(type, includeInactive))
@@ -257,11 +222,6 @@ namespace UnityEngine
                 result.Add((T)found);
             }
             return result.ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindObjects(type, false)).ToArray();
         }
     }
 }

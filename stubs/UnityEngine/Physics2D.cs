@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Physics2D queries (point, circle and ray tests against the shapes of active enabled colliders, layer masks respected), a plain integration step, and RaycastHit2D, Collision2D, ContactPoint2D, Physics (3D gravity only).
+// Stand-in for the Unity engine (UnityEngine): Physics2D queries (point, circle and ray tests against the shapes of active enabled colliders, layer masks respected), and RaycastHit2D, Collision2D, Physics (3D gravity only).
 using System;
 using System.Collections.Generic;
 
@@ -11,21 +11,13 @@ namespace UnityEngine
         internal RaycastHit2D(Collider2D a_Collider, Vector2 a_Point, Vector2 a_Normal, float a_Distance, float a_Fraction)
         {
             m_Collider = a_Collider;
-            point = a_Point;
             normal = a_Normal;
             distance = a_Distance;
-            fraction = a_Fraction;
-            centroid = a_Point;
         }
 
         public Collider2D collider { get { return m_Collider; } }
-        public Rigidbody2D rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
-        public Vector2 centroid { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
 
         /// <summary>True when something was hit.</summary>
         public static implicit operator bool(RaycastHit2D hit)
@@ -34,62 +26,17 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint2D
-    {
-        public ContactPoint2D(Vector2 a_Point, Vector2 a_Normal, Collider2D a_Collider, Collider2D a_OtherCollider)
-        {
-            point = a_Point;
-            normal = a_Normal;
-            collider = a_Collider;
-            otherCollider = a_OtherCollider;
-            separation = 0f;
-        }
-
-        public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public float separation { get; set; }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider != null ? otherCollider.attachedRigidbody : null; } }
-    }
-
     /// <summary>What a collision message carries; nothing makes them here but the host, which builds them with the constructor.</summary>
     public class Collision2D
     {
         public Collision2D()
         {
-            contacts = new ContactPoint2D[0];
-        }
-
-        /// <summary>A collision seen from a_OtherCollider's side: a_Collider is the one hit.</summary>
-        public Collision2D(Collider2D a_Collider, Collider2D a_OtherCollider, Vector2 a_RelativeVelocity)
-            : this()
-        {
-            collider = a_Collider;
-            otherCollider = a_OtherCollider;
-            relativeVelocity = a_RelativeVelocity;
         }
 
         /// <summary>The other collider.</summary>
         public Collider2D collider { get; set; }
 
-        /// <summary>This object's collider.</summary>
-        public Collider2D otherCollider { get; set; }
-
         public Vector2 relativeVelocity { get; set; }
-        public bool enabled { get; set; } = true;
-        public ContactPoint2D[] contacts { get; set; }
-        public int contactCount { get { return contacts != null ? contacts.Length : 0; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider != null ? otherCollider.attachedRigidbody : null; } }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-
-        public ContactPoint2D GetContact(int index)
-        {
-            return contacts[index];
-        }
     }
 
     public static class Physics
@@ -101,7 +48,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
         public static bool autoSimulation { get; set; } = true;
@@ -180,18 +126,6 @@ namespace UnityEngine
             return Candidates(layerMask, minDepth, maxDepth).FindAll(c => c.ContainsWorldPoint(point)).ToArray();
         }
 
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            foreach (Collider2D collider in Candidates(layerMask, minDepth, maxDepth))
-            {
-                if (collider.OverlapsCircle(point, radius))
-                {
-                    return collider;
-                }
-            }
-            return null;
-        }
-
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             return Candidates(layerMask, minDepth, maxDepth).FindAll(c => c.OverlapsCircle(point, radius)).ToArray();
@@ -237,66 +171,6 @@ namespace UnityEngine
         {
             RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth);
             return hits.Length > 0 ? hits[0] : new RaycastHit2D();
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Raycast(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
-        }
-
-        /// <summary>Whether the two shapes overlap (a sampled test: a corner or outline point of one inside the other, or crossing outlines).</summary>
-        public static bool IsTouching(Collider2D collider1, Collider2D collider2)
-        {
-            if (collider1 == null || collider2 == null || collider1 == collider2)
-            {
-                return false;
-            }
-            List<Vector2[]> outline1 = collider1.WorldSegments();
-            List<Vector2[]> outline2 = collider2.WorldSegments();
-            foreach (Vector2[] segment in outline1)
-            {
-                if (collider2.ContainsWorldPoint(segment[0]))
-                {
-                    return true;
-                }
-            }
-            foreach (Vector2[] segment in outline2)
-            {
-                if (collider1.ContainsWorldPoint(segment[0]))
-                {
-                    return true;
-                }
-            }
-            foreach (Vector2[] a in outline1)
-            {
-                foreach (Vector2[] b in outline2)
-                {
-                    float unused;
-                    Vector2 direction = a[1] - a[0];
-                    float length = direction.magnitude;
-                    if (length > 0f && RaySegment(a[0], direction / length, b[0], b[1], out unused) && unused <= length)
-                    {
-                        return true;
-                    }
-                }
-            }
-            return false;
-        }
-
-        /// <summary>
-        /// One plain physics step for every simulated body: gravity, forces (and ConstantForce2D) and drag
-        /// into velocity, velocity into the transform. No collisions, contacts or joints.
-        /// </summary>
-        public static bool Simulate(float step)
-        {
-            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
-            {
-                if (body != null)
-                {
-                    body.Step(step, gravity);
-                }
-            }
-            return true;
         }
 
         internal static Vector2 ClosestOnSegment(Vector2 a_Point, Vector2 a_Start, Vector2 a_End)

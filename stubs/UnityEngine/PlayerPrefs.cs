@@ -145,36 +145,11 @@ namespace UnityEngine
             Save();
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             EnsureLoaded();
             int value;
             return s_Ints.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            EnsureLoaded();
-            RemoveEverywhere(key);
-            s_Floats[key] = value;
-            Save();
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            EnsureLoaded();
-            float value;
-            return s_Floats.TryGetValue(key, out value) ? value : defaultValue;
         }
 
         public static void SetString(string key, string value)
@@ -183,11 +158,6 @@ namespace UnityEngine
             RemoveEverywhere(key);
             s_Strings[key] = value ?? string.Empty;
             Save();
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, string.Empty);
         }
 
         public static string GetString(string key, string defaultValue)
@@ -207,15 +177,6 @@ namespace UnityEngine
         {
             EnsureLoaded();
             RemoveEverywhere(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            EnsureLoaded();
-            s_Ints.Clear();
-            s_Floats.Clear();
-            s_Strings.Clear();
             Save();
         }
     }

@@ -24,14 +24,6 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public void Set(float newX, float newY, float newZ, float newW)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-            w = newW;
-        }
-
         /// <summary>Rotation by z degrees about Z, then x about X, then y about Y (Unity's order).</summary>
         public static Quaternion Euler(float x, float y, float z)
         {
@@ -108,85 +100,6 @@ namespace UnityEngine
             return new Quaternion(unit.x * s, unit.y * s, unit.z * s, (float)Math.Cos(half));
         }
 
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            if (q.w < 0f)
-            {
-                q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            }
-            angle = 2f * (float)Math.Acos(Math.Min(1f, q.w)) * Mathf.Rad2Deg;
-            float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-            axis = s < 0.0001f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-        }
-
-        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            Vector3 from = fromDirection.normalized;
-            Vector3 to = toDirection.normalized;
-            float dot = Vector3.Dot(from, to);
-            if (dot < -0.999999f)
-            {
-                Vector3 axis = Vector3.Cross(Vector3.right, from);
-                if (axis.sqrMagnitude < 0.000001f)
-                {
-                    axis = Vector3.Cross(Vector3.up, from);
-                }
-                return AngleAxis(180f, axis);
-            }
-            Vector3 cross = Vector3.Cross(from, to);
-            return Normalize(new Quaternion(cross.x, cross.y, cross.z, 1f + dot));
-        }
-
-        /// <summary>Rotation whose forward (Z) looks along forward and whose up is as close to upwards as possible.</summary>
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-        {
-            Vector3 f = forward.normalized;
-            if (f.sqrMagnitude == 0f)
-            {
-                return identity;
-            }
-            Vector3 r = Vector3.Cross(upwards, f).normalized;
-            if (r.sqrMagnitude == 0f)
-            {
-                return FromToRotation(Vector3.forward, f);
-            }
-            Vector3 u = Vector3.Cross(f, r);
-            return FromMatrix(r.x, u.x, f.x, r.y, u.y, f.y, r.z, u.z, f.z);
-        }
-
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
-        internal static Quaternion FromMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)
-        {
-            float trace = m00 + m11 + m22;
-            Quaternion q;
-            if (trace > 0f)
-            {
-                float s = (float)Math.Sqrt(trace + 1f) * 2f;
-                q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
-            }
-            else if (m00 > m11 && m00 > m22)
-            {
-                float s = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
-                q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
-            }
-            else if (m11 > m22)
-            {
-                float s = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
-                q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
-            }
-            else
-            {
-                float s = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
-                q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
-            }
-            return Normalize(q);
-        }
-
         public static Quaternion Inverse(Quaternion rotation)
         {
             float sqr = Dot(rotation, rotation);
@@ -202,13 +115,6 @@ namespace UnityEngine
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
 
-        /// <summary>Angle in degrees between two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion Normalize(Quaternion q)
         {
             float length = (float)Math.Sqrt(Dot(q, q));
@@ -218,13 +124,6 @@ namespace UnityEngine
             }
             return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
         }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public Quaternion normalized { get { return Normalize(this); } }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
@@ -250,11 +149,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
         }
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
         public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0f)
@@ -266,16 +160,6 @@ namespace UnityEngine
                 a.y + (b.y - a.y) * t,
                 a.z + (b.z - a.z) * t,
                 a.w + (b.w - a.w) * t));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-            {
-                return to;
-            }
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

@@ -49,31 +49,5 @@ namespace UnityEngine
                 return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
             }
         }
-
-        /// <summary>A point inside the sphere of radius 1, spread evenly.</summary>
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                return onUnitSphere * (float)Math.Pow(s_Random.NextDouble(), 1.0 / 3.0);
-            }
-        }
-
-        /// <summary>A point on the sphere of radius 1.</summary>
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                double z = s_Random.NextDouble() * 2 - 1;
-                double angle = s_Random.NextDouble() * Math.PI * 2;
-                double r = Math.Sqrt(1 - z * z);
-                return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-            }
-        }
-
-        public static Quaternion rotation
-        {
-            get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-        }
     }
 }

@@ -20,13 +20,6 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-
-        /// <summary>True while enabled on an active object (nothing is really drawn).</summary>
-        public bool isVisible
-        {
-            get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; }
-        }
 
         /// <summary>The shared material; assigning it drops this renderer's own copy.</summary>
         public Material sharedMaterial
@@ -61,18 +54,6 @@ namespace UnityEngine
                 m_SharedMaterial = value;
                 m_MaterialInstanced = true;
             }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return m_SharedMaterial != null ? new Material[] { m_SharedMaterial } : new Material[0]; }
-            set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] materials
-        {
-            get { return new Material[] { material }; }
-            set { material = value != null && value.Length > 0 ? value[0] : null; }
         }
 
         internal virtual string DefaultShaderName
@@ -128,24 +109,6 @@ namespace UnityEngine
         public bool flipY { get; set; }
         public SpriteDrawMode drawMode { get; set; }
 
-        /// <summary>Drawn size for sliced or tiled drawing: the sprite's size until set.</summary>
-        public Vector2 size
-        {
-            get
-            {
-                if (!m_SizeSet && sprite != null)
-                {
-                    return sprite.bounds.size;
-                }
-                return m_Size;
-            }
-            set
-            {
-                m_Size = value;
-                m_SizeSet = true;
-            }
-        }
-
         internal override string DefaultShaderName
         {
             get { return "Sprites/Default"; }
@@ -184,13 +147,10 @@ namespace UnityEngine
     {
         private readonly List<Vector3> m_Positions = new List<Vector3>();
         private Gradient m_ColorGradient = new Gradient();
-        private AnimationCurve m_WidthCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
 
         public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
         public int numCapVertices { get; set; }
         public int numCornerVertices { get; set; }
-        public float widthMultiplier { get; set; } = 1f;
 
         /// <summary>Number of points; growing adds points at the origin, shrinking drops the last ones.</summary>
         public int positionCount
@@ -220,34 +180,6 @@ namespace UnityEngine
             m_Positions[index] = position;
         }
 
-        public Vector3 GetPosition(int index)
-        {
-            if (index < 0 || index >= m_Positions.Count)
-            {
-                return Vector3.zero;
-            }
-            return m_Positions[index];
-        }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            int count = Math.Min(positions.Length, m_Positions.Count);
-            for (int i = 0; i < count; ++i)
-            {
-                m_Positions[i] = positions[i];
-            }
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int count = Math.Min(positions.Length, m_Positions.Count);
-            for (int i = 0; i < count; ++i)
-            {
-                positions[i] = m_Positions[i];
-            }
-            return count;
-        }
-
         /// <summary>A copy of the colour gradient along the line; assigning stores a copy.</summary>
         public Gradient colorGradient
         {
@@ -274,30 +206,6 @@ namespace UnityEngine
             m_ColorGradient.SetKeys(
                 new GradientColorKey[] { new GradientColorKey(a_Start, 0f), new GradientColorKey(a_End, 1f) },
                 new GradientAlphaKey[] { new GradientAlphaKey(a_Start.a, 0f), new GradientAlphaKey(a_End.a, 1f) });
-        }
-
-        public AnimationCurve widthCurve
-        {
-            get { return m_WidthCurve; }
-            set { m_WidthCurve = value ?? AnimationCurve.Linear(0f, 1f, 1f, 1f); }
-        }
-
-        public float startWidth
-        {
-            get { return m_WidthCurve.Evaluate(0f) * widthMultiplier; }
-            set { SetWidths(value, endWidth); }
-        }
-
-        public float endWidth
-        {
-            get { return m_WidthCurve.Evaluate(1f) * widthMultiplier; }
-            set { SetWidths(startWidth, value); }
-        }
-
-        private void SetWidths(float a_Start, float a_End)
-        {
-            widthMultiplier = 1f;
-            m_WidthCurve = AnimationCurve.Linear(0f, a_Start, 1f, a_End);
         }
 
         internal override string DefaultShaderName

@@ -53,11 +53,6 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             string key = Normalize(path);
@@ -103,11 +98,6 @@ namespace UnityEngine
                 result.Add((T)asset);
             }
             return result.ToArray();
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
         }
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)
@@ -161,17 +151,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation operation = new AsyncOperation();
-            operation.Complete();
-            return operation;
         }
 
         /// <summary>The asset as a_Type: itself, its GameObject, or a component of it; else null.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Rigidbody2D and its enums (RigidbodyType2D, RigidbodyConstraints2D, CollisionDetectionMode2D, RigidbodyInterpolation2D, ForceMode2D). Holds velocities and forces; Physics2D.Simulate integrates them (no collisions).
+// Stand-in for the Unity engine (UnityEngine): Rigidbody2D and its enums (RigidbodyType2D, RigidbodyConstraints2D, CollisionDetectionMode2D, ForceMode2D). Holds velocities and forces and simulates nothing.
 using System;
 
 namespace UnityEngine
@@ -28,13 +28,6 @@ namespace UnityEngine
         Continuous = 1
     }
 
-    public enum RigidbodyInterpolation2D
-    {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2
-    }
-
     public enum ForceMode2D
     {
         Force = 0,
@@ -45,7 +38,6 @@ namespace UnityEngine
     {
         private float m_Mass = 1f;
         private float m_Inertia = -1f;
-        private bool m_Sleeping;
 
         /// <summary>Force and torque gathered since the last physics step.</summary>
         internal Vector2 m_Force;
@@ -57,14 +49,11 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
 
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public float gravityScale { get; set; } = 1f;
         public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints { get; set; }
         public CollisionDetectionMode2D collisionDetectionMode { get; set; }
-        public RigidbodyInterpolation2D interpolation { get; set; }
         public bool simulated { get; set; } = true;
-        public bool useAutoMass { get; set; }
         public Vector2 centerOfMass { get; set; }
 
         public float mass
@@ -80,35 +69,11 @@ namespace UnityEngine
             set { m_Inertia = value; }
         }
 
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public bool freezeRotation
-        {
-            get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
-            set
-            {
-                constraints = value
-                    ? constraints | RigidbodyConstraints2D.FreezeRotation
-                    : constraints & ~RigidbodyConstraints2D.FreezeRotation;
-            }
-        }
-
         /// <summary>The body's position: the transform's x, y.</summary>
         public Vector2 position
         {
             get { return transform.position; }
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
-        /// <summary>The body's angle in degrees: the transform's rotation about z.</summary>
-        public float rotation
-        {
-            get { return transform.eulerAngles.z; }
-            set { SetAngle(value); }
         }
 
         public Vector2 worldCenterOfMass
@@ -134,7 +99,6 @@ namespace UnityEngine
             {
                 return;
             }
-            m_Sleeping = false;
             if (mode == ForceMode2D.Impulse)
             {
                 velocity += force / m_Mass;
@@ -143,11 +107,6 @@ namespace UnityEngine
             {
                 m_Force += force;
             }
-        }
-
-        public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode = ForceMode2D.Force)
-        {
-            AddForce(transform.TransformDirection(relativeForce), mode);
         }
 
         /// <summary>A force at a world point: the force plus the torque it makes about the centre of mass.</summary>
@@ -166,7 +125,6 @@ namespace UnityEngine
             {
                 return;
             }
-            m_Sleeping = false;
             if (mode == ForceMode2D.Impulse)
             {
                 angularVelocity += torque / inertia;
@@ -187,85 +145,6 @@ namespace UnityEngine
         public void MoveRotation(float angle)
         {
             SetAngle(angle);
-        }
-
-        public void Sleep() { m_Sleeping = true; }
-        public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() { return m_Sleeping; }
-        public bool IsAwake() { return !m_Sleeping; }
-
-        public Vector2 GetPoint(Vector2 point)
-        {
-            return transform.InverseTransformPoint(point);
-        }
-
-        public Vector2 GetRelativePoint(Vector2 relativePoint)
-        {
-            return transform.TransformPoint(relativePoint);
-        }
-
-        public Vector2 GetPointVelocity(Vector2 point)
-        {
-            Vector2 arm = point - worldCenterOfMass;
-            float omega = angularVelocity * Mathf.Deg2Rad;
-            return velocity + new Vector2(-omega * arm.y, omega * arm.x);
-        }
-
-        /// <summary>One step of plain integration: gravity, forces and drag into velocity, velocity into the transform.</summary>
-        internal void Step(float a_DeltaTime, Vector2 a_Gravity)
-        {
-            if (!simulated || bodyType == RigidbodyType2D.Static || a_DeltaTime <= 0f)
-            {
-                m_Force = Vector2.zero;
-                m_Torque = 0f;
-                return;
-            }
-            if (bodyType == RigidbodyType2D.Dynamic && !m_Sleeping)
-            {
-                foreach (ConstantForce2D constant in GetComponents<ConstantForce2D>())
-                {
-                    if (constant.enabled)
-                    {
-                        m_Force += constant.force + (Vector2)transform.TransformDirection(constant.relativeForce);
-                        m_Torque += constant.torque;
-                    }
-                }
-                Vector2 v = velocity + (a_Gravity * gravityScale + m_Force / m_Mass) * a_DeltaTime;
-                v *= 1f / (1f + a_DeltaTime * drag);
-                float w = angularVelocity + m_Torque / inertia * a_DeltaTime;
-                w *= 1f / (1f + a_DeltaTime * angularDrag);
-                velocity = v;
-                angularVelocity = w;
-            }
-            m_Force = Vector2.zero;
-            m_Torque = 0f;
-            if (m_Sleeping)
-            {
-                return;
-            }
-            Vector2 move = velocity * a_DeltaTime;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0)
-            {
-                move.x = 0f;
-                velocity = new Vector2(0f, velocity.y);
-            }
-            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0)
-            {
-                move.y = 0f;
-                velocity = new Vector2(velocity.x, 0f);
-            }
-            if (move.x != 0f || move.y != 0f)
-            {
-                position += move;
-            }
-            if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0)
-            {
-                angularVelocity = 0f;
-            }
-            else if (angularVelocity != 0f)
-            {
-                SetAngle(rotation + angularVelocity * a_DeltaTime);
-            }
         }
     }
 }

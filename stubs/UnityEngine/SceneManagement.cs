@@ -18,7 +18,6 @@ namespace UnityEngine.SceneManagement
 
         internal readonly string m_Name;
         internal readonly int m_Handle;
-        internal bool m_IsLoaded = true;
 
         internal SceneData(string a_Name)
         {
@@ -45,26 +44,6 @@ namespace UnityEngine.SceneManagement
         public int handle
         {
             get { return m_Data != null ? m_Data.m_Handle : 0; }
-        }
-
-        public int buildIndex
-        {
-            get { return -1; }
-        }
-
-        public bool isLoaded
-        {
-            get { return m_Data != null && m_Data.m_IsLoaded; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Data != null;
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
         }
 
         public GameObject[] GetRootGameObjects()
@@ -112,7 +91,6 @@ namespace UnityEngine.SceneManagement
         private static SceneData s_Active = new SceneData("Untitled");
         private static SceneData s_Loading;
         internal static readonly SceneData DontDestroyOnLoadScene = new SceneData("DontDestroyOnLoad");
-        internal static double s_LevelLoadTime;
 
         static SceneManager()
         {
@@ -134,44 +112,9 @@ namespace UnityEngine.SceneManagement
             get { return s_Loading ?? s_Active; }
         }
 
-        public static int sceneCount
-        {
-            get { return s_Loaded.Count; }
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(s_Active);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            foreach (SceneData data in s_Loaded)
-            {
-                if (data.m_Handle == scene.handle)
-                {
-                    s_Active = data;
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(s_Loaded[index]);
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (SceneData data in s_Loaded)
-            {
-                if (data.m_Name == name)
-                {
-                    return new Scene(data);
-                }
-            }
-            return new Scene(null);
         }
 
         public static void LoadScene(string sceneName)
@@ -182,11 +125,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Queue(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -231,7 +169,6 @@ namespace UnityEngine.SceneManagement
                     {
                         Engine.DestroyNow(root);
                     }
-                    old.m_IsLoaded = false;
                     UnityAction<Scene> unloaded = sceneUnloaded;
                     if (unloaded != null)
                     {
@@ -245,7 +182,6 @@ namespace UnityEngine.SceneManagement
             if (a_Load.m_Mode == LoadSceneMode.Single)
             {
                 s_Active = scene;
-                s_LevelLoadTime = Time.s_Time;
             }
             SceneData previousLoading = s_Loading;
             s_Loading = scene;
@@ -277,7 +213,6 @@ namespace UnityEngine.SceneManagement
             s_Active = new SceneData("Untitled");
             s_Loaded.Add(s_Active);
             s_Loading = null;
-            s_LevelLoadTime = 0;
             sceneLoaded = null;
             sceneUnloaded = null;
         }

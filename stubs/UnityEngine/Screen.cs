@@ -14,14 +14,6 @@ namespace UnityEngine
         }
     }
 
-    public enum FullScreenMode
-    {
-        ExclusiveFullScreen = 0,
-        FullScreenWindow = 1,
-        MaximizedWindow = 2,
-        Windowed = 3
-    }
-
     /// <summary>The (imaginary) display: 1920 x 1080 at 60 Hz unless SetResolution changes it.</summary>
     public static class Screen
     {
@@ -38,14 +30,7 @@ namespace UnityEngine
             get { return s_Height; }
         }
 
-        public static float dpi
-        {
-            get { return 96f; }
-        }
-
         public static bool fullScreen { get; set; } = true;
-
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
 
         /// <summary>The desktop mode (1920 x 1080 @ 60Hz).</summary>
         public static Resolution currentResolution
@@ -73,19 +58,6 @@ namespace UnityEngine
             s_Width = 1920;
             s_Height = 1080;
             fullScreen = true;
-            fullScreenMode = FullScreenMode.FullScreenWindow;
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_Width = width;
-            s_Height = height;
-            fullScreen = fullscreen;
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-        {
-            SetResolution(width, height, fullscreen);
         }
     }
 

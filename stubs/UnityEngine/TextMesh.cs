@@ -16,21 +16,6 @@ namespace UnityEngine
         LowerRight = 8
     }
 
-    public enum TextAlignment
-    {
-        Left = 0,
-        Center = 1,
-        Right = 2
-    }
-
-    public enum FontStyle
-    {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
-    }
-
     /// <summary>A font asset: only its name and the names of the system fonts it stands for.</summary>
     public class Font : Object
     {
@@ -39,15 +24,7 @@ namespace UnityEngine
             fontNames = new string[0];
         }
 
-        public Font(string name)
-        {
-            this.name = name;
-            fontNames = new string[] { name };
-        }
-
         public string[] fontNames { get; set; }
-        public int fontSize { get; set; }
-        public Material material { get; set; }
     }
 
     public class TextMesh : Component
@@ -57,12 +34,6 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public float characterSize { get; set; } = 1f;
         public float lineSpacing { get; set; } = 1f;
-        public float offsetZ { get; set; }
-        public float tabSize { get; set; } = 4f;
-        public bool richText { get; set; } = true;
-        public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
-        public TextAlignment alignment { get; set; } = TextAlignment.Left;
-        public FontStyle fontStyle { get; set; }
         public Font font { get; set; }
     }
 }

@@ -22,21 +22,6 @@ namespace UnityEngine
         RGBAFloat = 20
     }
 
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
-    }
-
     public class Texture : Object
     {
         internal Color[] m_Pixels = new Color[0];
@@ -45,8 +30,6 @@ namespace UnityEngine
 
         public virtual int width { get { return m_Width; } set { ResizeBuffer(value, m_Height); } }
         public virtual int height { get { return m_Height; } set { ResizeBuffer(m_Width, value); } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 
         internal void ResizeBuffer(int a_Width, int a_Height)
         {
@@ -87,37 +70,9 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-            : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             ResizeBuffer(width, height);
-        }
-
-        public TextureFormat format { get; private set; }
-
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                Texture2D texture = new Texture2D(4, 4);
-                texture.Fill(Color.white);
-                return texture;
-            }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get
-            {
-                Texture2D texture = new Texture2D(4, 4);
-                texture.Fill(Color.black);
-                return texture;
-            }
         }
 
         /// <summary>The pixel at x, y (clamped to the edges).</summary>
@@ -126,28 +81,12 @@ namespace UnityEngine
             return PixelClamped(x, y);
         }
 
-        /// <summary>The pixel nearest to normalised coordinates u, v.</summary>
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return PixelClamped((int)(u * m_Width), (int)(v * m_Height));
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
             {
                 m_Pixels[y * m_Width + x] = color;
             }
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_Pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
         }
 
         /// <summary>Copies the area of RenderTexture.active (or the blank screen) into this texture at destX, destY.</summary>
@@ -169,19 +108,6 @@ namespace UnityEngine
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
         {
         }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            ResizeBuffer(width, height);
-            this.format = format;
-            return true;
-        }
-
-        public bool Resize(int width, int height)
-        {
-            ResizeBuffer(width, height);
-            return true;
-        }
     }
 
     public class RenderTexture : Texture
@@ -191,33 +117,7 @@ namespace UnityEngine
 
         public RenderTexture(int width, int height, int depth)
         {
-            this.depth = depth;
             ResizeBuffer(width, height);
-        }
-
-        public int depth { get; set; }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
-        }
-
-        public bool IsCreated()
-        {
-            return true;
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
         }
 
         internal void Clear(Color a_Color)
@@ -244,16 +144,6 @@ namespace UnityEngine
                     dest.m_Pixels[y * dest.width + x] = source.PixelClamped(sx, sy);
                 }
             }
-        }
-
-        public static void Blit(Texture source, RenderTexture dest)
-        {
-            Blit(source, dest, null);
-        }
-
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
-        {
-            Blit(source, dest, mat);
         }
     }
 }

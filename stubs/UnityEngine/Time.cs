@@ -8,7 +8,6 @@ namespace UnityEngine
         internal static double s_UnscaledTime;
         internal static bool s_InFixedStep;
         private static float s_DeltaTime = 1f / 60f;
-        private static float s_UnscaledDeltaTime = 1f / 60f;
         private static float s_TimeScale = 1f;
         private static int s_FrameCount;
 
@@ -16,16 +15,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return s_UnscaledDeltaTime; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return s_DeltaTime; }
         }
 
         /// <summary>Set each frame to Engine.FrameTime * timeScale (FixedUpdate runs once per frame).</summary>
@@ -43,36 +32,10 @@ namespace UnityEngine
             get { return s_FrameCount; }
         }
 
-        /// <summary>Scaled seconds at the start of the current frame.</summary>
-        public static float time
-        {
-            get { return (float)s_Time; }
-        }
-
-        public static double timeAsDouble
-        {
-            get { return s_Time; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)s_Time; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
-        }
-
         /// <summary>Simulated unscaled seconds since Engine.Reset (not the wall clock).</summary>
         public static float realtimeSinceStartup
         {
             get { return (float)s_UnscaledTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(s_Time - SceneManagement.SceneManager.s_LevelLoadTime); }
         }
 
         internal static void ResetClock()
@@ -82,7 +45,6 @@ namespace UnityEngine
             s_FrameCount = 0;
             s_TimeScale = 1f;
             s_DeltaTime = Engine.FrameTime;
-            s_UnscaledDeltaTime = Engine.FrameTime;
             fixedDeltaTime = Engine.FrameTime;
             s_InFixedStep = false;
         }
@@ -90,7 +52,6 @@ namespace UnityEngine
         internal static void BeginFrame(float a_FrameTime)
         {
             s_FrameCount++;
-            s_UnscaledDeltaTime = a_FrameTime;
             s_DeltaTime = a_FrameTime * s_TimeScale;
             fixedDeltaTime = a_FrameTime * s_TimeScale;
         }

@@ -52,32 +52,6 @@ namespace UnityEngine
             return m_Children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-            {
-                return;
-            }
-            List<Transform> siblings = m_Parent.m_Children;
-            siblings.Remove(this);
-            siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         public bool IsChildOf(Transform parent)
         {
             for (Transform current = this; current != null; current = current.m_Parent)
@@ -170,14 +144,6 @@ namespace UnityEngine
             }
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return m_Children.ToArray().GetEnumerator();
@@ -245,11 +211,6 @@ namespace UnityEngine
             get { return rotation * Vector3.up; }
         }
 
-        public Vector3 forward
-        {
-            get { return rotation * new Vector3(0f, 0f, 1f); }
-        }
-
         public Matrix4x4 localToWorldMatrix
         {
             get
@@ -257,17 +218,6 @@ namespace UnityEngine
                 Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
                 return m_Parent == null ? local : m_Parent.localToWorldMatrix * local;
             }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
         }
 
         // ---- Conversions ----
@@ -278,20 +228,10 @@ namespace UnityEngine
             return m_Parent == null ? result : m_Parent.TransformPoint(result);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 inParent = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
             return InverseScale(Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition));
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 TransformDirection(Vector3 direction)
@@ -299,19 +239,9 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformDirection(Vector3 direction)
         {
             return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 InverseTransformDirection(float x, float y, float z)
-        {
-            return InverseTransformDirection(new Vector3(x, y, z));
         }
 
         public Vector3 TransformVector(Vector3 vector)
@@ -320,20 +250,10 @@ namespace UnityEngine
             return m_Parent == null ? result : m_Parent.TransformVector(result);
         }
 
-        public Vector3 TransformVector(float x, float y, float z)
-        {
-            return TransformVector(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformVector(Vector3 vector)
         {
             Vector3 inParent = m_Parent == null ? vector : m_Parent.InverseTransformVector(vector);
             return InverseScale(Quaternion.Inverse(m_LocalRotation) * inParent);
-        }
-
-        public Vector3 InverseTransformVector(float x, float y, float z)
-        {
-            return InverseTransformVector(new Vector3(x, y, z));
         }
 
         private Vector3 InverseScale(Vector3 a_Value)

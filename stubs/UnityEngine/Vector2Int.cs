@@ -16,67 +16,13 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public int this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2Int index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2Int index!");
-                }
-            }
-        }
-
         public static Vector2Int zero { get { return new Vector2Int(0, 0); } }
         public static Vector2Int one { get { return new Vector2Int(1, 1); } }
-        public static Vector2Int up { get { return new Vector2Int(0, 1); } }
-        public static Vector2Int down { get { return new Vector2Int(0, -1); } }
-        public static Vector2Int left { get { return new Vector2Int(-1, 0); } }
-        public static Vector2Int right { get { return new Vector2Int(1, 0); } }
-
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-        public int sqrMagnitude { get { return x * x + y * y; } }
-
-        public void Set(int newX, int newY)
-        {
-            x = newX;
-            y = newY;
-        }
 
         public static Vector2Int Max(Vector2Int lhs, Vector2Int rhs)
         {
             return new Vector2Int(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y));
         }
-
-        public static Vector2Int Min(Vector2Int lhs, Vector2Int rhs)
-        {
-            return new Vector2Int(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y));
-        }
-
-        public static Vector2Int Scale(Vector2Int a, Vector2Int b)
-        {
-            return new Vector2Int(a.x * b.x, a.y * b.y);
-        }
-
-        public static float Distance(Vector2Int a, Vector2Int b)
-        {
-            return (a - b).magnitude;
-        }
-
-        public static Vector2Int FloorToInt(Vector2 v) { return new Vector2Int(Mathf.FloorToInt(v.x), Mathf.FloorToInt(v.y)); }
-        public static Vector2Int CeilToInt(Vector2 v) { return new Vector2Int(Mathf.CeilToInt(v.x), Mathf.CeilToInt(v.y)); }
-        public static Vector2Int RoundToInt(Vector2 v) { return new Vector2Int(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y)); }
 
         public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x + b.x, a.y + b.y); }
         public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x - b.x, a.y - b.y); }

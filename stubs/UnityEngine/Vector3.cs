@@ -27,30 +27,6 @@ namespace UnityEngine
             z = 0f;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-        }
-
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
@@ -58,21 +34,11 @@ namespace UnityEngine
         public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-        public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-        public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 
         public Vector3 normalized { get { return Normalize(this); } }
-
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
 
         public static Vector3 Normalize(Vector3 value)
         {
@@ -87,13 +53,6 @@ namespace UnityEngine
         public void Normalize()
         {
             this = Normalize(this);
-        }
-
-        public void Scale(Vector3 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-            z *= scale.z;
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b)
@@ -138,14 +97,6 @@ namespace UnityEngine
             return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
         }
 
-        public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
-        {
-            return new Vector3(
-                lhs.y * rhs.z - lhs.z * rhs.y,
-                lhs.z * rhs.x - lhs.x * rhs.z,
-                lhs.x * rhs.y - lhs.y * rhs.x);
-        }
-
         /// <summary>Unsigned angle in degrees between two vectors (0..180).</summary>
         public static float Angle(Vector3 from, Vector3 to)
         {
@@ -158,37 +109,9 @@ namespace UnityEngine
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
 
-        /// <summary>Angle in degrees from one vector to the other, signed by the rotation about the axis.</summary>
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float unsigned = Angle(from, to);
-            float sign = Math.Sign(Dot(axis, Cross(from, to)));
-            return unsigned * (sign == 0f ? 1f : sign);
-        }
-
         public static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;
-        }
-
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-        {
-            return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-        }
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqrLength = Dot(onNormal, onNormal);
-            if (sqrLength < float.Epsilon)
-            {
-                return zero;
-            }
-            return onNormal * Dot(vector, onNormal) / sqrLength;
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - Project(vector, planeNormal);
         }
 
         public static Vector3 Min(Vector3 lhs, Vector3 rhs)
@@ -220,11 +143,6 @@ namespace UnityEngine
                 currentVelocity = zero;
             }
             return output;
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
         }
 
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
@@ -271,14 +189,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
-
-        public string ToString(string format)
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})",
-                x.ToString(format, CultureInfo.InvariantCulture),
-                y.ToString(format, CultureInfo.InvariantCulture),
-                z.ToString(format, CultureInfo.InvariantCulture));
         }
     }
 }
