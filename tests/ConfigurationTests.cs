@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,38 +7,34 @@ public class ConfigurationTests
     [Fact]
     public void SettingsAndRemappedKeysAreKeptAcrossANewInstanceUntilResetAll()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "configuration-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(folder);
-        Application.persistentDataPath = folder;
-        Engine.Reset();
+        using (DataFolder data = new DataFolder())
+        {
+            Configuration first = Configuration.Instance;
+            Assert.Equal(new List<string> { "Space", "Return" }, first.GetInputCodes("keyboard.primary"));
+            first.SoundEnabled = false;
+            first.SkipCoopSplash = true;
+            first.LanguageCode = "fr";
+            // Binding Space to back takes it off primary in the same configuration only.
+            KeyboardController keyboard = ScriptableObject.CreateInstance<KeyboardController>();
+            first.UnmapInputCodes(keyboard, new List<string> { "Space" });
+            first.SetInputCodes("keyboard.back", new List<string> { "Space" });
 
-        Configuration first = Configuration.Instance;
-        Assert.Equal(new List<string> { "Space", "Return" }, first.GetInputCodes("keyboard.primary"));
-        first.SoundEnabled = false;
-        first.SkipCoopSplash = true;
-        first.LanguageCode = "fr";
-        // Binding Space to back takes it off primary in the same configuration only.
-        KeyboardController keyboard = ScriptableObject.CreateInstance<KeyboardController>();
-        first.UnmapInputCodes(keyboard, new List<string> { "Space" });
-        first.SetInputCodes("keyboard.back", new List<string> { "Space" });
+            // A new run: every object is gone and PlayerPrefs are read back from the file.
+            Engine.Reset();
+            Configuration second = Configuration.Instance;
+            Assert.NotSame(first, second);
+            Assert.False(second.SoundEnabled);
+            Assert.True(second.MusicEnabled);
+            Assert.True(second.SkipCoopSplash);
+            Assert.Equal("fr", second.LanguageCode);
+            Assert.Equal(new List<string> { "Return" }, second.GetInputCodes("keyboard.primary"));
+            Assert.Equal(new List<string> { "Space" }, second.GetInputCodes("keyboard.back"));
+            Assert.Equal(new List<string> { "Space" }, second.GetInputCodes("keyboardleft.primary"));
 
-        // A new run: every object is gone and PlayerPrefs are read back from the file.
-        Engine.Reset();
-        Configuration second = Configuration.Instance;
-        Assert.NotSame(first, second);
-        Assert.False(second.SoundEnabled);
-        Assert.True(second.MusicEnabled);
-        Assert.True(second.SkipCoopSplash);
-        Assert.Equal("fr", second.LanguageCode);
-        Assert.Equal(new List<string> { "Return" }, second.GetInputCodes("keyboard.primary"));
-        Assert.Equal(new List<string> { "Space" }, second.GetInputCodes("keyboard.back"));
-        Assert.Equal(new List<string> { "Space" }, second.GetInputCodes("keyboardleft.primary"));
-
-        second.ResetAll();
-        Engine.Reset();
-        Assert.True(Configuration.Instance.SoundEnabled);
-        Assert.Equal(new List<string> { "Space", "Return" }, Configuration.Instance.GetInputCodes("keyboard.primary"));
-        Engine.Reset();
-        Directory.Delete(folder, true);
+            second.ResetAll();
+            Engine.Reset();
+            Assert.True(Configuration.Instance.SoundEnabled);
+            Assert.Equal(new List<string> { "Space", "Return" }, Configuration.Instance.GetInputCodes("keyboard.primary"));
+        }
     }
 }

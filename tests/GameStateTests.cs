@@ -9,15 +9,11 @@ public class GameStateTests
     [Fact]
     public void ASavedRunIsReadBackWithItsFieldsAndBackupsRotate()
     {
-        Engine.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "GameStateTests" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        Application.persistentDataPath = data;
-        string save = Path.Combine(data, "SavedGame.39d");
-        string backup10 = Path.Combine(data, "SavedGame_Backup_10.39d");
-        string backup20 = Path.Combine(data, "SavedGame_Backup_20.39d");
-        try
+        using (DataFolder data = new DataFolder())
         {
+            string save = data.File("SavedGame.39d");
+            string backup10 = data.File("SavedGame_Backup_10.39d");
+            string backup20 = data.File("SavedGame_Backup_20.39d");
             Scenes.Register();
             SceneManager.LoadScene("Ship");
             Engine.Seconds(1f);
@@ -68,11 +64,6 @@ public class GameStateTests
             Assert.Equal(older, File.ReadAllText(backup20));
             Assert.Equal(current, File.ReadAllText(backup10));
             Assert.Contains("\"Coal\": 2", File.ReadAllText(save));
-        }
-        finally
-        {
-            Engine.Reset();
-            Directory.Delete(data, true);
         }
     }
 }

@@ -1,6 +1,4 @@
 // Boots the main menu through the host's own scene registration.
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,11 +8,7 @@ public class HostTests
     [Fact]
     public void MenuReadyBootsAndAKeyJoinsAPlayer()
     {
-        Engine.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "HostTests" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        Application.persistentDataPath = data;
-        try
+        using (DataFolder data = new DataFolder())
         {
             Scenes.Register();
             SceneManager.LoadScene("MenuReady");
@@ -35,11 +29,6 @@ public class HostTests
             Engine.Frames(10);
             Assert.Equal("KeyboardLeft", albert.Controller.name);
             Assert.Equal(0, menu.Selected);
-        }
-        finally
-        {
-            Engine.Reset();
-            Directory.Delete(data, true);
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,11 +7,7 @@ public class StorytellerTests
     [Fact]
     public void AVoyageRepeatsForItsSeedAndLettersDoNotRepeatWithinAnAlphabet()
     {
-        Engine.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "StorytellerTests" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        Application.persistentDataPath = data;
-        try
+        using (DataFolder data = new DataFolder())
         {
             Scenes.Register();
             Storyteller storyteller = Storyteller.Instance;
@@ -34,11 +28,6 @@ public class StorytellerTests
             Assert.True(numbers.All(char.IsDigit));
             Assert.Equal(26, letters.Substring(0, 26).Distinct().Count());
             Assert.True(letters.All(c => c >= 'A' && c <= 'Z'));
-        }
-        finally
-        {
-            Engine.Reset();
-            Directory.Delete(data, true);
         }
     }
 }
