@@ -230,7 +230,7 @@ public class Configuration : DeepSingleton<Configuration>
 			return m_Defaults;
 		}
 
-		foreach (string rawLine in asset.text.Split('\n'))
+		foreach (string rawLine in Helpers.GetLines(asset.text, false))
 		{
 			string line = rawLine.Trim();
 			int bar = line.IndexOf('|');
