@@ -377,7 +377,7 @@ public class Character : MonoBehaviour
 			GameState.Instance.SetResource(m_Identity, a_Resource.m_Type);
 	}
 
-	public bool HasResource(Resource.Type a_Type, bool a_ReturnIfNull = false)
+	public bool HasResource(Resource.Type a_Type, bool a_ReturnIfNull = true)
 	{
 		var resource = GetResource();
 		if (resource == null)

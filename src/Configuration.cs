@@ -22,6 +22,10 @@ public class Configuration : DeepSingleton<Configuration>
 	/// Input codes of a button id are stored under this prefix plus the id, space separated.
 	/// </summary>
 	private const string m_InputKeyPrefix = "Configuration.Input.";
+	/// <summary>
+	/// Every button id ever bound, space separated, so a reset finds bindings of earlier runs.
+	/// </summary>
+	private const string m_InputIdsKey = "Configuration.InputIds";
 
 	private static readonly char[] m_CodeSeparators = new char[] { ' ', '\t' };
 
@@ -32,7 +36,7 @@ public class Configuration : DeepSingleton<Configuration>
 	/// </summary>
 	private Dictionary<string, List<string>> m_Defaults = null;
 	/// <summary>
-	/// Every id known: those in the defaults file, then any set later.
+	/// Every id known: those in the defaults file, then any bound in this run or an earlier one.
 	/// </summary>
 	private List<string> m_KnownIds = new List<string>();
 
@@ -146,8 +150,9 @@ public class Configuration : DeepSingleton<Configuration>
 
 		List<string> codes = a_Codes == null ? new List<string>() : a_Codes.Where(c => !string.IsNullOrEmpty(c) && c.Trim().Length > 0).Select(c => c.Trim()).ToList();
 		PlayerPrefs.SetString(m_InputKeyPrefix + a_Id, string.Join(" ", codes.ToArray()));
-		PlayerPrefs.Save();
 		AddKnownId(a_Id);
+		PlayerPrefs.SetString(m_InputIdsKey, string.Join(" ", m_KnownIds.ToArray()));
+		PlayerPrefs.Save();
 	}
 
 	/// <summary>
@@ -194,6 +199,7 @@ public class Configuration : DeepSingleton<Configuration>
 		PlayerPrefs.DeleteKey(m_ResolutionRefreshKey);
 		PlayerPrefs.DeleteKey(m_SkipCoopSplashKey);
 		m_KnownIds.ForEach(id => PlayerPrefs.DeleteKey(m_InputKeyPrefix + id));
+		PlayerPrefs.DeleteKey(m_InputIdsKey);
 		PlayerPrefs.Save();
 	}
 
@@ -243,6 +249,7 @@ public class Configuration : DeepSingleton<Configuration>
 			m_Defaults[id] = SplitCodes(line.Substring(bar + 1));
 			AddKnownId(id);
 		}
+		SplitCodes(PlayerPrefs.GetString(m_InputIdsKey, string.Empty)).ForEach(AddKnownId);
 		return m_Defaults;
 	}
 

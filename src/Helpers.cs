@@ -171,8 +171,8 @@ public static class Helpers
 
 	/// <summary>
 	/// Shows or hides through the object's ActivateTransition when it has one, so a hide can play
-	/// before the object turns off; otherwise SetActive at once. Each ActiveTSound on the object
-	/// hears the change first. No change (already in that state) only runs a_Callback.
+	/// before the object turns off; otherwise SetActive at once. Each ActiveTSound and ActiveTMonitor on
+	/// the object hears the change first. No change (already in that state) only runs a_Callback.
 	/// </summary>
 	public static void SetActiveT(this GameObject a_Object, bool a_Active, Action a_Callback = null)
 	{
@@ -193,6 +193,10 @@ public static class Helpers
 		foreach (ActiveTSound sound in a_Object.GetComponents<ActiveTSound>())
 		{
 			sound.BeforeSetActiveT(a_Active);
+		}
+		foreach (ActiveTMonitor monitor in a_Object.GetComponents<ActiveTMonitor>())
+		{
+			monitor.BeforeSetActiveT(a_Active);
 		}
 
 		ActivateTransition transition = a_Object.GetComponent<ActivateTransition>();

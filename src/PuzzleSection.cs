@@ -135,6 +135,8 @@ public class PuzzleSection : Section
     {
         // Counted before Fix runs, so a success on the first try reaches Fix with a count of 1.
         m_TimesAttempted++;
+        if (m_Warning)
+            m_Warning.GetComponent<WeakWarning>().Mark(a_Success);
         if (a_Success)
         {
             Fix();
@@ -159,9 +161,9 @@ public class PuzzleSection : Section
     {
         if (!IsWeakened)
             return;
-        // A fix within the limit advances the story here; a bypassed room already did so on its
-        // final failure.
-        if (m_TimesAttempted < m_AllowedAttempts)
+        // A fix within the limit, the last allowed attempt included, advances the story here; a
+        // bypassed room already did so on its final failure.
+        if (m_TimesAttempted <= m_AllowedAttempts)
             Storyteller.Instance.NextTick();
         // With a count of 1 or less, a fix on the first attempt or without any recorded attempt
         // earns the achievement.

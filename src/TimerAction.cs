@@ -49,15 +49,15 @@ public class TimerAction : SingleAction
 
             if (m_Time <= 0)
             {
-                // The remaining repeats go down by one per firing. With m_RepeatCount 3 it fires
-                // at remaining 3, 2 and 1, then stops.
-                ResetTime(false);
-
-                // The event is still sent on the firing that stops the timer.
+                // The event is still sent on the firing that stops the timer. With m_RepeatCount 3
+                // it fires at remaining 3, 2 and 1, then stops.
                 if (!m_Repeat || m_Repeat && m_RepeatsRemaining == 1)
                 {
                     m_Timing = false;
                 }
+
+                // The remaining repeats go down by one per firing.
+                ResetTime(false);
 
                 Events.Send(gameObject, m_SendEvent, m_Target ? m_Target : gameObject);
             }

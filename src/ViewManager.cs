@@ -219,9 +219,7 @@ public class ViewManager : DeepSingleton<ViewManager>
 			StopCoroutine (m_ApplyResolutionCoroutine);
 			m_ApplyResolutionCoroutine = null;
 		}
-		// The passed delay is not used; the field delay always applies, so even the startup call
-		// waits.
-		m_ApplyResolutionCoroutine = StartCoroutine (WaitSetResolution (a_Resolution, m_ApplyResolutionDelay));
+		m_ApplyResolutionCoroutine = StartCoroutine (WaitSetResolution (a_Resolution, a_DelaySeconds));
 	}
 
 	private IEnumerator WaitSetResolution (Resolution a_Resolution, float a_DelaySeconds = 0.0f)

@@ -18,6 +18,7 @@ public class ConfigurationTests
             KeyboardController keyboard = ScriptableObject.CreateInstance<KeyboardController>();
             first.UnmapInputCodes(keyboard, new List<string> { "Space" });
             first.SetInputCodes("keyboard.back", new List<string> { "Space" });
+            first.SetInputCodes("keyboardleft.stick", new List<string> { "Alpha1" });
 
             // A new run: every object is gone and PlayerPrefs are read back from the file.
             Engine.Reset();
@@ -35,6 +36,8 @@ public class ConfigurationTests
             Engine.Reset();
             Assert.True(Configuration.Instance.SoundEnabled);
             Assert.Equal(new List<string> { "Space", "Return" }, Configuration.Instance.GetInputCodes("keyboard.primary"));
+            // A binding stored in an earlier run is forgotten too.
+            Assert.Empty(Configuration.Instance.GetInputCodes("keyboardleft.stick"));
         }
     }
 }

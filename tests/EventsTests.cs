@@ -51,4 +51,29 @@ public class EventsTests
         Engine.Reset();
         Events.Update();
     }
+
+    [Fact]
+    public void TimerFiresItsRepeatCountThenStops()
+    {
+        Engine.Reset();
+        Recorder.s_Calls.Clear();
+        foreach (int count in new[] { 3, 1, -1 })
+        {
+            GameObject go = new GameObject("Timer" + count);
+            go.SetActive(false);
+            TimerAction timer = go.AddComponent<TimerAction>();
+            timer.m_OnStart = timer.m_Repeat = true;
+            timer.m_RepeatCount = count;
+            go.AddComponent<Recorder>();
+            go.SetActive(true);
+        }
+        Engine.Seconds(10.5f);
+
+        Assert.Equal(3, Recorder.s_Calls.FindAll(c => c == "Timer3:local:Event").Count);
+        Assert.Equal(1, Recorder.s_Calls.FindAll(c => c == "Timer1:local:Event").Count);
+        // -1 repeats without end: once a second.
+        Assert.Equal(10, Recorder.s_Calls.FindAll(c => c == "Timer-1:local:Event").Count);
+        Engine.Reset();
+        Events.Update();
+    }
 }
