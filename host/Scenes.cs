@@ -60,6 +60,7 @@ public static class Scenes
 
         MenuStartView start = Root("MenuStartView", roots).AddComponent<MenuStartView>();
         Assets.Set(start, "m_MainMenu", menu);
+        Assets.Set(menu, "m_MenuStartView", start);
 
         // The new-game event of the menu scene sets the menu up and shows the start view.
         Assets.Set(gameStateStart, "m_NotLoadTarget", menuObject);

@@ -1,0 +1,41 @@
+// Job 2 through the host's own scene registration: join the main menu, leave it, join again.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class MenuTests
+{
+    [Fact]
+    public void APlayerLeavesByTheBackKeyAndJoinsAgain()
+    {
+        using (new DataFolder())
+        {
+            Scenes.Register();
+            SceneManager.LoadScene("MenuReady");
+            Engine.Seconds(1f);
+            MainMenu menu = Object.FindObjectOfType<MainMenu>();
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+
+            Press(KeyCode.Space);
+            Assert.Equal("KeyboardLeft", albert.Controller.name);
+            // Q is the back key of the keyboard's left half: the last player leaves.
+            Press(KeyCode.Q);
+            Assert.Equal(Controls.NullControllerName, albert.Controller.name);
+            Assert.Equal(-1, menu.Selected);
+
+            Press(KeyCode.Space);
+            Assert.Equal("KeyboardLeft", albert.Controller.name);
+            Assert.Equal(0, menu.Selected);
+            Press(KeyCode.D);
+            Assert.Equal(1, menu.Selected);
+        }
+    }
+
+    static void Press(KeyCode a_Key)
+    {
+        Input.SetKey(a_Key, true);
+        Engine.Frame();
+        Input.SetKey(a_Key, false);
+        Engine.Frames(10);
+    }
+}
