@@ -132,6 +132,9 @@ public static class Scenes
         ui.m_WarningGroup = Assets.Child(interfaceObject, "Warnings").transform;
         ui.m_SpeechTemplate = Assets.Speech;
         ui.m_PauseViewTemplate = Assets.PauseView;
+        ui.m_PopupPrefab = Assets.Popup;
+        ui.m_WarningTemplate = Assets.Warning;
+        ui.m_DescriptionTemplate = Assets.Description;
 
         SpawnCharacters spawn = Root("SpawnCharacters", a_Roots).AddComponent<SpawnCharacters>();
         spawn.m_Spawn.Add(new SpawnCharacterInfo() { m_CharacterPrefab = Assets.Albert, m_SpawnLocation = new Vector2(-1f, 0f), m_Facing = Facing.Right });
