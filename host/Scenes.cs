@@ -60,6 +60,7 @@ public static class Scenes
 
         MenuStartView start = Root("MenuStartView", roots).AddComponent<MenuStartView>();
         Assets.Set(start, "m_MainMenu", menu);
+        Assets.Set(menu, "m_MenuStartView", start);
 
         // The new-game event of the menu scene sets the menu up and shows the start view.
         Assets.Set(gameStateStart, "m_NotLoadTarget", menuObject);
@@ -131,6 +132,9 @@ public static class Scenes
         ui.m_WarningGroup = Assets.Child(interfaceObject, "Warnings").transform;
         ui.m_SpeechTemplate = Assets.Speech;
         ui.m_PauseViewTemplate = Assets.PauseView;
+        ui.m_PopupPrefab = Assets.Popup;
+        ui.m_WarningTemplate = Assets.Warning;
+        ui.m_DescriptionTemplate = Assets.Description;
 
         SpawnCharacters spawn = Root("SpawnCharacters", a_Roots).AddComponent<SpawnCharacters>();
         spawn.m_Spawn.Add(new SpawnCharacterInfo() { m_CharacterPrefab = Assets.Albert, m_SpawnLocation = new Vector2(-1f, 0f), m_Facing = Facing.Right });
