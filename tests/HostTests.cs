@@ -31,4 +31,43 @@ public class HostTests
             Assert.Equal(0, menu.Selected);
         }
     }
+
+    [Fact]
+    public void TheSoloPageStartsAGameWhereOnePlayersKeysWalkBothCharacters()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            Scenes.Register();
+            SceneManager.LoadScene("MenuReady");
+            Engine.Seconds(1f);
+            Press(KeyCode.Space);
+            Press(KeyCode.D);
+            Press(KeyCode.Space);
+            Engine.Seconds(2f);
+
+            Assert.Equal("Introduction", SceneManager.GetActiveScene().name);
+            Assert.Equal(CoopType.Singleplayer, GameState.Instance.CoopType);
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            Character baxter = Level.Instance.GetCharacter(Identity.Baxter);
+            Assert.Equal("KeyboardSoloLeft", albert.Controller.name);
+            Assert.Equal("KeyboardSoloRight", baxter.Controller.name);
+
+            // Walking is switched on as a region's scene would; the keyboard's halves walk them.
+            albert.AddBehaviour<PathBehaviour>();
+            baxter.AddBehaviour<PathBehaviour>();
+            Input.SetKey(KeyCode.D, true);
+            Input.SetKey(KeyCode.LeftArrow, true);
+            Engine.Seconds(0.3f);
+            Assert.True(albert.transform.position.x > -1f);
+            Assert.True(baxter.transform.position.x < 1f);
+        }
+    }
+
+    static void Press(KeyCode a_Key)
+    {
+        Input.SetKey(a_Key, true);
+        Engine.Frame();
+        Input.SetKey(a_Key, false);
+        Engine.Frames(10);
+    }
 }

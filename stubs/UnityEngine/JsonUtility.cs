@@ -13,7 +13,8 @@ namespace UnityEngine
     /// Writes and reads the serialized fields of an object: public and [SerializeField] fields, not
     /// [NonSerialized], static, readonly or properties. Nested [Serializable] classes/structs, List and
     /// arrays, enums as numbers, Vector/Color/Quaternion as {"x":..} objects, Object references as
-    /// {"instanceID":n}. Non-finite floats are written as the strings "NaN", "Infinity", "-Infinity".
+    /// {"instanceID":n} (read also from a string, the Resources path of an asset). Non-finite floats
+    /// are written as the strings "NaN", "Infinity", "-Infinity".
     /// </summary>
     public static class JsonUtility
     {
@@ -50,8 +51,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Resources: a ScriptableObject from JSON naming its class in "$type" (or of a_Requested).</summary>
-        internal static ScriptableObject ScriptableObjectFromJson(string a_Json, Type a_Requested)
+        /// <summary>
+        /// Resources: a ScriptableObject from JSON naming its class in "$type" (or of a_Requested).
+        /// a_Created gets it before its fields are read, so assets that name each other load once.
+        /// </summary>
+        internal static ScriptableObject ScriptableObjectFromJson(string a_Json, Type a_Requested, Action<ScriptableObject> a_Created)
         {
             using (JsonDocument document = JsonDocument.Parse(a_Json))
             {
@@ -73,6 +77,7 @@ namespace UnityEngine
                 }
                 ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
                 Serialization.FillDefaults(instance);
+                a_Created(instance);
                 Populate(instance, root, 0);
                 Engine.RegisterScriptableObject(instance);
                 Engine.AwakenScriptableObject(instance);
@@ -234,7 +239,7 @@ namespace UnityEngine
                     Object found = Object.FindByInstanceID(id.GetInt32());
                     return found != null && a_Type.IsInstanceOfType(found) ? found : null;
                 }
-                return null;
+                return kind == JsonValueKind.String ? Resources.Load(a_Element.GetString(), a_Type) : null;
             }
             if (a_Type == typeof(string))
             {

@@ -8,7 +8,8 @@ namespace UnityEngine
     /// <summary>
     /// Loads assets by path: a registered asset first; else for TextAsset a file Root/path.txt (.csv,
     /// .json, .xml); else for a ScriptableObject type a file Root/path.json holding its serialized
-    /// fields plus "$type": "ClassName". Loaded assets are cached until Engine.Reset.
+    /// fields plus "$type": "ClassName" (an object field may name another asset by its path). Loaded
+    /// assets are cached until Engine.Reset.
     /// </summary>
     public static class Resources
     {
@@ -191,14 +192,11 @@ namespace UnityEngine
             bool isJson = a_File.EndsWith(".json", StringComparison.OrdinalIgnoreCase);
             if (isJson && !a_Type.IsAssignableFrom(typeof(TextAsset)))
             {
-                ScriptableObject asset = JsonUtility.ScriptableObjectFromJson(text, a_Type);
-                if (asset == null)
+                return JsonUtility.ScriptableObjectFromJson(text, a_Type, a =>
                 {
-                    return null;
-                }
-                asset.name = Path.GetFileName(a_Key);
-                s_Loaded[a_Key] = asset;
-                return asset;
+                    a.name = Path.GetFileName(a_Key);
+                    s_Loaded[a_Key] = a;
+                });
             }
             if (isJson && a_Type != typeof(TextAsset) && a_Type != typeof(Object))
             {
