@@ -1,6 +1,7 @@
 // The host: plays the engine's part for the game's scripts. It builds the scenes in code, loads the
-// main menu and runs frames, pressing the keys read from standard input.
+// main menu and runs frames, pressing the keys and setting the input axes read from standard input.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -21,15 +22,17 @@ public static class Program
 
     /// <summary>
     /// The first argument is the data folder (save game and preferences); without one it is the
-    /// folder "data" in the working directory. Each line of standard input names a KeyCode that is
-    /// held down for one frame; a blank line lets one second pass. Ends at Application.Quit or at the
-    /// end of input, after one more second.
+    /// folder "data" in the working directory. One gamepad is connected. Each line of standard input
+    /// names a KeyCode that is held down for one frame, or is "AXIS VALUE", which sets that input
+    /// axis until another line sets it; a blank line lets one second pass. Ends at Application.Quit
+    /// or at the end of input, after one more second.
     /// </summary>
     public static int Main(string[] a_Args)
     {
         string data = Path.GetFullPath(a_Args.Length > 0 ? a_Args[0] : "data");
         Directory.CreateDirectory(data);
         Application.persistentDataPath = data;
+        Input.SetJoystickNames("Gamepad");
 
         Scenes.Register();
         SceneManager.LoadScene("MenuReady");
@@ -40,10 +43,17 @@ public static class Program
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
             line = line.Trim();
+            string[] axis = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             KeyCode key;
+            float value;
             if (line.Length == 0)
             {
                 Engine.Seconds(1f);
+            }
+            else if (axis.Length == 2 && float.TryParse(axis[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                Input.SetAxis(axis[0], value);
+                Engine.Frames(FramesAfterKey);
             }
             else if (Enum.TryParse(line, true, out key))
             {
