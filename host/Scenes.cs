@@ -75,6 +75,7 @@ public static class Scenes
     /// <summary>
     /// A region: arriving in it for a new game saves it (on the ship the story starts running);
     /// arriving from a save sends the load event, which the restored state needs no answer to.
+    /// Either event lets the characters walk.
     /// </summary>
     static void BuildRegion(GameRegion a_Region)
     {
@@ -85,6 +86,10 @@ public static class Scenes
         story.m_LocalEventsOnly = false;
         story.m_SavePersistence = true;
         story.m_StartRunning = a_Region == GameRegion.Ship;
+        BehaviourAction walk = Root("Walk", roots).AddComponent<BehaviourAction>();
+        walk.m_OnEvent = "NewGame,Loaded";
+        walk.m_LocalEventsOnly = false;
+        walk.m_BehaviourType = typeof(PathBehaviour).Name;
         Activate(roots);
     }
 

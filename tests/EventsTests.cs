@@ -70,7 +70,7 @@ public class EventsTests
         Engine.Seconds(10.5f);
 
         Assert.Equal(3, Recorder.s_Calls.FindAll(c => c == "Timer3:local:Event").Count);
-        Assert.Equal(1, Recorder.s_Calls.FindAll(c => c == "Timer1:local:Event").Count);
+        Assert.Single(Recorder.s_Calls.FindAll(c => c == "Timer1:local:Event"));
         // -1 repeats without end: once a second.
         Assert.Equal(10, Recorder.s_Calls.FindAll(c => c == "Timer-1:local:Event").Count);
         Engine.Reset();

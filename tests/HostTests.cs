@@ -52,9 +52,7 @@ public class HostTests
             Assert.Equal("KeyboardSoloLeft", albert.Controller.name);
             Assert.Equal("KeyboardSoloRight", baxter.Controller.name);
 
-            // Walking is switched on as a region's scene would; the keyboard's halves walk them.
-            albert.AddBehaviour<PathBehaviour>();
-            baxter.AddBehaviour<PathBehaviour>();
+            // The region lets them walk; the keyboard's halves walk them.
             Input.SetKey(KeyCode.D, true);
             Input.SetKey(KeyCode.LeftArrow, true);
             Engine.Seconds(0.3f);
