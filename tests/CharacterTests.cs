@@ -1,0 +1,94 @@
+// Job 12 through the host's own ship scene: a character walks up to a useable, holds the primary
+// key to use it and takes the item it provides.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class CharacterTests
+{
+    /// <summary>
+    /// The ship with Albert joined on the keyboard's left half, the storyteller supplying a tool,
+    /// and a useable on the floor at a_X that provides that tool, set up further by a_Setup.
+    /// </summary>
+    static Useable Ship(float a_X, System.Action<Useable> a_Setup = null)
+    {
+        Scenes.Register();
+        Resource tool = Engine.CreatePrefab("Tool").AddComponent<Resource>();
+        tool.m_Type = Resource.Type.Tool;
+        Resources.Load<Storyteller>("Singletons/Storyteller").m_ResourceSuppliers.Add(new ResourceTypeSupplier() { m_Type = Resource.Type.Tool, m_Resource = tool });
+        SceneManager.LoadScene("Ship");
+        Engine.Seconds(1f);
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Space, false);
+        Engine.Frames(10);
+
+        GameObject hatch = new GameObject("Hatch");
+        hatch.SetActive(false);
+        hatch.transform.SetParent(Level.Instance.transform, false);
+        hatch.transform.position = new Vector3(a_X, 0f, 0f);
+        Useable useable = hatch.AddComponent<Useable>();
+        useable.m_Provides.Add(Resource.Type.Tool);
+        a_Setup?.Invoke(useable);
+        hatch.SetActive(true);
+        Engine.Frames(2);
+        Events.Update();
+        return useable;
+    }
+
+    [Fact]
+    public void ACharacterWalksToAUseableAndHoldsPrimaryToUseIt()
+    {
+        using (new DataFolder())
+        {
+            Useable hatch = Ship(1.2f);
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            albert.AddBehaviour<PathBehaviour>();
+            albert.AddBehaviour<InputUseableBehaviour>();
+
+            Input.SetKey(KeyCode.D, true);
+            Engine.Seconds(1f);
+            Input.SetKey(KeyCode.D, false);
+            Assert.True(albert.transform.position.x > 0.8f);
+
+            Input.SetKey(KeyCode.Space, true);
+            Engine.Seconds(1.5f);
+            Assert.Contains(albert, hatch.Using);
+            Input.SetKey(KeyCode.Space, false);
+            Engine.Frame();
+
+            Events.Send(hatch.gameObject, "Success", hatch.gameObject);
+            Assert.Empty(hatch.Using);
+            Assert.Equal(Resource.Type.Tool, albert.GetResourceType());
+        }
+    }
+
+    /// <summary>
+    /// An empty hand counts for a set-to-behaviour that checks for any resource: the user gets the
+    /// behaviour and only the other character is paused in a cutscene until the use ends.
+    /// </summary>
+    [Fact]
+    public void AnEmptyHandedUserGetsTheBehaviourOfAnyResource()
+    {
+        using (new DataFolder())
+        {
+            Useable hatch = Ship(-1f, u =>
+            {
+                u.m_SetToBehaviour.Add(new SetToBehaviour() { m_BehaviourName = "ReadyBehaviour", m_CheckResource = Resource.Type.Any });
+                u.m_PauseOtherPlayers = true;
+            });
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            Character baxter = Level.Instance.GetCharacter(Identity.Baxter);
+
+            hatch.AddReady(albert);
+            Engine.Frame();
+            Assert.True(albert.HasBehaviour("ReadyBehaviour"));
+            Assert.False(albert.HasBehaviour("CutsceneBehaviour"));
+            Assert.True(baxter.HasBehaviour("CutsceneBehaviour"));
+
+            Events.Send(hatch.gameObject, "Success", hatch.gameObject);
+            Assert.False(albert.HasBehaviour("ReadyBehaviour"));
+            Assert.False(baxter.HasBehaviour("CutsceneBehaviour"));
+        }
+    }
+}
