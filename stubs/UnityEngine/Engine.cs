@@ -62,7 +62,6 @@ namespace UnityEngine
             Resources.ResetAssets();
             SceneManager.ResetScenes();
             PlayerPrefs.DropCache();
-            Screen.ResetState();
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
             ComponentGlobals.Reset();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Screen, Resolution and Cursor, plain values with no window behind them. Draws nothing.
+// Stand-in for the Unity engine (UnityEngine): Screen (its mode kept in PlayerPrefs between runs), Resolution and Cursor, with no window behind them. Draws nothing.
 namespace UnityEngine
 {
     /// <summary>A display mode.</summary>
@@ -14,23 +14,32 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The (imaginary) display: 1920 x 1080 at 60 Hz unless SetResolution changes it.</summary>
+    /// <summary>
+    /// The (imaginary) display, 1920 x 1080 at 60 Hz. The game starts fullscreen at that size; as the
+    /// engine does, the mode last set (SetResolution, fullScreen) is kept in PlayerPrefs and the next
+    /// run starts in it.
+    /// </summary>
     public static class Screen
     {
-        private static int s_Width = 1920;
-        private static int s_Height = 1080;
+        private const string WidthKey = "Screenmanager Resolution Width";
+        private const string HeightKey = "Screenmanager Resolution Height";
+        private const string FullscreenKey = "Screenmanager Is Fullscreen mode";
 
         public static int width
         {
-            get { return s_Width; }
+            get { return PlayerPrefs.GetInt(WidthKey, 1920); }
         }
 
         public static int height
         {
-            get { return s_Height; }
+            get { return PlayerPrefs.GetInt(HeightKey, 1080); }
         }
 
-        public static bool fullScreen { get; set; } = true;
+        public static bool fullScreen
+        {
+            get { return PlayerPrefs.GetInt(FullscreenKey, 1) != 0; }
+            set { PlayerPrefs.SetInt(FullscreenKey, value ? 1 : 0); }
+        }
 
         /// <summary>The desktop mode (1920 x 1080 @ 60Hz).</summary>
         public static Resolution currentResolution
@@ -53,11 +62,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void ResetState()
+        public static void SetResolution(int width, int height, bool fullscreen)
         {
-            s_Width = 1920;
-            s_Height = 1080;
-            fullScreen = true;
+            PlayerPrefs.SetInt(WidthKey, width);
+            PlayerPrefs.SetInt(HeightKey, height);
+            fullScreen = fullscreen;
         }
     }
 
