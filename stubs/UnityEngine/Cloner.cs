@@ -86,6 +86,7 @@ namespace UnityEngine
             {
                 Engine.HierarchyActiveChanged(root, true);
             }
+            Engine.ChildrenChanged(a_Parent);
             return root;
         }
 

@@ -133,6 +133,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sends OnTransformChildrenChanged to a_Parent's object once a child joins or leaves it, if that object is active.</summary>
+        internal static void ChildrenChanged(Transform a_Parent)
+        {
+            if (a_Parent != null && a_Parent.m_GameObject.activeInHierarchy && a_Parent.m_GameObject.IsLive)
+            {
+                Send(a_Parent.m_GameObject, "OnTransformChildrenChanged");
+            }
+        }
+
         /// <summary>Sends a message to every active GameObject in the scenes, as Unity does for application events.</summary>
         public static void SendToAll(string a_Message, object a_Argument = null)
         {
@@ -619,9 +628,10 @@ namespace UnityEngine
                     }
                 }
             }
-            if (a_Root.m_Transform.m_Parent != null)
+            Transform parent = a_Root.m_Transform.m_Parent;
+            if (parent != null)
             {
-                a_Root.m_Transform.m_Parent.m_Children.Remove(a_Root.m_Transform);
+                parent.m_Children.Remove(a_Root.m_Transform);
             }
             // Objects parented into the hierarchy by OnDestroy calls are destroyed too.
             hierarchy.Clear();
@@ -640,6 +650,7 @@ namespace UnityEngine
                     MarkDestroyed(go);
                 }
             }
+            ChildrenChanged(parent);
         }
 
         private static void DestroyComponent(Component a_Component)

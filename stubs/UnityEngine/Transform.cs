@@ -115,6 +115,7 @@ namespace UnityEngine
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
             SceneManagement.SceneData oldScene = go.RootObject.m_Scene;
+            Transform oldParent = m_Parent;
             if (m_Parent != null)
             {
                 m_Parent.m_Children.Remove(this);
@@ -142,6 +143,8 @@ namespace UnityEngine
             {
                 Engine.HierarchyActiveChanged(go, nowActive && nowLive);
             }
+            Engine.ChildrenChanged(oldParent);
+            Engine.ChildrenChanged(parent);
         }
 
         public IEnumerator GetEnumerator()
