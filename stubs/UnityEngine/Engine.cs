@@ -9,8 +9,9 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     /// <summary>
-    /// Runs frames in Unity's order: pending Start, FixedUpdate, Update, coroutines, LateUpdate,
-    /// end-of-frame coroutines, deferred Destroy, scene loads, then Input and Time advance.
+    /// Runs frames in Unity's order: pending Start, FixedUpdate, Update, coroutines, animation
+    /// events, LateUpdate, end-of-frame coroutines, deferred Destroy, scene loads, then Input and
+    /// Time advance.
     /// </summary>
     public static class Engine
     {
@@ -26,6 +27,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<Object, double>> s_PendingDestroy = new List<KeyValuePair<Object, double>>();
+        private static readonly List<KeyValuePair<Action, double>> s_Timed = new List<KeyValuePair<Action, double>>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> s_MethodCache = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly Dictionary<string, Type> s_TypeCache = new Dictionary<string, Type>();
         private static bool s_InEndOfFrame;
@@ -55,6 +57,7 @@ namespace UnityEngine
             s_PendingStart.Clear();
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
+            s_Timed.Clear();
             s_InEndOfFrame = false;
             QuitRequested = false;
             Time.ResetClock();
@@ -81,6 +84,7 @@ namespace UnityEngine
             }
             CallOnAll("Update");
             ResumeCoroutines();
+            RunTimed();
             CallOnAll("LateUpdate");
             s_InEndOfFrame = true;
             ResumeEndOfFrameCoroutines();
@@ -516,6 +520,20 @@ namespace UnityEngine
                 a_Object.m_OnEnableCalled = true;
                 CallMessage(a_Object, "OnEnable");
             }
+        }
+
+        /// <summary>Calls a_Action in the frame a_Delay seconds of game time on, after the coroutines (where animation events come).</summary>
+        internal static void After(float a_Delay, Action a_Action)
+        {
+            s_Timed.Add(new KeyValuePair<Action, double>(a_Action, Time.s_Time + a_Delay));
+        }
+
+        private static void RunTimed()
+        {
+            Predicate<KeyValuePair<Action, double>> due = t => t.Value <= Time.s_Time + 1e-6;
+            List<KeyValuePair<Action, double>> calls = s_Timed.FindAll(due);
+            s_Timed.RemoveAll(due);
+            calls.ForEach(t => t.Key());
         }
 
         // =====================================================================
