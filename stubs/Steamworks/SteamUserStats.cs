@@ -1,22 +1,39 @@
-// Stand-in for the Steam client and Steamworks.NET binding (Steamworks): user stats and achievements kept in memory. No Steam connection.
+// Stand-in for the Steam client and Steamworks.NET binding (Steamworks): user stats and achievements, kept between runs in the file SteamUserStats.json in the data folder. No Steam connection.
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using UnityEngine;
 
 namespace Steamworks
 {
     /// <summary>
-    /// Stats and achievements held in memory for the whole process (like values kept on the
-    /// server, they outlive Shutdown). A stat never set reads as 0.
+    /// Stats and achievements held in memory; StoreStats writes them to SteamUserStats.json under
+    /// Application.persistentDataPath, as Steam keeps them on its server, and RequestCurrentStats
+    /// reads them back. A stat never set reads as 0.
     /// </summary>
     public static class SteamUserStats
     {
-        private static readonly Dictionary<string, int> s_IntStats = new Dictionary<string, int>();
-        private static readonly Dictionary<string, bool> s_Achievements = new Dictionary<string, bool>();
+        private static Stored s_Stored = new Stored();
+
+        /// <summary>What the file holds.</summary>
+        private class Stored
+        {
+            public Dictionary<string, int> Stats { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, bool> Achievements { get; set; } = new Dictionary<string, bool>();
+        }
+
+        private static string FilePath
+        {
+            get { return Path.Combine(Application.persistentDataPath, "SteamUserStats.json"); }
+        }
 
         /// <summary>
-        /// Always true; queues a UserStatsReceived_t (k_EResultOK) for the next RunCallbacks.
+        /// Always true; reads the stored stats and queues a UserStatsReceived_t (k_EResultOK) for the
+        /// next RunCallbacks.
         /// </summary>
         public static bool RequestCurrentStats()
         {
+            s_Stored = File.Exists(FilePath) ? JsonSerializer.Deserialize<Stored>(File.ReadAllText(FilePath)) : new Stored();
             UserStatsReceived_t result = new UserStatsReceived_t();
             result.m_eResult = EResult.k_EResultOK;
             CallbackDispatcher.Queue(result);
@@ -31,7 +48,7 @@ namespace Steamworks
                 return false;
             }
 
-            s_IntStats.TryGetValue(pchName, out pData);
+            s_Stored.Stats.TryGetValue(pchName, out pData);
             return true;
         }
 
@@ -42,7 +59,7 @@ namespace Steamworks
                 return false;
             }
 
-            s_IntStats[pchName] = nData;
+            s_Stored.Stats[pchName] = nData;
             return true;
         }
 
@@ -53,7 +70,7 @@ namespace Steamworks
                 return false;
             }
 
-            s_Achievements[pchName] = true;
+            s_Stored.Achievements[pchName] = true;
             return true;
         }
 
@@ -65,18 +82,20 @@ namespace Steamworks
 
         public static bool StoreStats()
         {
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(s_Stored));
             return true;
         }
 
+        /// <summary>Clears the stats (and the achievements if asked) and stores that, as Steam does.</summary>
         public static bool ResetAllStats(bool bAchievementsToo)
         {
-            s_IntStats.Clear();
+            s_Stored.Stats.Clear();
             if (bAchievementsToo)
             {
-                s_Achievements.Clear();
+                s_Stored.Achievements.Clear();
             }
 
-            return true;
+            return StoreStats();
         }
     }
 }
