@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Application (paths, version, Quit, OpenURL, log event). Draws nothing.
 using System;
 using System.IO;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,8 +24,11 @@ namespace UnityEngine
             set { s_PersistentDataPath = value == null ? null : value.TrimEnd('/', '\\'); }
         }
 
-        /// <summary>Folder of the game's data (settable by the host).</summary>
-        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        /// <summary>
+        /// Folder of the game's data, laid out as the engine's: "&lt;program&gt;_Data" beside the program
+        /// "&lt;program&gt;.exe" (settable by the host).
+        /// </summary>
+        public static string dataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, Assembly.GetEntryAssembly().GetName().Name + "_Data");
 
         /// <summary>Game version (settable by the host).</summary>
         public static string version { get; set; } = "1.0";
