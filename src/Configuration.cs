@@ -75,7 +75,7 @@ public class Configuration : DeepSingleton<Configuration>
 	}
 
 	/// <summary>
-	/// Until set, the screen's current resolution.
+	/// Until set, the screen's current resolution. Setting it applies it to the screen too.
 	/// </summary>
 	public Resolution Resolution
 	{
@@ -98,6 +98,7 @@ public class Configuration : DeepSingleton<Configuration>
 			PlayerPrefs.SetInt(m_ResolutionHeightKey, value.height);
 			PlayerPrefs.SetInt(m_ResolutionRefreshKey, value.refreshRate);
 			PlayerPrefs.Save();
+			Screen.SetResolution(value.width, value.height, IsFullscreen);
 		}
 	}
 
