@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class EndingTests
+{
+    [Fact]
+    public void TheLandedEndingAnswersOnlyItsOwnActionAndUnlocksTheEndAchievements()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            // Each run of the game is a new process, where Steam starts once.
+            typeof(SteamManager).GetField("s_EverInialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            List<string> log = new List<string>();
+            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
+            Application.logMessageReceived += record;
+            Scenes.Register();
+            SceneManager.LoadScene("Mars");
+            Engine.Seconds(1f);
+
+            // Either ending can be set; the ending scene asks for the landed one, which unlocks the
+            // end achievements.
+            GameObject ending = new GameObject("Ending");
+            ending.SetActive(false);
+            SetEndingAction exploded = ending.AddComponent<SetEndingAction>();
+            exploded.m_OnEvent = "Explode";
+            exploded.m_GameEnding = GameEndingEnum.Exploded;
+            SetEndingAction landed = ending.AddComponent<SetEndingAction>();
+            landed.m_OnEvent = "Land";
+            landed.m_GameEnding = GameEndingEnum.Landed;
+            OnEndingAction onLanded = ending.AddComponent<OnEndingAction>();
+            onLanded.m_OnEvent = "End";
+            onLanded.m_MatchEnding = GameEndingEnum.Landed;
+            onLanded.m_SendEvent = "Credits";
+            GameEndAchievementsAction achievements = ending.AddComponent<GameEndAchievementsAction>();
+            achievements.m_OnEvent = "Credits";
+            Assets.Set(achievements, "m_SpeedrunMediumSeconds", 3600);
+            Assets.Set(achievements, "m_SpeedrunFastSeconds", 1800);
+            ending.SetActive(true);
+            Engine.Frame();
+            log.Clear();
+
+            // The exploded ending gets no answer; the landed one, in 2000 seconds, does.
+            Events.Send(ending, "Explode", ending);
+            Events.Send(ending, "End", ending);
+            GameState.Instance.SecondsElapsed = 2000f;
+            Events.Send(ending, "Land", ending);
+            Events.Send(ending, "End", ending);
+            Application.logMessageReceived -= record;
+
+            Assert.Contains("\"EndState\": 2", File.ReadAllText(data.File("SavedGame.39d")));
+            // Steam took the unlocks: a refused one would have logged an error.
+            Assert.Equal(new List<string> {
+                "Log [analytics] design story:ending Exploded",
+                "Log [analytics] design story:ending Landed",
+                "Log [analytics] design achievement:unlock ACH_FINISH_MULTIPLAYER",
+                "Log [analytics] design achievement:unlock ACH_SPEED_MEDIUM" }, log);
+        }
+    }
+}
