@@ -1,5 +1,4 @@
 // Achievements and stats reach Steam through the scene actions and come back at the next launch.
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,19 +12,18 @@ public class AchievementTests
             Launch();
             Assert.Equal(1u, Achievements.Instance.ReadStatistic(StatisticEnum.STAT_ASTEROIDS_BROKEN));
 
-            Engine.Reset();
+            DataFolder.NewRun();
             Launch();
             Assert.Equal(2u, Achievements.Instance.ReadStatistic(StatisticEnum.STAT_ASTEROIDS_BROKEN));
         }
     }
 
     /// <summary>
-    /// A run of the game: Steam starts as in a new process and the stats load, then a scene's
+    /// A run of the game: Steam starts and the stats load, then a scene's
     /// actions unlock an achievement and count a broken asteroid as they start.
     /// </summary>
     static void Launch()
     {
-        typeof(SteamManager).GetField("s_EverInialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Achievements.Instance.Resolve();
         Engine.Seconds(0.5f);
 

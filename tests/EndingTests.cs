@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,8 +11,6 @@ public class EndingTests
     {
         using (DataFolder data = new DataFolder())
         {
-            // Each run of the game is a new process, where Steam starts once.
-            typeof(SteamManager).GetField("s_EverInialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             List<string> log = new List<string>();
             Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
             Application.logMessageReceived += record;

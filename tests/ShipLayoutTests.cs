@@ -96,7 +96,7 @@ public class ShipLayoutTests
             string first = Describe(layout);
             string NewRun(int a_Seed)
             {
-                Engine.Reset();
+                DataFolder.NewRun();
                 Scenes.Register();
                 return Describe(Generate(a_Seed));
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// A new run for one test: an empty data folder for the save game and PlayerPrefs, and an engine
-/// with nothing in it. Dispose clears the engine and deletes the folder.
+/// with nothing in it (NewRun). Dispose clears the engine and deletes the folder.
 /// </summary>
 sealed class DataFolder : IDisposable
 {
@@ -18,7 +19,17 @@ sealed class DataFolder : IDisposable
     {
         Directory.CreateDirectory(m_Path);
         Application.persistentDataPath = m_Path;
+        NewRun();
+    }
+
+    /// <summary>
+    /// The next run of the game on the same data: the engine emptied, and Steam free to start once
+    /// more, as in a new process.
+    /// </summary>
+    public static void NewRun()
+    {
         Engine.Reset();
+        typeof(SteamManager).GetField("s_EverInialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
     public string File(string a_Name)
