@@ -9,14 +9,16 @@ using Xunit;
 public class MicroGameTests
 {
     /// <summary>
-    /// Boots the ship (characters, level, interface, singletons) with its micro loader.
+    /// Boots the ship (characters, level, interface, singletons) with its micro loader; returns the
+    /// list the micros' end states go to.
     /// </summary>
-    static void Boot()
+    static List<UsedState> Boot()
     {
         Scenes.Register();
         SceneManager.LoadScene("Ship");
         Engine.Seconds(1f);
         new GameObject("MicroLoader").AddComponent<MicroLoader>();
+        return new List<UsedState>();
     }
 
     /// <summary>
@@ -108,14 +110,15 @@ public class MicroGameTests
     {
         using (new DataFolder())
         {
-            Boot();
-            List<UsedState> ends = new List<UsedState>();
+            List<UsedState> ends = Boot();
             ControlsPuzzle puzzle = Open(BuildControls, ends);
 
-            // The first round is played on the first top and bottom dials; one gauge is not enough.
+            // The first round is played on the first top and bottom dials; one gauge is not enough,
+            // and meanwhile the timer fills. A match lights a lamp and empties the timer.
             Turn(puzzle, puzzle.m_TopSpawns[0]);
-            Engine.Seconds(1f);
+            Engine.Seconds(2.5f);
             Assert.False(puzzle.m_Lamps[0].activeSelf);
+            Assert.True(puzzle.m_Timer.GetValue() > 0f);
             Turn(puzzle, puzzle.m_BottomSpawns[0]);
             Engine.Seconds(0.5f);
             Assert.True(puzzle.m_Lamps[0].activeSelf);
@@ -200,8 +203,7 @@ public class MicroGameTests
     {
         using (new DataFolder())
         {
-            Boot();
-            List<UsedState> ends = new List<UsedState>();
+            List<UsedState> ends = Boot();
             Tea tea = Open(BuildTea, ends);
 
             // Hot water alone is not the order.
@@ -251,8 +253,7 @@ public class MicroGameTests
     {
         using (new DataFolder())
         {
-            Boot();
-            List<UsedState> ends = new List<UsedState>();
+            List<UsedState> ends = Boot();
             MicroChest chest = Open(BuildChest, ends);
             // The target sums three or four levers, never the top one.
             int target = Mathf.RoundToInt(chest.m_Target[0].GetValue() * 31);
@@ -310,10 +311,9 @@ public class MicroGameTests
     {
         using (new DataFolder())
         {
-            Boot();
+            List<UsedState> ends = Boot();
             // Albert joins with the keyboard's left half.
             Press(KeyCode.Space);
-            List<UsedState> ends = new List<UsedState>();
             Connections connections = Open(BuildConnections, ends);
             GameObject confirmation = connections.transform.Find("Confirmation").gameObject;
 
