@@ -1,0 +1,48 @@
+// Job 4 through the host's own region scene: a joined player's menu key pauses and resumes.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class PauseTests
+{
+    [Fact]
+    public void TheMenuKeyOpensThePauseMenuWhichFreezesGameTimeAndClosesIt()
+    {
+        using (new DataFolder())
+        {
+            Scenes.Register();
+            SceneManager.LoadScene("Ship");
+            Engine.Seconds(1f);
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            Press(KeyCode.Space);
+            Assert.Equal("KeyboardLeft", albert.Controller.name);
+
+            // Escape is the menu key of the keyboard's left half.
+            Press(KeyCode.Escape);
+            PauseView pause = Object.FindObjectOfType<PauseView>();
+            Assert.True(pause.IsViewActive);
+            Assert.True(GameTime.Instance.IsPaused);
+            Assert.Equal(0f, GameTime.delta);
+            float x = albert.transform.position.x;
+            Input.SetKey(KeyCode.D, true);
+            Engine.Seconds(0.5f);
+            Input.SetKey(KeyCode.D, false);
+            Assert.Equal(x, albert.transform.position.x);
+
+            Press(KeyCode.Escape);
+            Assert.False(pause.IsViewActive);
+            Assert.True(GameTime.delta > 0f);
+            Input.SetKey(KeyCode.D, true);
+            Engine.Seconds(0.5f);
+            Assert.True(albert.transform.position.x > x);
+        }
+    }
+
+    static void Press(KeyCode a_Key)
+    {
+        Input.SetKey(a_Key, true);
+        Engine.Frame();
+        Input.SetKey(a_Key, false);
+        Engine.Frames(10);
+    }
+}
