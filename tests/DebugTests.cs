@@ -1,0 +1,115 @@
+// Job 21: the debug keys and the automated playthrough, behind the command-line flags the game
+// reads from the process's own arguments.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class DebugTests
+{
+    /// <summary>
+    /// Runs a_Run as if the process had been started with the one argument a_Flag; the game reads
+    /// it through Environment.GetCommandLineArgs, whose list is swapped in and restored after.
+    /// </summary>
+    static void WithFlag(string a_Flag, Action a_Run)
+    {
+        FieldInfo set = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
+        string[] args = Environment.GetCommandLineArgs();
+        set.SetValue(null, new[] { args[0], a_Flag });
+        try
+        {
+            a_Run();
+        }
+        finally
+        {
+            set.SetValue(null, args);
+        }
+    }
+
+    /// <summary>
+    /// The Ship region with a micro loader and the debug menu's scene; two players join, and
+    /// Albert carries the debug menu behaviour.
+    /// </summary>
+    static Character Ship()
+    {
+        Scenes.Register();
+        SceneManager.Register("DebugMenu", () => new GameObject("DebugMenu").AddComponent<Micro>());
+        SceneManager.LoadScene("Ship");
+        Engine.Seconds(1f);
+        new GameObject("MicroLoader").AddComponent<MicroLoader>();
+        Character albert = Level.Instance.GetCharacter(Identity.Albert);
+        albert.AddBehaviour<DebugMenuBehaviour>();
+        Press(KeyCode.Space);
+        Press(KeyCode.Return);
+        return albert;
+    }
+
+    [Fact]
+    public void WithTheDebugMenuFlagItsKeysSwapLanguageSaveLoadAndOpenTheMenu()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            WithFlag("-debugmenu", () =>
+            {
+                Character albert = Ship();
+                Press(KeyCode.End);
+                Assert.Equal("KeyboardRight", albert.Controller.name);
+                Press(KeyCode.PageDown);
+                // With one language the next is English again, now kept as the player's choice.
+                Assert.Equal("en", Configuration.Instance.LanguageCode);
+                File.Delete(data.File("SavedGame.39d"));
+                Press(KeyCode.F5);
+                Assert.True(File.Exists(data.File("SavedGame.39d")));
+
+                Press(KeyCode.Home);
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<Micro>());
+                Assert.False(albert.HasBehaviour(typeof(DebugMenuBehaviour).Name));
+                // Albert's back key (Backspace, after the swap) closes it; his behaviours return.
+                Press(KeyCode.Backspace);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<Micro>());
+                Assert.True(albert.HasBehaviour(typeof(PathBehaviour).Name));
+                Press(KeyCode.F6);
+                Assert.True(GameState.Instance.IsLoading);
+            });
+        }
+        // Without the flag the keys do nothing.
+        using (new DataFolder())
+        {
+            Character albert = Ship();
+            Press(KeyCode.End);
+            Press(KeyCode.PageDown);
+            Press(KeyCode.Home);
+            Assert.Equal("KeyboardLeft", albert.Controller.name);
+            Assert.Equal(string.Empty, Configuration.Instance.LanguageCode);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<Micro>());
+        }
+    }
+
+    [Fact]
+    public void WithThePlaythroughFlagTheMenuSceneStartsAPlaythroughThatJoinsAPlayer()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            WithFlag("-playthrough", () =>
+            {
+                Scenes.Register();
+                SceneManager.LoadScene("MenuReady");
+                Engine.Frame();
+                new GameObject("Playthrough").AddComponent<CheckIfRunPlaythroughAction>().m_OnStart = true;
+                Engine.Seconds(4f);
+                Assert.Equal(0, UnityEngine.Object.FindObjectOfType<MainMenu>().Selected);
+                Assert.Contains("Opening Menu", File.ReadAllText(data.File("Playthrough.txt")));
+            });
+        }
+    }
+
+    static void Press(KeyCode a_Key)
+    {
+        Input.SetKey(a_Key, true);
+        Engine.Frame();
+        Input.SetKey(a_Key, false);
+        Engine.Frames(10);
+    }
+}
