@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StorytellerTests
@@ -28,6 +30,50 @@ public class StorytellerTests
             Assert.True(numbers.All(char.IsDigit));
             Assert.Equal(26, letters.Substring(0, 26).Distinct().Count());
             Assert.True(letters.All(c => c >= 'A' && c <= 'Z'));
+        }
+    }
+
+    [Fact]
+    public void ASceneActionTakesTheStoryToTheShipWhereItsTicksWeakenTheArcAndTheCalendarFollows()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            Scenes.Register();
+            SceneManager.LoadScene("Introduction");
+            Engine.Seconds(1f);
+            Storyteller storyteller = Storyteller.Instance;
+            storyteller.GenerateStory(true);
+            // The introduction's way on to the ship, as its scene would hold it.
+            GameObject exit = new GameObject("ToShip");
+            exit.SetActive(false);
+            SceneAction toShip = exit.AddComponent<SceneAction>();
+            toShip.m_SceneName = "Ship";
+            toShip.m_LoadToRegion = GameRegion.Ship;
+            exit.SetActive(true);
+            Engine.Frame();
+            Events.Send(exit, "Action", exit);
+            Engine.Seconds(2f);
+
+            Assert.Equal("Ship", SceneManager.GetActiveScene().name);
+            Assert.True(storyteller.Running);
+            string save = File.ReadAllText(data.File("SavedGame.39d"));
+            Assert.Contains("\"Region\": " + (int)GameRegion.Ship, save);
+            Assert.Contains("\"Tick\": 1", save);
+
+            // The ship's calendar flips to the tick's day (39 days over the arc's two puzzles),
+            // where the first puzzle weakens; fixing it moves the story on to the voyage's end.
+            Calendar calendar = new GameObject("Calendar").AddComponent<Calendar>();
+            calendar.m_WaitPerIncrement = 0.1f;
+            Engine.Seconds(3f);
+            Assert.Equal(20f, GameState.Instance.Calendar);
+            PuzzleSection crisis = (PuzzleSection)storyteller.m_StoryArc[0];
+            Assert.True(crisis.IsWeakened);
+            crisis.Fix();
+            Assert.Equal(2, GameState.Instance.Tick);
+            Engine.Seconds(3f);
+            Assert.Equal(39f, GameState.Instance.Calendar);
+            Assert.True(((PuzzleSection)storyteller.m_StoryArc[1]).IsWeakened);
+            Assert.False(storyteller.Running);
         }
     }
 }
