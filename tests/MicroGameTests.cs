@@ -150,12 +150,13 @@ public class MicroGameTests
     {
         Tea tea = a_Root.AddComponent<Tea>();
         tea.m_Description = a_Root.AddComponent<MultiDescription>();
-        TextMesh order = Part<TextMesh>(a_Root, "Order");
+        TextMesh description = Part<TextMesh>(a_Root, "Description");
         TextMesh drink = Part<TextMesh>(a_Root, "Drink");
-        Assets.Set(tea.m_Description, "m_DescText", order);
+        Assets.Set(tea.m_Description, "m_DescText", description);
         Assets.Set(tea.m_Description, "m_DrinkText", drink);
-        Assets.Set(tea.m_Description, "m_DescObject", order.gameObject);
+        Assets.Set(tea.m_Description, "m_DescObject", description.gameObject);
         Assets.Set(tea.m_Description, "m_DrinkObject", drink.gameObject);
+        tea.m_Description.m_SolutionText = Part<TextMesh>(a_Root, "Solution");
         Add(a_Root, "Pour", DescriptionType.TEA);
         Add(a_Root, "Milk", DescriptionType.MILK);
         Add(a_Root, "Sugar", DescriptionType.SUGAR);
@@ -205,6 +206,7 @@ public class MicroGameTests
         {
             List<UsedState> ends = Boot();
             Tea tea = Open(BuildTea, ends);
+            Assert.Equal("· Any temperature\n· One sugar\n· With milk\n", tea.m_Description.m_SolutionText.text);
 
             // Hot water alone is not the order.
             Send(tea, "Pour");
@@ -216,6 +218,7 @@ public class MicroGameTests
             Send(tea, "Milk");
             DropSugar(tea, "SugarBYNAME 1");
             Assert.True(tea.m_Animator.GetBool("IsReady"));
+            Assert.Equal("A cup of cold milky tea with one sugar", tea.transform.Find("Description").GetComponent<TextMesh>().text);
             Send(tea, "Serve");
             Assert.Equal(new List<UsedState> { UsedState.Success }, ends);
 
