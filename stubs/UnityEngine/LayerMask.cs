@@ -23,6 +23,7 @@ namespace UnityEngine
             { "Dialogue", 11 },
             { "Pause", 12 },
             { "PointerRegion", 13 },
+            { "Mining", 14 },
         };
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
