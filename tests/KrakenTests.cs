@@ -2,25 +2,16 @@
 // umbrella reaches the maw, and Albert's swing kills the kraken.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class KrakenTests
 {
-    static void Tap(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frame();
-    }
-
     /// <summary>
     /// Albert taps to swing the umbrella; its animation reaches the swing frame.
     /// </summary>
     static void Swing(Character a_Albert)
     {
-        Tap(KeyCode.Space);
+        Play.Hold(0f, KeyCode.Space);
         a_Albert.GetComponent<AnimationEventProxy>().SendAnimationEvent("OnSwordAttack");
         Engine.Frame();
     }
@@ -30,11 +21,7 @@ public class KrakenTests
     {
         using (DataFolder data = new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("Kraken");
-            Engine.Seconds(1f);
-            Tap(KeyCode.Space);
-            Tap(KeyCode.Return);
+            Play.StartCoop("Kraken");
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
             Character baxter = Level.Instance.GetCharacter(Identity.Baxter);
 

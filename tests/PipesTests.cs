@@ -4,19 +4,6 @@ using Xunit;
 
 public class PipesTests
 {
-    class Recorder : BaseAction
-    {
-        public List<string> m_Received = new List<string>();
-
-        public override void ReceiveEvent(string a_EventName, bool a_LocalEvent)
-        {
-            if (a_LocalEvent)
-            {
-                m_Received.Add(a_EventName);
-            }
-        }
-    }
-
     static Pipe AddPipe(Pipes a_Pipes, string a_Name, Vector2 a_Position, bool a_Movable, params Axis[] a_Connections)
     {
         GameObject go = new GameObject(a_Name);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in and the game's singletons are static: tests run one at a time.
@@ -30,5 +32,51 @@ sealed class DataFolder : IDisposable
     {
         Engine.Reset();
         Directory.Delete(m_Path, true);
+    }
+}
+
+/// <summary>
+/// Records the names of the events sent to its own object.
+/// </summary>
+class Recorder : BaseAction
+{
+    public List<string> m_Received = new List<string>();
+
+    public override void ReceiveEvent(string a_EventName, bool a_LocalEvent)
+    {
+        if (a_LocalEvent)
+        {
+            m_Received.Add(a_EventName);
+        }
+    }
+}
+
+/// <summary>
+/// Keys and a co-op start for tests that play in a region scene.
+/// </summary>
+static class Play
+{
+    /// <summary>
+    /// Holds a_Keys for a_Seconds, then lets them go for a frame; zero seconds is a tap.
+    /// </summary>
+    public static void Hold(float a_Seconds, params KeyCode[] a_Keys)
+    {
+        Array.ForEach(a_Keys, k => Input.SetKey(k, true));
+        Engine.Seconds(a_Seconds);
+        Array.ForEach(a_Keys, k => Input.SetKey(k, false));
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// A co-op game in the region scene a_Scene: Albert joins on the keyboard's left half (WASD,
+    /// Space), Baxter on its right half (arrows, Return).
+    /// </summary>
+    public static void StartCoop(string a_Scene)
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(a_Scene);
+        Engine.Seconds(1f);
+        Hold(0f, KeyCode.Space);
+        Hold(0f, KeyCode.Return);
     }
 }
