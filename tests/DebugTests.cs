@@ -41,8 +41,8 @@ public class DebugTests
         new GameObject("MicroLoader").AddComponent<MicroLoader>();
         Character albert = Level.Instance.GetCharacter(Identity.Albert);
         albert.AddBehaviour<DebugMenuBehaviour>();
-        Press(KeyCode.Space);
-        Press(KeyCode.Return);
+        Play.Press(KeyCode.Space);
+        Play.Press(KeyCode.Return);
         return albert;
     }
 
@@ -54,23 +54,23 @@ public class DebugTests
             WithFlag("-debugmenu", () =>
             {
                 Character albert = Ship();
-                Press(KeyCode.End);
+                Play.Press(KeyCode.End);
                 Assert.Equal("KeyboardRight", albert.Controller.name);
-                Press(KeyCode.PageDown);
+                Play.Press(KeyCode.PageDown);
                 // With one language the next is English again, now kept as the player's choice.
                 Assert.Equal("en", Configuration.Instance.LanguageCode);
                 File.Delete(data.File("SavedGame.39d"));
-                Press(KeyCode.F5);
+                Play.Press(KeyCode.F5);
                 Assert.True(File.Exists(data.File("SavedGame.39d")));
 
-                Press(KeyCode.Home);
+                Play.Press(KeyCode.Home);
                 Assert.NotNull(UnityEngine.Object.FindObjectOfType<Micro>());
                 Assert.False(albert.HasBehaviour(typeof(DebugMenuBehaviour).Name));
                 // Albert's back key (Backspace, after the swap) closes it; his behaviours return.
-                Press(KeyCode.Backspace);
+                Play.Press(KeyCode.Backspace);
                 Assert.Null(UnityEngine.Object.FindObjectOfType<Micro>());
                 Assert.True(albert.HasBehaviour(typeof(PathBehaviour).Name));
-                Press(KeyCode.F6);
+                Play.Press(KeyCode.F6);
                 Assert.True(GameState.Instance.IsLoading);
             });
         }
@@ -78,9 +78,9 @@ public class DebugTests
         using (new DataFolder())
         {
             Character albert = Ship();
-            Press(KeyCode.End);
-            Press(KeyCode.PageDown);
-            Press(KeyCode.Home);
+            Play.Press(KeyCode.End);
+            Play.Press(KeyCode.PageDown);
+            Play.Press(KeyCode.Home);
             Assert.Equal("KeyboardLeft", albert.Controller.name);
             Assert.Equal(string.Empty, Configuration.Instance.LanguageCode);
             Assert.Null(UnityEngine.Object.FindObjectOfType<Micro>());
@@ -103,13 +103,5 @@ public class DebugTests
                 Assert.Contains("Opening Menu", File.ReadAllText(data.File("Playthrough.txt")));
             });
         }
-    }
-
-    static void Press(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frames(10);
     }
 }

@@ -40,9 +40,9 @@ public class HostTests
             Scenes.Register();
             SceneManager.LoadScene("MenuReady");
             Engine.Seconds(1f);
-            Press(KeyCode.Space);
-            Press(KeyCode.D);
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
+            Play.Press(KeyCode.D);
+            Play.Press(KeyCode.Space);
             Engine.Seconds(2f);
 
             Assert.Equal("Introduction", SceneManager.GetActiveScene().name);
@@ -59,13 +59,5 @@ public class HostTests
             Assert.True(albert.transform.position.x > -1f);
             Assert.True(baxter.transform.position.x < 1f);
         }
-    }
-
-    static void Press(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frames(10);
     }
 }

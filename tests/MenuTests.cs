@@ -16,26 +16,18 @@ public class MenuTests
             MainMenu menu = Object.FindObjectOfType<MainMenu>();
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
 
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
             Assert.Equal("KeyboardLeft", albert.Controller.name);
             // Q is the back key of the keyboard's left half: the last player leaves.
-            Press(KeyCode.Q);
+            Play.Press(KeyCode.Q);
             Assert.Equal(Controls.NullControllerName, albert.Controller.name);
             Assert.Equal(-1, menu.Selected);
 
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
             Assert.Equal("KeyboardLeft", albert.Controller.name);
             Assert.Equal(0, menu.Selected);
-            Press(KeyCode.D);
+            Play.Press(KeyCode.D);
             Assert.Equal(1, menu.Selected);
         }
-    }
-
-    static void Press(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frames(10);
     }
 }

@@ -53,14 +53,6 @@ public class MicroGameTests
         return child;
     }
 
-    static void Press(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frames(2);
-    }
-
     /// <summary>
     /// Four top and four bottom dials (each copies its angle into its value), three rounds.
     /// </summary>
@@ -316,7 +308,7 @@ public class MicroGameTests
         {
             List<UsedState> ends = Boot();
             // Albert joins with the keyboard's left half.
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
             Connections connections = Open(BuildConnections, ends);
             GameObject confirmation = connections.transform.Find("Confirmation").gameObject;
 
@@ -327,14 +319,14 @@ public class MicroGameTests
             Input.SetKey(KeyCode.W, false);
             Assert.True(confirmation.activeSelf);
             Assert.True(GameState.Instance.IsActionDataTrue(Connections.ConnectionsCompletePersistence));
-            Press(KeyCode.Q);
+            Play.Press(KeyCode.Q);
             Assert.Empty(ends);
 
             // Let go, the pump sinks back: the confirmation goes and the back key cancels again.
             Input.SetKey(KeyCode.Space, false);
             Engine.Seconds(1.5f);
             Assert.False(confirmation.activeSelf);
-            Press(KeyCode.Q);
+            Play.Press(KeyCode.Q);
             Assert.Equal(new List<UsedState> { UsedState.Cancel }, ends);
         }
     }

@@ -42,14 +42,6 @@ public class OctopusTests
         return prefab.AddComponent<T>();
     }
 
-    static void Press(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frames(2);
-    }
-
     [Fact]
     public void ANettedOctopusIsDepositedInTheTankAndItsInkIsSprayedClean()
     {
@@ -61,8 +53,8 @@ public class OctopusTests
             GameObject level = Level.Instance.gameObject;
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
             Character baxter = Level.Instance.GetCharacter(Identity.Baxter);
-            Press(KeyCode.Space);
-            Press(KeyCode.Return);
+            Play.Press(KeyCode.Space);
+            Play.Press(KeyCode.Return);
 
             // The tank holds the specimen inside it; full with two, it tells its lid.
             GameObject tank = Assets.Child(level, "Tank");
@@ -107,7 +99,7 @@ public class OctopusTests
             net.m_CapturedTransform = Assets.Child(net.gameObject, "Bag").transform;
             net.m_SwingSound = net.m_CatchSound = ScriptableObject.CreateInstance<SoundProperties>();
             albert.SetResource(net.GetComponent<Resource>());
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
             Engine.Send(albert.GetResource().transform.Find("Swing").gameObject, "OnTriggerEnter2D", escaped.GetComponent<Collider2D>());
             Assert.True(escaped.Captured);
             Assert.Equal(Resource.Type.FullNet, albert.GetResourceType());
@@ -125,7 +117,7 @@ public class OctopusTests
             spray.m_CleanWithin = Assets.Child(spray.gameObject, "Reach").AddComponent<BoxCollider2D>();
             spray.m_CleanWithin.GetComponent<BoxCollider2D>().size = new Vector2(20f, 20f);
             baxter.SetResource(spray.GetComponent<Resource>());
-            Press(KeyCode.Return);
+            Play.Press(KeyCode.Return);
             Engine.Seconds(1f);
             Assert.True(splat.Cleaned);
             Assert.True(GameState.Instance.IsAnyInkCleaned);

@@ -14,11 +14,11 @@ public class PauseTests
             SceneManager.LoadScene("Ship");
             Engine.Seconds(1f);
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
             Assert.Equal("KeyboardLeft", albert.Controller.name);
 
             // Escape is the menu key of the keyboard's left half.
-            Press(KeyCode.Escape);
+            Play.Press(KeyCode.Escape);
             PauseView pause = Object.FindObjectOfType<PauseView>();
             Assert.True(pause.IsViewActive);
             Assert.True(GameTime.Instance.IsPaused);
@@ -29,20 +29,12 @@ public class PauseTests
             Input.SetKey(KeyCode.D, false);
             Assert.Equal(x, albert.transform.position.x);
 
-            Press(KeyCode.Escape);
+            Play.Press(KeyCode.Escape);
             Assert.False(pause.IsViewActive);
             Assert.True(GameTime.delta > 0f);
             Input.SetKey(KeyCode.D, true);
             Engine.Seconds(0.5f);
             Assert.True(albert.transform.position.x > x);
         }
-    }
-
-    static void Press(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frames(10);
     }
 }

@@ -26,7 +26,7 @@ public class SettingsTests
         Scenes.Register();
         SceneManager.LoadScene("MenuReady");
         Engine.Seconds(1f);
-        Press(a_Join);
+        Play.Press(a_Join);
 
         Settings settings = new Settings();
         GameObject root = new GameObject("Settings");
@@ -88,14 +88,6 @@ public class SettingsTests
         return item;
     }
 
-    static void Press(KeyCode a_Key)
-    {
-        Input.SetKey(a_Key, true);
-        Engine.Frame();
-        Input.SetKey(a_Key, false);
-        Engine.Frames(10);
-    }
-
     /// <summary>
     /// Sound off, the next language chosen, windowed at the first resolution of the list, and E for the
     /// left keyboard's primary key, picked by pressing it: E then is the primary key, and all of it
@@ -107,20 +99,20 @@ public class SettingsTests
         using (new DataFolder())
         {
             Settings settings = Open(KeyCode.Space);
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
             Assert.False(Configuration.Instance.SoundEnabled);
             Assert.True(settings.m_SoundOff.activeSelf);
-            Press(KeyCode.S);
-            Press(KeyCode.S);
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.S);
+            Play.Press(KeyCode.S);
+            Play.Press(KeyCode.Space);
             // The table has one language: the next is English again, now chosen.
             Assert.Equal("en", Configuration.Instance.LanguageCode);
 
-            Press(KeyCode.D);
+            Play.Press(KeyCode.D);
             Engine.Seconds(0.6f);
-            Press(KeyCode.Space);
-            Press(KeyCode.S);
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
+            Play.Press(KeyCode.S);
+            Play.Press(KeyCode.Space);
             Assert.Equal("1280 x 720", settings.m_Resolution.text);
             Assert.Equal(1920, Screen.width);
             Engine.Seconds(1.4f);
@@ -128,25 +120,25 @@ public class SettingsTests
             Assert.Equal(720, Screen.height);
             Assert.False(Screen.fullScreen);
 
-            Press(KeyCode.D);
+            Play.Press(KeyCode.D);
             Engine.Seconds(0.6f);
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.Space);
             Assert.Equal("...", settings.m_Primary.text);
-            Press(KeyCode.E);
+            Play.Press(KeyCode.E);
             Assert.Equal(new List<string> { "E" }, Configuration.Instance.GetInputCodes("keyboardleft.primary"));
             Assert.Equal(Language.Instance.GetFromKeyCode("E"), settings.m_Primary.text);
             // Back on the sound page, Space no longer clicks and E does.
-            Press(KeyCode.A);
-            Press(KeyCode.A);
+            Play.Press(KeyCode.A);
+            Play.Press(KeyCode.A);
             Engine.Seconds(0.6f);
-            Press(KeyCode.W);
-            Press(KeyCode.Space);
+            Play.Press(KeyCode.W);
+            Play.Press(KeyCode.Space);
             Assert.True(Configuration.Instance.MusicEnabled);
-            Press(KeyCode.E);
+            Play.Press(KeyCode.E);
             Assert.False(Configuration.Instance.MusicEnabled);
 
             // A new run: E joins, and the menu shows what was chosen.
-            Engine.Reset();
+            DataFolder.NewRun();
             settings = Open(KeyCode.E);
             Assert.Equal("KeyboardLeft", Level.Instance.GetCharacter(Identity.Albert).Controller.name);
             Assert.Equal("en", Configuration.Instance.LanguageCode);
@@ -155,10 +147,10 @@ public class SettingsTests
             Assert.False(Screen.fullScreen);
             Assert.Equal(Language.Instance.GetFromKeyCode("E"), settings.m_Primary.text);
 
-            Press(KeyCode.S);
-            Press(KeyCode.S);
-            Press(KeyCode.S);
-            Press(KeyCode.E);
+            Play.Press(KeyCode.S);
+            Play.Press(KeyCode.S);
+            Play.Press(KeyCode.S);
+            Play.Press(KeyCode.E);
             Assert.Empty(Configuration.Instance.LanguageCode);
             Assert.True(Configuration.Instance.SoundEnabled);
             Assert.True(Configuration.Instance.MusicEnabled);

@@ -79,6 +79,17 @@ static class Play
     }
 
     /// <summary>
+    /// Presses a_Key for one frame, then lets as many frames pass as the host does after a key.
+    /// </summary>
+    public static void Press(KeyCode a_Key)
+    {
+        Input.SetKey(a_Key, true);
+        Engine.Frame();
+        Input.SetKey(a_Key, false);
+        Engine.Frames(10);
+    }
+
+    /// <summary>
     /// A co-op game in the region scene a_Scene: Albert joins on the keyboard's left half (WASD,
     /// Space), Baxter on its right half (arrows, Return).
     /// </summary>
