@@ -33,6 +33,36 @@ public class HostTests
     }
 
     [Fact]
+    public void TwoPlayersStartACoopGameThatTheNextRunsMenuContinues()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            Scenes.Register();
+            SceneManager.LoadScene("MenuReady");
+            Engine.Seconds(1f);
+            Play.Press(KeyCode.Space);
+            Play.Press(KeyCode.Return);
+            Play.Press(KeyCode.Space);
+            Engine.Seconds(2f);
+            Assert.Equal("Introduction", SceneManager.GetActiveScene().name);
+            Assert.Equal(CoopType.Multiplayer, GameState.Instance.CoopType);
+            int seed = GameState.Instance.RandomSeed;
+
+            DataFolder.NewRun();
+            Scenes.Register();
+            SceneManager.LoadScene("MenuReady");
+            Engine.Seconds(1f);
+            Play.Press(KeyCode.Space);
+            Assert.Equal("Continue", UnityEngine.Object.FindObjectOfType<MainMenu>().GetComponentInChildren<MenuItem>().name);
+            Play.Press(KeyCode.Space);
+            Engine.Seconds(2f);
+            Assert.Equal("Introduction", SceneManager.GetActiveScene().name);
+            Assert.Equal(GameRegion.Introduction, GameState.Instance.Region);
+            Assert.Equal(seed, GameState.Instance.RandomSeed);
+        }
+    }
+
+    [Fact]
     public void TheSoloPageStartsAGameWhereOnePlayersKeysWalkBothCharacters()
     {
         using (DataFolder data = new DataFolder())
