@@ -20,9 +20,7 @@ public class ApplicationTests
         {
             try
             {
-                Scenes.Register();
-                SceneManager.LoadScene("Ship");
-                Engine.Seconds(1f);
+                Play.Boot("Ship");
                 GameObject menu = new GameObject("Menu");
                 menu.SetActive(false);
                 menu.AddComponent<QuitAction>().m_OnEvent = "Quit";

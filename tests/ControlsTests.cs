@@ -10,9 +10,7 @@ public class ControlsTests
     {
         using (DataFolder data = new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("MenuReady");
-            Engine.Seconds(1f);
+            Play.Boot("MenuReady");
             Input.SetKey(KeyCode.Joystick1Button0, true);
             Engine.Frame();
             Input.SetKey(KeyCode.Joystick1Button0, false);

@@ -14,9 +14,7 @@ public class EndingTests
             List<string> log = new List<string>();
             Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
             Application.logMessageReceived += record;
-            Scenes.Register();
-            SceneManager.LoadScene("Mars");
-            Engine.Seconds(1f);
+            Play.Boot("Mars");
 
             // Either ending can be set; the ending scene asks for the landed one, which unlocks the
             // end achievements.

@@ -14,9 +14,7 @@ public class GameStateTests
             string save = data.File("SavedGame.39d");
             string backup10 = data.File("SavedGame_Backup_10.39d");
             string backup20 = data.File("SavedGame_Backup_20.39d");
-            Scenes.Register();
-            SceneManager.LoadScene("Ship");
-            Engine.Seconds(1f);
+            Play.Boot("Ship");
             GameState state = GameState.Instance;
             Assert.Equal(GameRegion.Ship, state.Region);
 

@@ -10,9 +10,7 @@ public class HostTests
     {
         using (DataFolder data = new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("MenuReady");
-            Engine.Seconds(1f);
+            Play.Boot("MenuReady");
 
             Assert.Equal("MenuReady", SceneManager.GetActiveScene().name);
             Assert.Equal("en", Language.Instance.LanguageCode);
@@ -37,9 +35,7 @@ public class HostTests
     {
         using (DataFolder data = new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("MenuReady");
-            Engine.Seconds(1f);
+            Play.Boot("MenuReady");
             Play.Press(KeyCode.Space);
             Play.Press(KeyCode.Return);
             Play.Press(KeyCode.Space);
@@ -49,9 +45,7 @@ public class HostTests
             int seed = GameState.Instance.RandomSeed;
 
             DataFolder.NewRun();
-            Scenes.Register();
-            SceneManager.LoadScene("MenuReady");
-            Engine.Seconds(1f);
+            Play.Boot("MenuReady");
             Play.Press(KeyCode.Space);
             Assert.Equal("Continue", UnityEngine.Object.FindObjectOfType<MainMenu>().GetComponentInChildren<MenuItem>().name);
             Play.Press(KeyCode.Space);
@@ -67,9 +61,7 @@ public class HostTests
     {
         using (DataFolder data = new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("MenuReady");
-            Engine.Seconds(1f);
+            Play.Boot("MenuReady");
             Play.Press(KeyCode.Space);
             Play.Press(KeyCode.D);
             Play.Press(KeyCode.Space);

@@ -10,9 +10,7 @@ public class MenuTests
     {
         using (new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("MenuReady");
-            Engine.Seconds(1f);
+            Play.Boot("MenuReady");
             MainMenu menu = Object.FindObjectOfType<MainMenu>();
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
 

@@ -14,9 +14,7 @@ public class MicroGameTests
     /// </summary>
     static List<UsedState> Boot()
     {
-        Scenes.Register();
-        SceneManager.LoadScene("Ship");
-        Engine.Seconds(1f);
+        Play.Boot("Ship");
         new GameObject("MicroLoader").AddComponent<MicroLoader>();
         return new List<UsedState>();
     }

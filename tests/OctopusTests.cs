@@ -47,9 +47,7 @@ public class OctopusTests
     {
         using (new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("Ship");
-            Engine.Seconds(1f);
+            Play.Boot("Ship");
             GameObject level = Level.Instance.gameObject;
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
             Character baxter = Level.Instance.GetCharacter(Identity.Baxter);

@@ -10,9 +10,7 @@ public class PauseTests
     {
         using (new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("Ship");
-            Engine.Seconds(1f);
+            Play.Boot("Ship");
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
             Play.Press(KeyCode.Space);
             Assert.Equal("KeyboardLeft", albert.Controller.name);

@@ -23,9 +23,7 @@ public class SettingsTests
     /// </summary>
     static Settings Open(KeyCode a_Join)
     {
-        Scenes.Register();
-        SceneManager.LoadScene("MenuReady");
-        Engine.Seconds(1f);
+        Play.Boot("MenuReady");
         Play.Press(a_Join);
 
         Settings settings = new Settings();

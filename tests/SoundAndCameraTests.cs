@@ -8,9 +8,7 @@ public class SoundAndCameraTests
 {
     static void Ship()
     {
-        Scenes.Register();
-        SceneManager.LoadScene("Ship");
-        Engine.Seconds(1f);
+        Play.Boot("Ship");
     }
 
     /// <summary>

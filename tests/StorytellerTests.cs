@@ -38,9 +38,7 @@ public class StorytellerTests
     {
         using (DataFolder data = new DataFolder())
         {
-            Scenes.Register();
-            SceneManager.LoadScene("Introduction");
-            Engine.Seconds(1f);
+            Play.Boot("Introduction");
             Storyteller storyteller = Storyteller.Instance;
             storyteller.GenerateStory(true);
             // The introduction's way on to the ship, as its scene would hold it.

@@ -63,7 +63,7 @@ class Recorder : BaseAction
 }
 
 /// <summary>
-/// Keys and a co-op start for tests that play in a region scene.
+/// The host's scenes, keys and a co-op start for tests that play in a scene.
 /// </summary>
 static class Play
 {
@@ -90,14 +90,22 @@ static class Play
     }
 
     /// <summary>
+    /// The host's scenes registered and a_Scene loaded, one second after it woke.
+    /// </summary>
+    public static void Boot(string a_Scene)
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(a_Scene);
+        Engine.Seconds(1f);
+    }
+
+    /// <summary>
     /// A co-op game in the region scene a_Scene: Albert joins on the keyboard's left half (WASD,
     /// Space), Baxter on its right half (arrows, Return).
     /// </summary>
     public static void StartCoop(string a_Scene)
     {
-        Scenes.Register();
-        SceneManager.LoadScene(a_Scene);
-        Engine.Seconds(1f);
+        Boot(a_Scene);
         Hold(0f, KeyCode.Space);
         Hold(0f, KeyCode.Return);
     }
