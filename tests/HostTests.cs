@@ -42,6 +42,9 @@ public class HostTests
             Engine.Seconds(2f);
             Assert.Equal("Introduction", SceneManager.GetActiveScene().name);
             Assert.Equal(CoopType.Multiplayer, GameState.Instance.CoopType);
+            // Each player keeps the character joined as across the scene change.
+            Assert.Equal("KeyboardLeft", Level.Instance.GetCharacter(Identity.Albert).Controller.name);
+            Assert.Equal("KeyboardRight", Level.Instance.GetCharacter(Identity.Baxter).Controller.name);
             int seed = GameState.Instance.RandomSeed;
 
             DataFolder.NewRun();

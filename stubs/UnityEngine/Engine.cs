@@ -631,9 +631,10 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (GameObject go in hierarchy)
+            // OnDestroy goes from the last object to the first: children before their parent, later siblings first.
+            for (int i = hierarchy.Count - 1; i >= 0; i--)
             {
-                foreach (Component component in go.m_Components.ToArray())
+                foreach (Component component in hierarchy[i].m_Components.ToArray())
                 {
                     MonoBehaviour behaviour = component as MonoBehaviour;
                     if (behaviour != null && !behaviour.m_Destroyed)
