@@ -6,7 +6,7 @@ using Xunit;
 public class ControlsTests
 {
     [Fact]
-    public void AGamepadJoinsTheMenuWithItsButtonAndItsStickTurnsThePage()
+    public void AGamepadJoinsTheMenuWithItsButtonItsStickTurnsThePageAndItsSticksWalkASoloGame()
     {
         using (DataFolder data = new DataFolder())
         {
@@ -25,6 +25,21 @@ public class ControlsTests
             Engine.Frames(10);
             Assert.True(albert.Controller.Direction(Separation.Individual).x > 0f);
             Assert.Equal(1, menu.Selected);
+
+            // A on the solo page: each character takes a half of the pad and walks with its stick.
+            Input.SetAxis("Joystick1LeftStickRight", 0f);
+            Play.Press(KeyCode.Joystick1Button0);
+            Engine.Seconds(2f);
+            Assert.Equal(CoopType.Singleplayer, GameState.Instance.CoopType);
+            albert = Level.Instance.GetCharacter(Identity.Albert);
+            Character baxter = Level.Instance.GetCharacter(Identity.Baxter);
+            Assert.Equal("GamepadSoloLeft", albert.Controller.name);
+            Assert.Equal("GamepadSoloRight", baxter.Controller.name);
+            Input.SetAxis("Joystick1LeftStickRight", -1f);
+            Input.SetAxis("Joystick1RightStickLeft", -1f);
+            Engine.Seconds(0.3f);
+            Assert.True(albert.transform.position.x > -1f);
+            Assert.True(baxter.transform.position.x < 1f);
         }
     }
 }
