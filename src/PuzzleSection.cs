@@ -64,9 +64,12 @@ public class PuzzleSection : Section
         }
         else if (a_Data.Weakened)
         {
-            // Rebuilds the warning and effects without sound, shake, ink cleaning or saving,
-            // unlike Weaken.
+            // Rebuilds the warning, marked with the saved attempts (all failures, since a success
+            // fixes the section), and effects without sound, shake, ink cleaning or saving, unlike
+            // Weaken.
             m_Warning = Interface.Instance.CreateWarning(this);
+            for (int i = 0; i < m_TimesAttempted; i++)
+                m_Warning.GetComponent<WeakWarning>().Mark(false);
             m_WeakEffects.ForEach(w => w.Spawn(transform));
             if (m_TimesAttempted > 0)
                 DireEffects.Instance.SetEffectEnabled(m_DireEffect, true);

@@ -17,9 +17,21 @@ public class PuzzleSectionTests
         WeakWarning template = Assets.Warning.GetComponent<WeakWarning>();
         template.m_SuccessSprite = new Sprite() { name = "Success" };
         template.m_FailureSprite = new Sprite() { name = "Failure" };
+        // Every load of the ship holds the room, a continued game's too.
+        SceneManager.sceneLoaded += (a_Scene, a_Mode) => BuildRoom(a_Allowed);
         SceneManager.LoadScene("Ship");
         Engine.Seconds(1f);
+        Events.Update();
+        return Room();
+    }
 
+    static PuzzleSection Room()
+    {
+        return Level.Instance.transform.Find("Engine Room").GetComponent<PuzzleSection>();
+    }
+
+    static void BuildRoom(int a_Allowed)
+    {
         GameObject room = new GameObject("Engine Room");
         room.SetActive(false);
         room.transform.SetParent(Level.Instance.transform, false);
@@ -34,9 +46,6 @@ public class PuzzleSectionTests
         mend.m_OnEvent = "Mend";
         mend.m_IsFailure = false;
         room.SetActive(true);
-        Engine.Frames(2);
-        Events.Update();
-        return section;
     }
 
     static void Send(PuzzleSection a_Section, string a_Event)
@@ -73,6 +82,26 @@ public class PuzzleSectionTests
             Assert.Equal(tick + 1, Storyteller.Instance.GetTick());
             Engine.Frame();
             Assert.Equal(0, Interface.Instance.m_WarningGroup.childCount);
+        }
+    }
+
+    [Fact]
+    public void AContinuedSectionIsMarkedWithItsSavedFailure()
+    {
+        using (new DataFolder())
+        {
+            PuzzleSection section = Ship(2);
+            Send(section, "Break");
+            Send(section, "Fail");
+
+            GameState.Instance.LoadFromPersistence();
+            Engine.Seconds(3f);
+            section = Room();
+            Assert.True(section.IsWeakened);
+            WeakWarning warning = section.Warning.GetComponent<WeakWarning>();
+            Assert.Equal("Failure", warning.m_Marks[0].Sprite.name);
+            Assert.True(warning.m_Marks[0].gameObject.activeSelf);
+            Assert.False(warning.m_Marks[1].gameObject.activeSelf);
         }
     }
 
