@@ -170,6 +170,20 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>
+        /// Creates a ScriptableObject asset as the editor would have saved it: a_Fill sets its fields
+        /// before it wakes, so its Awake and OnEnable see them, as those of a loaded asset do.
+        /// </summary>
+        public static T CreateAsset<T>(Action<T> a_Fill) where T : ScriptableObject
+        {
+            T asset = (T)Activator.CreateInstance(typeof(T), true);
+            Serialization.FillDefaults(asset);
+            a_Fill(asset);
+            RegisterScriptableObject(asset);
+            AwakenScriptableObject(asset);
+            return asset;
+        }
+
         internal static void MakePrefab(GameObject a_Root)
         {
             if (a_Root.m_IsPrefab)
