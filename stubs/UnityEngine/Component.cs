@@ -169,11 +169,7 @@ namespace UnityEngine
                 Debug.LogError("Instance of " + type + " couldn't be created because it is not a non-abstract ScriptableObject.");
                 return null;
             }
-            ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
-            Serialization.FillDefaults(instance);
-            Engine.RegisterScriptableObject(instance);
-            Engine.AwakenScriptableObject(instance);
-            return instance;
+            return Engine.CreateAsset(type, a => { });
         }
     }
 }

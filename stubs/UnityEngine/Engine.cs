@@ -176,7 +176,12 @@ namespace UnityEngine
         /// </summary>
         public static T CreateAsset<T>(Action<T> a_Fill) where T : ScriptableObject
         {
-            T asset = (T)Activator.CreateInstance(typeof(T), true);
+            return (T)CreateAsset(typeof(T), a => a_Fill((T)a));
+        }
+
+        internal static ScriptableObject CreateAsset(Type a_Type, Action<ScriptableObject> a_Fill)
+        {
+            ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(a_Type, true);
             Serialization.FillDefaults(asset);
             a_Fill(asset);
             RegisterScriptableObject(asset);

@@ -75,13 +75,11 @@ namespace UnityEngine
                 {
                     return null;
                 }
-                ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
-                Serialization.FillDefaults(instance);
-                a_Created(instance);
-                Populate(instance, root, 0);
-                Engine.RegisterScriptableObject(instance);
-                Engine.AwakenScriptableObject(instance);
-                return instance;
+                return Engine.CreateAsset(type, a =>
+                {
+                    a_Created(a);
+                    Populate(a, root, 0);
+                });
             }
         }
 
