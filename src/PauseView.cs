@@ -110,9 +110,8 @@ public class PauseView : ViewLayer
 		{
 			PrintList (m_SuspendedBehaviours[a_Character.m_Identity]);
 			m_SuspendedBehaviours[a_Character.m_Identity].ForEach (b => { b.enabled = true; });
-			// Cleared to null rather than removed, so the key stays and a later unpause of this
-			// character would call ForEach on null.
-			m_SuspendedBehaviours[a_Character.m_Identity] = null;
+			// Removed, so an unpause after a pause that did not find this character leaves it be.
+			m_SuspendedBehaviours.Remove (a_Character.m_Identity);
 		}
 	}
 

@@ -1,4 +1,5 @@
 // Job 4 through the host's own region scene: a joined player's menu key pauses and resumes.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -33,6 +34,42 @@ public class PauseTests
             Input.SetKey(KeyCode.D, true);
             Engine.Seconds(0.5f);
             Assert.True(albert.transform.position.x > x);
+        }
+    }
+
+    /// <summary>
+    /// Albert seated outside the level at his second pause and back in it for its unpause: the
+    /// unpause runs through without an error, and the next pause holds him again.
+    /// </summary>
+    [Fact]
+    public void ACharacterAwayAtAPauseIsLeftAsItIsWhenTheGameResumes()
+    {
+        using (new DataFolder())
+        {
+            List<string> log = new List<string>();
+            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
+            Play.Boot("Ship");
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            Play.Press(KeyCode.Space);
+            Play.Press(KeyCode.Escape);
+            Play.Press(KeyCode.Escape);
+
+            GameObject seat = new GameObject("Seat");
+            albert.transform.parent = seat.transform;
+            Play.Press(KeyCode.Escape);
+            albert.transform.parent = Level.Instance.transform;
+            Application.logMessageReceived += record;
+            Play.Press(KeyCode.Escape);
+            Application.logMessageReceived -= record;
+            Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+            PauseView pause = Object.FindObjectOfType<PauseView>();
+            Assert.False(pause.IsViewActive);
+
+            Play.Press(KeyCode.Escape);
+            Assert.True(pause.IsViewActive);
+            Assert.False(albert.GetComponent<PathBehaviour>().enabled);
+            Play.Press(KeyCode.Escape);
+            Assert.True(albert.GetComponent<PathBehaviour>().enabled);
         }
     }
 }
