@@ -94,8 +94,8 @@ public class MenuItem : MonoBehaviour {
 		if(IsAnimating) {
 			// Elapsed time is clamped to the duration so the eased progress never overshoots 1.
 			m_CurrentTime = Mathf.Clamp(m_CurrentTime + Time.deltaTime, 0f, m_EndTime);
-			// A zero duration gives NaN here, since 0 / 0 is not a number.
-			float p = m_CurrentTime / m_EndTime;
+			// A zero duration arrives at once, rather than dividing 0 by 0.
+			float p = m_EndTime > 0f ? m_CurrentTime / m_EndTime : 1f;
 			float progress = LeanTween.tween(0f, 1f, p, m_Menu.ScrollEase);
 			transform.position = Vector2.Lerp(m_StartPosition, m_TargetPosition, progress);
 			transform.rotation = Quaternion.Slerp(m_StartAngle, m_TargetAngle, progress);

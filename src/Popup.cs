@@ -87,9 +87,9 @@ public class Popup : MonoBehaviour {
 
         // The fill sound plays while any bar is strictly between 0 and 1, and stops at empty or
         // full.
-        if ((m_AlbertProgress.GetValue() > 0 && m_AlbertProgress.GetValue() < 1.0f)
-            || (m_BaxterProgress.GetValue() > 0 && m_BaxterProgress.GetValue() < 1.0f)
-            || (m_SingleProgress.GetValue() > 0 && m_SingleProgress.GetValue() < 1.0f)) {
+        if ((m_AlbertProgress != null && m_AlbertProgress.GetValue() > 0 && m_AlbertProgress.GetValue() < 1.0f)
+            || (m_BaxterProgress != null && m_BaxterProgress.GetValue() > 0 && m_BaxterProgress.GetValue() < 1.0f)
+            || (m_SingleProgress != null && m_SingleProgress.GetValue() > 0 && m_SingleProgress.GetValue() < 1.0f)) {
             // Starts at most one fill sound, and only while the popup is active.
             if (m_FillSource == null && Helpers.activeSelfT(gameObject)) {
                 m_FillSource = m_FillSound.Play();

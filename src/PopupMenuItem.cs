@@ -120,8 +120,11 @@ public class PopupMenuItem : DataMenuItem
 	private void SendReady()
 	{
 		m_Display.ForEach(d => d.Percent = 0.0f);
-		m_Popup.UpdateState(PopupState.HIDE);
-		m_Popup.Popup.SetPercent(Identity.Albert, 0.0f, true);
+		if (m_Popup)
+		{
+			m_Popup.UpdateState(PopupState.HIDE);
+			m_Popup.Popup.SetPercent(Identity.Albert, 0.0f, true);
+		}
 		if (m_SelectedEvent != null)
 			m_SelectedEvent.Invoke();
 	}
