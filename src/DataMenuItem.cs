@@ -80,8 +80,8 @@ public class DataMenuItem : MenuItem
 			Helpers.SetActiveT (m_Data.m_ItemButton.gameObject, false);
 		}
 
-		// Restarts the description delay on both selection and deselection.
-		m_TimeSinceSelected = 0.0f;
+		// Restarts the description delay on selection and stops it on deselection.
+		m_TimeSinceSelected = a_Selected ? 0.0f : -1.0f;
 	}
 	
 	protected override void OnUpdate()

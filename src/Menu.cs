@@ -83,11 +83,11 @@ public class Menu : ViewLayer {
 	}
 	
 	private void SetSelected(int a_Selected) {
-		// Entering or leaving the carousel (to or from -1) plays the level sound; moving between
-		// pages plays the page sound.
-		if ((Selected == -1 && a_Selected != -1) || (a_Selected == -1 && Selected != -1)) {
+		// Entering the carousel (from -1) plays the level sound, and leaving it (to -1) plays it
+		// below; moving between pages plays the page sound.
+		if (Selected == -1 && a_Selected != -1) {
 			if(m_SwitchLevelSound) { m_SwitchLevelSound.Play(SoundOrigin.Menu, 0f);	}
-		} else {
+		} else if (a_Selected != -1) {
 			if(m_SwitchPageSound) { m_SwitchPageSound.Play(SoundOrigin.Menu, 0f);	}
 		}
 

@@ -63,9 +63,9 @@ public class SingleplayerInstructions : PopupMenuItem
 	public override void SetSelected(bool a_Selected, int a_SelectedIndex)
 	{
 		base.SetSelected(a_Selected, a_SelectedIndex);
-		Analytics.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.CONTROLS, ControlsCategory.INSTRUCTIONS), "show");
 		if (a_Selected)
 		{
+			Analytics.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.CONTROLS, ControlsCategory.INSTRUCTIONS), "show");
 			// Removing before adding keeps exactly one subscription when selection repeats.
 			Controls.Instance.ControllerChanged -= OnControllerChanged;
 			Controls.Instance.ControllerChanged += OnControllerChanged;

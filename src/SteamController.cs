@@ -183,9 +183,9 @@ public class SteamController : IController
 		if (DeepSingleton<GameState>.Instance.CoopType == CoopType.Multiplayer && a_Separation == Separation.Combined)
 		{
 			_Direction += AuxController.Direction(Separation.Individual);
-			// The summed co-op direction is normalized, so two inputs give unit length and not
-			// double speed.
-			_Direction.Normalize();
+			// The summed co-op direction is clamped to unit length, so two inputs give no more than
+			// full speed and a slight tilt stays slight.
+			_Direction = Vector2.ClampMagnitude(_Direction, 1.0f);
 		}
 		
 		return _Direction;
