@@ -38,9 +38,7 @@ public class ActivateTweenTransition : ActivateTransition {
         // With no tweens the change and callback happen at once.
         if (activate.Count == 0) {
             base.SetActiveT(a_Value, a_Callback);
-            if (a_Callback != null) {
-                a_Callback();
-            }
+            OnTransitionFinished();
             return;
         }
         

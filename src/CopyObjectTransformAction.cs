@@ -15,7 +15,7 @@ public class CopyObjectTransformAction : ObjectAction
 
     /// <summary>
     /// Acts only on the first test object: with m_CopyToObject set it copies that object's pose
-    /// onto this transform, not onto m_CopyToObject.
+    /// onto m_CopyToObject.
     /// </summary>
     protected override void OnObjectsAction()
     {
@@ -24,14 +24,14 @@ public class CopyObjectTransformAction : ObjectAction
             if (m_CopyToObject != null)
             {
                 if (m_Position)
-                    transform.position = Helpers.First(m_TestObjects).transform.position;
+                    m_CopyToObject.position = Helpers.First(m_TestObjects).transform.position;
 
                 if (m_Rotation)
-                    transform.rotation = Helpers.First(m_TestObjects).transform.rotation;
+                    m_CopyToObject.rotation = Helpers.First(m_TestObjects).transform.rotation;
             }
 
-            // With m_CopyFromObject set, the first object takes its pose after any copy onto this
-            // transform.
+            // With m_CopyFromObject set, the first object takes its pose after any copy onto
+            // m_CopyToObject.
             if (m_CopyFromObject != null)
             {
                 if (m_Position)

@@ -11,8 +11,8 @@ public class DestroyAction : SingleAction
     public bool m_Immediate = true;
 
     /// <summary>
-    /// The three flags act independently; m_UseTarget and m_TargetChildren both use m_Target as
-    /// set.
+    /// The three flags act independently; m_UseTarget and m_TargetChildren both use m_Target, or
+    /// this object when it is null.
     /// </summary>
     public override void OnAction()
     {
@@ -20,9 +20,9 @@ public class DestroyAction : SingleAction
             Destroy(gameObject);
 
         if (m_UseTarget)
-            Destroy(m_Target);
+            Destroy(m_Target ? m_Target : gameObject);
 
         if (m_TargetChildren)
-            Helpers.DestroyChildren(m_Target.transform, m_Immediate);
+            Helpers.DestroyChildren((m_Target ? m_Target : gameObject).transform, m_Immediate);
     }
 }

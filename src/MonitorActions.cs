@@ -66,9 +66,9 @@ public class AttachedMonitor : ContinuousAction
 
         if (m_TestAllConnected)
         {
-            // Only true when exactly one such target exists and it is attached; with
+            // Only true when at least one such target exists and all of them are attached; with
             // m_TestAllConnected off this always returns false.
-            return testObjects.Count == 1 && Helpers.First(testObjects) == isAttached;
+            return testObjects.Count > 0 && testObjects.All(b => b == isAttached);
         }
 
         return false;

@@ -14,10 +14,12 @@ public class MultipleSprite : MonoBehaviour {
 	public List<MultipleSpriteEntry> m_Sprites = new List<MultipleSpriteEntry>();
 
 	/// <summary>
-	/// Always picks a random sprite, whether or not m_RandomOnAwake is set.
+	/// Picks a random sprite when m_RandomOnAwake is set; otherwise keeps the configured one.
 	/// </summary>
 	void Awake () {
-		GetComponent<SpriteRenderer>().sprite = m_Sprites.PickRandom().m_Sprite;
+		if (m_RandomOnAwake) {
+			GetComponent<SpriteRenderer>().sprite = m_Sprites.PickRandom().m_Sprite;
+		}
 	}
 
 	public void SetVisible (string a_Name) {

@@ -50,8 +50,12 @@ public class SpawnAction : SingleAction
 		base.OnAction();
 		for (int i = 0; i < m_SpawnCount; i++)
 		{
-			// If no template can be picked, SpawnInstance returns null and the next line throws.
+			// If no template can be picked, SpawnInstance returns null and this copy is skipped.
 			GameObject gameObject = SpawnInstance(i);
+			if (!(bool)gameObject)
+			{
+				continue;
+			}
 			// Parent priority: explicit transform, then level, then this object's parent, then
 			// this object.
 			if ((bool)m_ParentTransform)

@@ -271,8 +271,8 @@ public class TweenProperties
 		case TweenAction.MoveLocalX:
 		{
 			// A target transform's world position is turned into the parent's local space; a
-			// vector offset is used as given.
-			Vector3 finalLocal = (!this.mt_TargetTransform) ? translation : this.mt_Object.transform.parent.InverseTransformPoint(translation);
+			// vector offset is added to the local position as given.
+			Vector3 finalLocal = (!this.mt_TargetTransform) ? this.mt_Object.transform.localPosition + translation - this.mt_Object.transform.position : this.mt_Object.transform.parent.InverseTransformPoint(translation);
 			this.m_ResetVector = this.mt_Object.transform.localPosition;
 			if (this.m_UseInitial)
 			{
@@ -324,16 +324,14 @@ public class TweenProperties
 			break;
 		}
 		default:
-			// Any other action just waits and then completes. The delay is applied again below, so
-			// it counts twice.
-			this.m_Tween = LeanTween.delayedCall(this.mt_Object, this.m_Delay, new Action(this.OnComplete));
+			// Any other action just completes; the delay has already been waited out before OnBegin.
+			this.m_Tween = LeanTween.delayedCall(this.mt_Object, 0f, new Action(this.OnComplete));
 			break;
 		}
 		if (this.m_Tween != null)
 		{
-			// setDelay is applied again here on top of the earlier delayed call, so m_Delay counts
-			// twice in total.
-			this.m_Tween.setEase(this.m_Easing).setOnComplete(new Action(this.OnComplete)).setDelay(this.m_Delay);
+			// m_Delay was waited out before OnBegin, so the tween starts at once.
+			this.m_Tween.setEase(this.m_Easing).setOnComplete(new Action(this.OnComplete));
 		}
 	}
 
