@@ -9,6 +9,7 @@ public class Anchor : MonoBehaviour {
 
 	Vector3 m_LastCentre = Vector3.zero;
 	Vector3 m_LastExtents = Vector3.zero;
+	TextAnchor m_LastAnchor = TextAnchor.UpperLeft;
 
 	void Start () {
 		if (Application.isPlaying && m_Target == null) {
@@ -47,14 +48,16 @@ public class Anchor : MonoBehaviour {
 		Vector3 centre = m_UseCollider ? tc.bounds.center : m_Target.GetComponent<Renderer>().bounds.center;
 		Vector3 extents = m_UseCollider ? tc.bounds.extents : m_Target.GetComponent<Renderer>().bounds.extents;
 
-		// Cached bounds skip the work when the target has not moved or resized; the cache starts
-		// at zero, so a target at the origin with zero extents is never aligned.
-		if (centre == m_LastCentre && extents == m_LastExtents) {
+		// Cached bounds and anchor skip the work when the target has not moved or resized and the
+		// anchor is unchanged; the cache starts at zero and UpperLeft, so an upper left anchor on a
+		// target at the origin with zero extents is never aligned.
+		if (centre == m_LastCentre && extents == m_LastExtents && m_Anchor == m_LastAnchor) {
 			return;
 		}
 
 		m_LastCentre = centre;
 		m_LastExtents = extents;
+		m_LastAnchor = m_Anchor;
 
 		// Setup anchor X
 		Vector2 anchor = centre;

@@ -66,8 +66,8 @@ public class AnimatorAction : SingleAction
 
         m_FoundAnimators.Clear();
 
-        // Entries from m_Animators are added without a null check, unlike the searched ones.
-        m_FoundAnimators.AddRange(m_Animators);
+        // Entries from m_Animators skip empty or destroyed ones, as the searched ones do.
+        m_Animators.ForEach(a => m_FoundAnimators.AddNotNull(a));
 
         if (m_UseSelf)
         {

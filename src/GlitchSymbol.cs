@@ -47,4 +47,9 @@ public class GlitchSymbol : MonoBehaviour {
 		c.a = m_Transparency.Evaluate(lerp);
 		m_Renderer.material.SetColor("_Color", c);
 	}
+
+	void OnDestroy () {
+		// The per-instance copy made by accessing material goes with the symbol.
+		Destroy(m_Renderer.material);
+	}
 }

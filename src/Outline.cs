@@ -46,7 +46,8 @@ public class Outline : MonoBehaviour {
 
 	void UpdateInternal () {
 		foreach (var o in m_Outlines) {
-			Vector2 orig = o.bounds.size;
+			// The bounds of the sprite it copies, which the outline's own scale does not change.
+			Vector2 orig = o.transform.parent.GetComponent<SpriteRenderer>().bounds.size;
 
 			// Increase the scale of the sprite but factor the rotation of the parent in
 			// We also need to factor in the world scale of the object
