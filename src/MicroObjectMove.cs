@@ -39,8 +39,7 @@ public class MicroObjectMove : MicroObject
 
     public override bool OnPointerDrag(Pointer a_Pointer, IController a_Controller)
     {
-        // Calls the hover handler, not the drag handler, so the base drag is skipped.
-        bool moved = base.OnPointerHover(a_Pointer, a_Controller);
+        bool moved = base.OnPointerDrag(a_Pointer, a_Controller);
 
         // Only if holding with two pointers should we keep the constrained anchors parallel to avoid talisman problems.
         if (HeldPointers.Count >= 2)

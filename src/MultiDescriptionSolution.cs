@@ -56,10 +56,10 @@ public class MultiDescriptionSolution : SingleAction
         {
             Debug.LogWarning("MultiDescriptionMonitor has no multi descirption", this);
         }
-        else
+        else if (m_Solution != null)
         {
             // Hands the chosen solution to the description, which needs a non-null description
-            // here.
+            // and solution here.
             m_MultiDescription.UpdateSolution(m_Solution);
         }
     }

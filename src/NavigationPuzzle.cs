@@ -10,8 +10,9 @@ public class NavigationPuzzle : MonoBehaviour
 	public StarLayout m_StarLayout;
 	// Use this for initialization
 	void Awake () {
-		// Awake replaces any list set in the inspector with an empty one.
-		m_StarSprites = new List<Sprite>();
+		// Awake keeps a list set in the inspector and makes an empty one only when none is set.
+		if (m_StarSprites == null)
+			m_StarSprites = new List<Sprite>();
 	}
 
 	void Start() {

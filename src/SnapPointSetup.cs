@@ -93,6 +93,7 @@ public class SnapPointSetup : MonoBehaviour {
 		a_SnapPoint.m_UnsnapSound = m_UnsnapSound;
 		
 		a_SnapPoint.m_SendAnalytics = m_SendAnalytics;
+		a_SnapPoint.m_SelfUpdate = m_SelfUpdate;
 	}
 	
 	void OnDrawGizmos() {

@@ -42,9 +42,9 @@ public class Star : MonoBehaviour
 	void UpdateGraphic()
 	{
 		SpriteRenderer sr = GetComponent<SpriteRenderer>();
-		if(sr != null)
+		if(sr != null && m_Puzzle != null)
 		{
-			// Needs a parent puzzle whose sprite list covers m_TurnsLeft.
+			// Needs a sprite list that covers m_TurnsLeft.
 			sr.sprite = m_Puzzle.m_StarSprites[m_TurnsLeft];
 		}
 	}
