@@ -41,9 +41,10 @@ public class MicroChest : MonoBehaviour
 		// The largest value is dropped, so the target never needs the top lever.
 		values.RemoveAt(values.Count - 1);
 		values.Shuffle();
-		// The target sums 1 value, or 3 to 4 values; Dice.Range upper bound handling decides. This
-		// needs at least that many remaining values.
-		for (int i = 0; i < (m_SimpleSolution ? 1 : Dice.Range(3, 5)); ++i)
+		// The target sums 1 value, or 3 to 4 values drawn once, as many as remain (3 with 4
+		// levers).
+		int terms = m_SimpleSolution ? 1 : Mathf.Min(Dice.Range(3, 5), values.Count);
+		for (int i = 0; i < terms; ++i)
 		{
 			m_TargetValue += values[i];
 			valueStrings.Add(values[i].ToString());

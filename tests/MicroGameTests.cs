@@ -225,16 +225,17 @@ public class MicroGameTests
     }
 
     /// <summary>
-    /// Five levers worth 1 to 16 (in the chest's shuffled order); their sum must match the target.
+    /// a_Levers levers worth 1, 2, 4 and so on (in the chest's shuffled order); their sum must
+    /// match the target.
     /// </summary>
-    static MicroChest BuildChest(GameObject a_Root)
+    static MicroChest BuildChest(GameObject a_Root, int a_Levers)
     {
         MicroChest chest = a_Root.AddComponent<MicroChest>();
         chest.m_Target.Add(Part<IProgressBar>(a_Root, "Target"));
         chest.m_Current = Part<IProgressBar>(a_Root, "Current");
         chest.m_TargetLamp = Assets.Child(a_Root, "TargetLamp");
         chest.m_SendMatchEvent = "Success";
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < a_Levers; i++)
         {
             chest.m_Values.Add(Off(a_Root, "Lever" + i));
         }
@@ -247,7 +248,7 @@ public class MicroGameTests
         using (new DataFolder())
         {
             List<UsedState> ends = Boot();
-            MicroChest chest = Open(BuildChest, ends);
+            MicroChest chest = Open(r => BuildChest(r, 5), ends);
             // The target sums three or four levers, never the top one.
             int target = Mathf.RoundToInt(chest.m_Target[0].GetValue() * 31);
             Assert.InRange(target, 7, 15);
@@ -263,6 +264,18 @@ public class MicroGameTests
             Engine.Frames(2);
             Assert.Equal(chest.m_Target[0].GetValue(), chest.m_Current.GetValue());
             Assert.Equal(new List<UsedState> { UsedState.Success }, ends);
+
+            // Four levers leave three below the top one, and the target sums all three; this
+            // seed rolls for four terms.
+            UnityEngine.Random.InitState(5);
+            chest = Open(r => BuildChest(r, 4), ends);
+            Assert.Equal(7f / 15f, chest.m_Target[0].GetValue());
+            for (int i = 0; i < 4; i++)
+            {
+                chest.m_Values[i].SetActive(i < 3);
+            }
+            Engine.Frames(2);
+            Assert.Equal(new List<UsedState> { UsedState.Success, UsedState.Success }, ends);
         }
     }
 
