@@ -184,9 +184,9 @@ public class ControlsPuzzle : MonoBehaviour {
             }
         }
 
-        // Both gauges must match on the same frames. Any frame with a mismatch resets the hold
-        // time.
-        if (IsProgressEqual(m_Target, m_Gauges[0]) && IsProgressEqual(m_Target, m_Gauges[1])) {
+        // Both gauges must match on the same frames, until all lamps are lit. Any frame with a
+        // mismatch resets the hold time.
+        if (!IsFinished && IsProgressEqual(m_Target, m_Gauges[0]) && IsProgressEqual(m_Target, m_Gauges[1])) {
             m_Time += GameTime.delta;
             if (m_Time > m_MatchTime) {
                 Match();
@@ -209,7 +209,7 @@ public class ControlsPuzzle : MonoBehaviour {
     }
 
     void Match() {
-        // Guards the lamp index, because Match can run again after the puzzle has finished.
+        // Guards the lamp index.
         if (m_Completed < m_Lamps.Count) {
             m_Lamps[m_Completed].SetActiveT(true);
         }

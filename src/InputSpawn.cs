@@ -28,9 +28,10 @@ public class InputSpawn : MonoBehaviour
 		if (m_Time > 0)
 		{
 			m_Time -= GameTime.delta;
-			// Curve time runs from 0 to its length as the remaining time falls; example: length
-			// 0.5 with 0.2 left gives 0.3.
-			float wiggle = Mathf.Clamp(m_Wiggle.length - m_Time, 0.0f, m_Wiggle.length);
+			// Curve time runs from 0 to its last key's time as the remaining time falls; example:
+			// last key at 0.5 with 0.2 left gives 0.3.
+			float duration = m_Wiggle[m_Wiggle.length - 1].time;
+			float wiggle = Mathf.Clamp(duration - m_Time, 0.0f, duration);
 			// The first child moves, so the object needs at least one child.
 			transform.GetChild(0).localPosition = Vector3.up * m_Wiggle.Evaluate(wiggle) * m_WiggleScale;
 		}
@@ -46,7 +47,8 @@ public class InputSpawn : MonoBehaviour
 		// A new wiggle never interrupts a running one.
 		if (m_Time <= 0.0f && m_SettleTime <= 0.0f)
 		{
-			m_Time = m_Wiggle.length;
+			// The wiggle lasts until the curve's last key; a curve without keys gives none.
+			m_Time = m_Wiggle.length > 0 ? m_Wiggle[m_Wiggle.length - 1].time : 0.0f;
 			if (m_DenySound)
 				m_DenySound.Play(SoundOrigin.Micro, 0.0f);
 		}

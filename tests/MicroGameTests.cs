@@ -52,16 +52,24 @@ public class MicroGameTests
     }
 
     /// <summary>
-    /// Four top and four bottom dials (each copies its angle into its value), three rounds.
+    /// Four top and four bottom dials (each copies its angle into its value, and a dial turned out
+    /// of its round wiggles up and back in half a second), three rounds.
     /// </summary>
     static ControlsPuzzle BuildControls(GameObject a_Root)
     {
         ControlsPuzzle puzzle = a_Root.AddComponent<ControlsPuzzle>();
         puzzle.m_OnTimerEndEvent = "Failure";
+        AnimationCurve wiggle = new AnimationCurve();
+        Assets.Set(wiggle, "m_Curve", new Keyframe[]
+        {
+            new Keyframe() { time = 0f, value = 0f },
+            new Keyframe() { time = 0.25f, value = 1f },
+            new Keyframe() { time = 0.5f, value = 0f }
+        });
         for (int i = 0; i < 8; i++)
         {
             InputSpawn spawn = Part<InputSpawn>(a_Root, "Spawn" + i);
-            spawn.m_Wiggle = new AnimationCurve();
+            spawn.m_Wiggle = wiggle;
             (i < 4 ? puzzle.m_TopSpawns : puzzle.m_BottomSpawns).Add(spawn);
             GameObject dial = Engine.CreatePrefab("Dial" + i);
             dial.AddComponent<ControlsInput>().m_Type = ControlsInputType.COPYANGLE;
@@ -129,6 +137,47 @@ public class MicroGameTests
             Assert.Single(ends);
             Engine.Seconds(2f);
             Assert.Equal(new List<UsedState> { UsedState.Success, UsedState.Failure }, ends);
+        }
+    }
+
+    /// <summary>
+    /// The controls on a root of their own, which stays when they succeed: a dial turned out of its
+    /// round wiggles for its curve's time, so it wiggles again a second later; with every lamp lit,
+    /// the gauges still held on the target send success once.
+    /// </summary>
+    [Fact]
+    public void AnIdleDialWigglesForItsCurveAndTheLitControlsSucceedOnce()
+    {
+        using (new DataFolder())
+        {
+            Boot();
+            GameObject root = new GameObject("Controls");
+            root.SetActive(false);
+            ControlsPuzzle puzzle = BuildControls(root);
+            Recorder recorder = root.AddComponent<Recorder>();
+            root.SetActive(true);
+            Engine.Seconds(2.5f);
+
+            // Settled, the second top dial (the first round takes the first ones) is turned.
+            Transform idle = puzzle.m_TopSpawns[1].m_Input.transform;
+            idle.SetAngle(90f);
+            Engine.Seconds(0.25f);
+            Assert.True(idle.localPosition.y > 0.5f);
+            Engine.Seconds(0.5f);
+            Assert.Equal(0f, idle.localPosition.y);
+            idle.SetAngle(180f);
+            Engine.Seconds(0.25f);
+            Assert.True(idle.localPosition.y > 0.5f);
+
+            for (int round = 0; round < 3; round++)
+            {
+                puzzle.m_TopSpawns.ForEach(s => Turn(puzzle, s));
+                puzzle.m_BottomSpawns.ForEach(s => Turn(puzzle, s));
+                Engine.Seconds(0.5f);
+            }
+            // A second later the gauges still match the last target.
+            Engine.Seconds(1f);
+            Assert.Equal(new List<string> { "ShowAll", "Success" }, recorder.m_Received);
         }
     }
 

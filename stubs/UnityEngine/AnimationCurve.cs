@@ -29,6 +29,9 @@ namespace UnityEngine
 
         public int length { get { return Curve.Length; } }
 
+        /// <summary>The key at index, in time order.</summary>
+        public Keyframe this[int index] { get { return Curve[index]; } }
+
         /// <summary>The value at time: clamped before the first and after the last key, Hermite between keys; 0 without keys.</summary>
         public float Evaluate(float time)
         {
