@@ -31,12 +31,13 @@ public class DebugTestWatercolor : MonoBehaviour
 			texture2D.ReadPixels(new Rect(0, 0, renderTexture.width, renderTexture.height), 0, 0);
 			texture2D.Apply();
 			RenderTexture.active = null;
+			Object.Destroy(renderTexture);
 
 			List<SpriteRenderer> spriteRenderers = Object.FindObjectsOfType<SpriteRenderer>().ToList();
 
-			// i grows only when a line is placed, so on a screen with no dark lines this loop
-			// never ends.
-			for (int i = 0; i < m_LineCount ;)
+			// i grows only when a line is placed; at most one try per screen pixel, so a screen with
+			// few or no dark lines gets fewer lines instead of hanging.
+			for (int i = 0, tries = 0; i < m_LineCount && tries < camera.pixelWidth * camera.pixelHeight; tries++)
 			{
 				Vector2 screenSpace = new Vector2(Dice.Range(0, camera.pixelWidth), Dice.Range(0, camera.pixelHeight));
 
@@ -92,6 +93,8 @@ public class DebugTestWatercolor : MonoBehaviour
 					}
 				}
 			}
+
+			Object.Destroy(texture2D);
 
 			// One-shot: the flag resets after one batch of lines.
 			m_Test = false;

@@ -2,7 +2,9 @@
 // reads from the process's own arguments.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -102,6 +104,38 @@ public class DebugTests
                 Assert.Equal(0, UnityEngine.Object.FindObjectOfType<MainMenu>().Selected);
                 Assert.Contains("Opening Menu", File.ReadAllText(data.File("Playthrough.txt")));
             });
+        }
+    }
+
+    /// <summary>
+    /// The watercolor test's one batch of lines: on a dark screen each line lands on a dark pixel
+    /// and hangs on the nearest sprite; on the camera's own blue background, with no pixel dark
+    /// enough, the frame still ends, with no line placed and the flag reset.
+    /// </summary>
+    [Fact]
+    public void TheWatercolorTestPlacesLinesOnDarkPixelsAndEndsOnAScreenWithout()
+    {
+        using (new DataFolder())
+        {
+            Play.Boot("Ship");
+            Camera camera = Camera.main;
+            Color background = camera.backgroundColor;
+            camera.backgroundColor = Color.black;
+            DebugTestWatercolor watercolor = new GameObject("Watercolor").AddComponent<DebugTestWatercolor>();
+            watercolor.m_LinePrefab = Engine.CreatePrefab("Line");
+            watercolor.m_LineCount = 3;
+            watercolor.m_Test = true;
+            Engine.Frame();
+            Func<int> lines = () => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "Line(Clone)" && t.parent.GetComponent<SpriteRenderer>() != null);
+            Assert.Equal(3, lines());
+
+            camera.backgroundColor = background;
+            watercolor.m_Test = true;
+            Thread frame = new Thread(() => Engine.Frame()) { IsBackground = true };
+            frame.Start();
+            Assert.True(frame.Join(TimeSpan.FromSeconds(60)));
+            Assert.False(watercolor.m_Test);
+            Assert.Equal(3, lines());
         }
     }
 }
