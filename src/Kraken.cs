@@ -143,6 +143,7 @@ public class Kraken : MonoBehaviour {
     Fsm.StateDelegate StateMenace(Fsm.Step a_Step) {
         if (a_Step == Fsm.Step.ENTER) {
             m_Timer = 0f;
+            SetTentaclesMenace();
         }
         else if (a_Step == Fsm.Step.UPDATE) {
             if (m_Timer > m_AttackTime) {

@@ -54,6 +54,15 @@ public class KrakenTests
         kraken.m_RestTime = Vector2.one;
         kraken.m_EncroachValues.AddRange(new float[] { 0f, 0.5f, 0.9f });
         kraken.gameObject.AddComponent<Recorder>();
+        // One tentacle: at rest it reaches into a box above, in menace for the kraken's target,
+        // the rope's end until someone hits it.
+        Tentacle tentacle = Assets.Child(kraken.gameObject, "Tentacle").AddComponent<Tentacle>();
+        tentacle.m_Target = Assets.Child(tentacle.gameObject, "Target").transform;
+        tentacle.m_Tip = Assets.Child(tentacle.gameObject, "Tip").transform;
+        GameObject rest = Assets.Child(kraken.gameObject, "Rest");
+        rest.transform.position = new Vector3(5f, 5f, 0f);
+        kraken.m_RestTargets.Add(rest.AddComponent<BoxCollider2D>());
+        kraken.m_Target = settings.m_TeatherEnd;
         GameObject mawObject = Assets.Child(kraken.gameObject, "Maw");
         mawObject.AddComponent<LineRenderer>();
         Maw maw = mawObject.AddComponent<Maw>();
@@ -135,8 +144,16 @@ public class KrakenTests
             Engine.Seconds(0.5f);
             ProgressInk encroach = kraken.m_KrakenInterface.m_Encroach;
 
+            // As it menaces, its tentacle reaches for Albert.
+            Transform reach = kraken.GetComponentInChildren<Tentacle>().m_Target;
+            bool reachedAlbert = false;
             Input.SetKey(KeyCode.Space, true);
-            Engine.Seconds(5f);
+            for (int i = 0; i < 300; i++)
+            {
+                Engine.Frame();
+                reachedAlbert |= reach.position == Albert.m_Body.transform.position;
+            }
+            Assert.True(reachedAlbert);
             Assert.Equal(0f, encroach.GetValue());
             Play.Hold(0f, KeyCode.Space);
 
