@@ -52,8 +52,8 @@ public class WinchBehaviour : CharacterBehaviour
         // Normalised so diagonal input does not turn faster; zero input stays zero.
         a_Input.Normalize();
 
-        // && binds tighter than ||, so without primary held the winch moves on any input.
-        if (!gameplay || m_Cage.CanBeMovedBy(Character.m_Identity) && Mathf.Abs(a_Input.y) > Mathf.Abs(a_Input.x))
+        // Without primary held the handle moves freely; either way only on mostly vertical input.
+        if ((!gameplay || m_Cage.CanBeMovedBy(Character.m_Identity)) && Mathf.Abs(a_Input.y) > Mathf.Abs(a_Input.x))
         {
             Character.AnimMoveFactor = a_Input.y;
 

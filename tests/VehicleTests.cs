@@ -212,6 +212,9 @@ public class VehicleTests
             Albert.AddBehaviour("WinchBehaviour", root);
             Baxter.AddBehaviour("WinchBehaviour", root);
 
+            // A push as much sideways as up, without a grip, leaves the handle in the middle.
+            Play.Hold(1f, KeyCode.W, KeyCode.D);
+
             // One haul from the middle lifts only as far as the handle travels; so each in turn
             // grips and hauls his handle down while the other pushes his back up.
             Play.Hold(1f, KeyCode.Space, KeyCode.S);
