@@ -58,6 +58,7 @@ public class MovedSound : MonoBehaviour
 		if (m_Source)
 		{
 			m_Source.Stop(0.2f);
+			m_Source = null;
 		}
 	}
 }

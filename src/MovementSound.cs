@@ -72,9 +72,11 @@ public class MovementSound : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if(m_Source != null)
+		// A paused source is kept for when the component is enabled again: Stop leaves it as is.
+		if(m_Source != null && m_Source.IsPlaying)
 		{
 			m_Source.Stop(0.2f);
+			m_Source = null;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Job 18 through the host's own ship scene: sounds played by the sound system, speech ducking the
 // music, and a camera shake.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -81,6 +82,53 @@ public class SoundAndCameraTests
             Assert.Equal(0.4f, heard.volume, 3);
             Engine.Seconds(1f);
             Assert.Equal(0.8f, heard.volume, 3);
+        }
+    }
+
+    /// <summary>
+    /// A cart rattles while it moves and hums as loud as it is fast; its two sound components are
+    /// disabled and enabled again, and as the cart rolls on, a new rattle and hum start at once
+    /// while the stopped ones fade out.
+    /// </summary>
+    [Fact]
+    public void AMovingObjectsSoundStartsAgainAtOnceWhenItsComponentIsEnabledAgain()
+    {
+        using (new DataFolder())
+        {
+            Ship();
+            Transform sounds = SoundSystem.Instance.transform;
+            GameObject cart = new GameObject("Cart");
+            cart.SetActive(false);
+            SingleSoundProperties rattle = Sound("Rattle", SoundLayer.Effects, 1f);
+            Assets.Set(rattle, "m_Loop", true);
+            MovedSound moved = cart.AddComponent<MovedSound>();
+            Assets.Set(moved, "m_Sound", rattle);
+            SingleSoundProperties hum = Sound("Hum", SoundLayer.Effects, 1f);
+            Assets.Set(hum, "m_Loop", true);
+            MovementSound movement = cart.AddComponent<MovementSound>();
+            Assets.Set(movement, "m_Sound", hum);
+            Assets.Set(movement, "m_VelocityRange", new Vector2(0f, 0.05f));
+            cart.SetActive(true);
+            void roll(int a_Frames)
+            {
+                for (int i = 0; i < a_Frames; i++)
+                {
+                    cart.transform.position += new Vector3(0.2f, 0f, 0f);
+                    Engine.Frame();
+                }
+            }
+            roll(30);
+            Assert.Equal(new[] { "Hum", "Rattle" }, sounds.Cast<Transform>().Select(t => t.name).OrderBy(n => n));
+
+            moved.enabled = false;
+            movement.enabled = false;
+            Engine.Frame();
+            moved.enabled = true;
+            movement.enabled = true;
+            roll(3);
+            Assert.Equal(new[] { "Hum", "Hum", "Rattle", "Rattle" }, sounds.Cast<Transform>().Select(t => t.name).OrderBy(n => n));
+            roll(18);
+            Assert.Equal(new[] { "Hum", "Rattle" }, sounds.Cast<Transform>().Select(t => t.name).OrderBy(n => n));
         }
     }
 }
