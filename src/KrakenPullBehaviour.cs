@@ -87,6 +87,7 @@ public class KrakenPullBehaviour : CharacterBehaviour
 		if (IsPullDown())
 		{
 			PlayPullAnimation();
+			m_HoldTime = 1f;
 			length -= m_Settings.m_PullDistance;
 		}
 		else if (IsPullHeld())
