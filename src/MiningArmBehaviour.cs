@@ -117,7 +117,7 @@ public class MiningArmBehaviour : CharacterBehaviour
 					DeepSingleton<Achievements>.Instance.IncrementStatistic(StatisticEnum.STAT_ASTEROIDS_BROKEN);
 
 					// Break big into detritus and medium rocks
-					for (int i = 0; i < Dice.Range(1, 5); ++i)
+					for (int i = 0, count = Dice.Range(1, 5); i < count; ++i)
 					{
 						SpawnRock(m_Vehicle.m_DetritusPrefab, big.transform.position);
 					}
