@@ -50,6 +50,9 @@ public class VehicleLanding : Vehicle
 
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
+		// A new contact starts the landed timer again, so only one unbroken rest lands the craft.
+		m_CurrentLandedTimeout = 0.0f;
+
 		// The hit timeout stops one impact from counting several hits over consecutive collisions.
 		if (AllowInput && m_IsVelocityWarning && m_CurrentHitTimeout <= 0.0f)
 		{
@@ -86,8 +89,7 @@ public class VehicleLanding : Vehicle
 				// tilted further explodes the craft.
 				if (dot > 0.9f)
 				{
-					// The landed timer is never reset, so resting time across separate contacts
-					// adds up.
+					// The landed timer counts from the last new contact (see OnCollisionEnter2D).
 					m_CurrentLandedTimeout += GameTime.delta;
 					if (m_CurrentLandedTimeout > m_LandedTimeout)
 					{
