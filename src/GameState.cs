@@ -296,11 +296,20 @@ public class GameState : DeepSingleton<GameState>
     }
 
     /// <summary>
-    /// Sets IsLoading before anything else so saves triggered while the scene is torn down are
-    /// rejected; IsLoading is cleared only at the end of PostLoad.
+    /// Reads the file first, then sets IsLoading before anything else so saves triggered while the
+    /// scene is torn down are rejected; IsLoading is cleared only at the end of PostLoad.
     /// </summary>
     public void LoadFromPersistence(string a_CustomFile = "")
     {
+        // A missing or unreadable file throws here, before IsLoading is set and PreLoad pauses
+        // time and stops sound; IsPersistence checks only the main file, not custom ones.
+        using (StreamReader l_Reader = File.OpenText(Path(a_CustomFile)))
+        {
+            string json = l_Reader.ReadToEnd();
+            JsonUtility.FromJsonOverwrite(json, DeepSingleton<GameState>.Instance);
+            l_Reader.Close();
+        }
+
         m_IsLoading = true;
         if (m_Debug)
         {
@@ -308,13 +317,6 @@ public class GameState : DeepSingleton<GameState>
         }
 
         PreLoad();
-
-        // A missing file throws here, after PreLoad has already paused time and stopped sound;
-        // IsPersistence checks only the main file, not custom ones.
-        StreamReader l_Reader = File.OpenText(Path(a_CustomFile));
-        string json = l_Reader.ReadToEnd();
-        JsonUtility.FromJsonOverwrite(json, DeepSingleton<GameState>.Instance);
-        l_Reader.Close();
 
         // Reverses the scrambling in SecondsElapsed: XOR with the same seed term, then integer
         // division by the multiplier.

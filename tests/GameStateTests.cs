@@ -64,4 +64,26 @@ public class GameStateTests
             Assert.Contains("\"Coal\": 2", File.ReadAllText(save));
         }
     }
+
+    /// <summary>
+    /// Loading a backup that was never written fails at once and leaves the game running: not
+    /// paused, not loading, and the next save is written.
+    /// </summary>
+    [Fact]
+    public void AMissingBackupFailsToLoadAndTheGameGoesOnSaving()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            string save = data.File("SavedGame.39d");
+            Play.Boot("Ship");
+            GameState state = GameState.Instance;
+
+            Assert.Throws<FileNotFoundException>(() => state.LoadFromPersistence("_Backup_60"));
+            Assert.False(state.IsLoading);
+            Assert.False(GameTime.Instance.IsPaused);
+            state.Coal = 5;
+            state.SaveToPersistence();
+            Assert.Contains("\"Coal\": 5", File.ReadAllText(save));
+        }
+    }
 }
