@@ -264,10 +264,11 @@ public class ShipLayout : MonoBehaviour
 			// appears in two direction lists is never assigned twice.
 			t_CurrentList = t_CurrentList.Where(p => t_Placements.Contains(p)).ToList();
 
-			foreach (Section section in t_Current)
+			// When more sections prefer a side than that side has free placements, the rest stay
+			// registered and get a random placement below.
+			foreach (Section section in t_Current.Take(t_CurrentList.Count))
 			{
-				// Helpers.First is applied to whatever is left. When more sections prefer a side
-				// than that side has free placements, this takes from an empty list.
+				// Helpers.First is applied to whatever is left.
 				Placement t_Selected = Helpers.First(t_CurrentList);
 
 				t_Selected.SetSection(section);

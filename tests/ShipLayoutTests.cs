@@ -126,4 +126,25 @@ public class ShipLayoutTests
             Assert.DoesNotContain(cells, c => c.x == Cell("Crisis").x && c.y < Cell("Crisis").y);
         }
     }
+
+    /// <summary>
+    /// The four empty sections prefer the left side, which has fewer cells: the first takes it and
+    /// the rest are placed elsewhere.
+    /// </summary>
+    [Fact]
+    public void SectionsBeyondTheCellsOfTheirSideArePlacedElsewhere()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            Scenes.Register();
+            Storyteller story = Storyteller.Instance;
+            story.m_Empty.m_PositionPreference = Axis.XNegative;
+            Generate(1);
+
+            List<Section> arc = story.m_StoryArc;
+            Assert.All(arc, s => Assert.NotNull(s.Placement));
+            Assert.Equal(arc.Count, arc.Select(s => s.Placement).Distinct().Count());
+            Assert.Equal("Empty", arc.OrderBy(s => s.transform.position.x).First().name);
+        }
+    }
 }
