@@ -68,10 +68,11 @@ public class Calendar : MonoBehaviour
 		m_DayNumerals2.ForEach(n => n.text = displayDay[1].ToString());
 		if (m_DateDisplay)
 		{
-			// The comma-separated date list is indexed from day 1, so day 0 maps to index -1.
+			// The comma-separated date list is indexed from day 1, so day 0 maps to index -1; it and
+			// a day past the list show no date.
 			var joinedText = m_Dates.m_Lines.Get(Identity.One).Get();
 			var splitText = joinedText.Split(',');
-			m_DateDisplay.text = splitText.ElementAtOrDefault(a_Day - 1).Trim();
+			m_DateDisplay.text = splitText.ElementAtOrDefault(a_Day - 1)?.Trim();
 		}
 
 		// The voyage stops once the shown day reaches m_VoyageDays.

@@ -60,10 +60,15 @@ public class StorytellerTests
 
             // The ship's calendar flips to the tick's day (39 days over the arc's two puzzles),
             // where the first puzzle weakens; fixing it moves the story on to the voyage's end.
+            // Its date display lists one date, so from the second day it shows none.
             Calendar calendar = new GameObject("Calendar").AddComponent<Calendar>();
             calendar.m_WaitPerIncrement = 0.1f;
+            calendar.m_DateDisplay = new GameObject("Date").AddComponent<TextMesh>();
+            calendar.m_Dates = ScriptableObject.CreateInstance<SpeechProperties>();
+            calendar.m_Dates.m_Lines.Lines.Add(new SpeechLine());
             Engine.Seconds(3f);
             Assert.Equal(20f, GameState.Instance.Calendar);
+            Assert.Null(calendar.m_DateDisplay.text);
             PuzzleSection crisis = (PuzzleSection)storyteller.m_StoryArc[0];
             Assert.True(crisis.IsWeakened);
             crisis.Fix();
