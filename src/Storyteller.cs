@@ -206,9 +206,10 @@ public class Storyteller : DeepSingleton<Storyteller>
     {
         List<Section> sections = new List<Section>();
 
-        // toFill is how many pinch slots there are no candidates for; the loop below picks only
-        // the remaining count, which is never more than m_Pinches.Count.
-        int toFill = m_TargetPinches - m_Pinches.Count;
+        // toFill is how many pinch slots there are no candidates for, none when candidates
+        // outnumber them; the loop below picks only the remaining count, which is never more than
+        // m_Pinches.Count.
+        int toFill = Mathf.Max(0, m_TargetPinches - m_Pinches.Count);
 		
 		// Assumes m_TargetPinches does not exceed what is distinct in m_Pinches beyond this count,
 		// otherwise the pick finds no unused candidate.

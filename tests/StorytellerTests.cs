@@ -33,6 +33,25 @@ public class StorytellerTests
         }
     }
 
+    /// <summary>
+    /// With more pinch candidates than the target, the arc holds the target count of them.
+    /// </summary>
+    [Fact]
+    public void AnArcPicksItsTargetPinchesFromMoreCandidates()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            Scenes.Register();
+            Storyteller storyteller = Storyteller.Instance;
+            for (int i = 0; i < 6; i++)
+            {
+                storyteller.m_Pinches.Add(new GameObject("Pinch " + i).AddComponent<PuzzleSection>());
+            }
+            storyteller.GenerateStory(false);
+            Assert.Equal(4, storyteller.m_StoryArc.Count(s => storyteller.m_Pinches.Contains(s)));
+        }
+    }
+
     [Fact]
     public void ASceneActionTakesTheStoryToTheShipWhereItsTicksWeakenTheArcAndTheCalendarFollows()
     {
