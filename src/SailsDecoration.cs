@@ -25,7 +25,7 @@ public class SailsDecoration : MajorDecoration
 			m_TopTransform.gameObject.SetActiveT(false);
 		}
 
-		var topMinY = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YNegative)).OrderByDescending(kvp => kvp.Key.x).FirstOrDefault().Value;
+		var topMinY = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YNegative)).OrderBy(kvp => kvp.Key.y).FirstOrDefault().Value;
 		if (topMinY)
 		{
 			m_LowerTransform.position = topMinY.GetDecorationPosition(Axis.YNegative);

@@ -41,7 +41,11 @@ public class ShipLayoutTests
             m_BottomPrefab = PlacementPrefab("Bottom", 0.5f), m_BottomBlockedPrefab = PlacementPrefab("BottomBlocked", 0.5f),
             m_BottomFinalPrefab = PlacementPrefab("BottomFinal", 0.5f), m_BridgePrefab = PlacementPrefab("Bridge", 0.5f),
             m_Offset = new Vector2(0.5f, 0f) });
-        layout.m_MajorDecoration.Add(Engine.CreatePrefab("Rigging").AddComponent<MajorDecoration>());
+        SailsDecoration sails = Engine.CreatePrefab("Sails").AddComponent<SailsDecoration>();
+        sails.m_TopTransform = Assets.Child(sails.gameObject, "Top").transform;
+        sails.m_ForeTransform = Assets.Child(sails.gameObject, "Fore").transform;
+        sails.m_LowerTransform = Assets.Child(sails.gameObject, "Lower").transform;
+        layout.m_MajorDecoration.Add(sails);
         layout.m_InternalDecoration.Add(Engine.CreatePrefab("Floorboards").transform);
         layout.m_RoofDecoration.Add(new RoofChoice() { m_Width = 1, m_Prefab = Engine.CreatePrefab("Roof").transform });
         layout.m_WallDecoration.Add(Engine.CreatePrefab("Porthole").transform);
@@ -91,6 +95,9 @@ public class ShipLayoutTests
                 }
             }
             Assert.Equal(boxes.Count, joined.Count);
+            // The lower sails hang under the lowest cell.
+            Transform lower = layout.GetComponentInChildren<SailsDecoration>().m_LowerTransform;
+            Assert.Equal(arc.Min(s => s.transform.position.y) - 0.6f, lower.position.y, 3);
 
             // A new run of the same seed lays out the same ship; another seed does not.
             string first = Describe(layout);
