@@ -614,9 +614,10 @@ public class ShipLayout : MonoBehaviour
 
 					joined.ForEach(p => p.Value.m_ExcludeDecorationEdges.AddOnce(Axis.YPositive));
 
-					// Claimed entries are removed while indexing continues, so the next element
-					// shifts into the skipped slot.
+					// Claimed entries are removed and the index steps back, so the next element,
+					// shifted into this slot, is considered too.
 					t_AvailableTopPlacements.RemoveEach(joined);
+					--i;
 				}
 				else
 				{
