@@ -41,7 +41,11 @@ public class ShipLayoutTests
             m_BottomPrefab = PlacementPrefab("Bottom", 0.5f), m_BottomBlockedPrefab = PlacementPrefab("BottomBlocked", 0.5f),
             m_BottomFinalPrefab = PlacementPrefab("BottomFinal", 0.5f), m_BridgePrefab = PlacementPrefab("Bridge", 0.5f),
             m_Offset = new Vector2(0.5f, 0f) });
-        layout.m_MajorDecoration.Add(Engine.CreatePrefab("Rigging").AddComponent<MajorDecoration>());
+        SailsDecoration sails = Engine.CreatePrefab("Sails").AddComponent<SailsDecoration>();
+        sails.m_TopTransform = Assets.Child(sails.gameObject, "Top").transform;
+        sails.m_ForeTransform = Assets.Child(sails.gameObject, "Fore").transform;
+        sails.m_LowerTransform = Assets.Child(sails.gameObject, "Lower").transform;
+        layout.m_MajorDecoration.Add(sails);
         layout.m_InternalDecoration.Add(Engine.CreatePrefab("Floorboards").transform);
         layout.m_RoofDecoration.Add(new RoofChoice() { m_Width = 1, m_Prefab = Engine.CreatePrefab("Roof").transform });
         layout.m_WallDecoration.Add(Engine.CreatePrefab("Porthole").transform);
@@ -91,6 +95,9 @@ public class ShipLayoutTests
                 }
             }
             Assert.Equal(boxes.Count, joined.Count);
+            // The lower sails hang under the lowest cell.
+            Transform lower = layout.GetComponentInChildren<SailsDecoration>().m_LowerTransform;
+            Assert.Equal(arc.Min(s => s.transform.position.y) - 0.6f, lower.position.y, 3);
 
             // A new run of the same seed lays out the same ship; another seed does not.
             string first = Describe(layout);
@@ -124,6 +131,27 @@ public class ShipLayoutTests
             Assert.Equal(cells.Max(c => c.x), Cell("Departure").x);
             Assert.DoesNotContain(cells, c => c.x == Cell("Climax").x && c.y > Cell("Climax").y);
             Assert.DoesNotContain(cells, c => c.x == Cell("Crisis").x && c.y < Cell("Crisis").y);
+        }
+    }
+
+    /// <summary>
+    /// The four empty sections prefer the left side, which has fewer cells: the first takes it and
+    /// the rest are placed elsewhere.
+    /// </summary>
+    [Fact]
+    public void SectionsBeyondTheCellsOfTheirSideArePlacedElsewhere()
+    {
+        using (DataFolder data = new DataFolder())
+        {
+            Scenes.Register();
+            Storyteller story = Storyteller.Instance;
+            story.m_Empty.m_PositionPreference = Axis.XNegative;
+            Generate(1);
+
+            List<Section> arc = story.m_StoryArc;
+            Assert.All(arc, s => Assert.NotNull(s.Placement));
+            Assert.Equal(arc.Count, arc.Select(s => s.Placement).Distinct().Count());
+            Assert.Equal("Empty", arc.OrderBy(s => s.transform.position.x).First().name);
         }
     }
 }
