@@ -73,12 +73,13 @@ public class Character : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unparents every attached child and returns the last one, or null when nothing is attached.
+	/// Unparents every attached child and returns the first one (the held item), or null when
+	/// nothing is attached.
 	/// </summary>
 	public GameObject DetatchItem(bool a_Hide = false)
 	{
 		GameObject item = null;
-		for (int i = 0; i < m_ItemAttachment.transform.childCount; ++i)
+		for (int i = m_ItemAttachment.transform.childCount - 1; i >= 0; --i)
 		{
 			Transform childItem = m_ItemAttachment.transform.GetChild(i);
 			childItem.parent = null;
@@ -136,9 +137,10 @@ public class Character : MonoBehaviour
 		{
 			Debug.LogWarning("Character could not register with interface. No interface exists.");
 		}
-		// Runs even when no Interface exists, and m_Pointer is used just below with no null check.
+		// Runs even when no Interface exists; a character without a pointer has no layer to update.
 		Controls.Instance.RestoreLastUsedController(m_Identity);
-		m_Pointer.UpdateLayer(PointerLayer.Unknown);
+		if (m_Pointer)
+			m_Pointer.UpdateLayer(PointerLayer.Unknown);
 		m_Animator = GetComponent<Animator>();
 	}
 
@@ -232,7 +234,7 @@ public class Character : MonoBehaviour
 			// Type.GetType with a bare name only resolves types in the calling assembly without a
 			// namespace.
 			Type type = Type.GetType(a_BehaviourType);
-			componentToAdd = gameObject.AddComponent(type) as CharacterBehaviour;
+			componentToAdd = type != null ? gameObject.AddComponent(type) as CharacterBehaviour : null;
 			if (componentToAdd == null)
 				Debug.LogError(a_BehaviourType + " is not a valid behaviour type");
 		}
@@ -449,7 +451,7 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public bool Say(SpeechLines a_SpeechLines = null, bool a_SpeechStay = false)
 	{
-		if (m_Speech.CanInterrupt == false)
+		if (m_Speech && m_Speech.CanInterrupt == false)
 			return false;
 
 		SpeechLine speechLine = null;

@@ -91,4 +91,46 @@ public class CharacterTests
             Assert.False(baxter.HasBehaviour("CutsceneBehaviour"));
         }
     }
+
+    /// <summary>
+    /// Clearing the hand lets go of every object attached to it and hands back the held one.
+    /// </summary>
+    [Fact]
+    public void ClearingTheHandReleasesEveryAttachedObject()
+    {
+        using (new DataFolder())
+        {
+            Play.Boot("Ship");
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            GameObject held = new GameObject("Held");
+            albert.Item = held;
+            new GameObject("Second").transform.SetParent(albert.m_ItemAttachment.transform, false);
+            new GameObject("Third").transform.SetParent(albert.m_ItemAttachment.transform, false);
+
+            Assert.Same(held, albert.DetatchItem());
+            Assert.Equal(0, albert.m_ItemAttachment.transform.childCount);
+        }
+    }
+
+    /// <summary>
+    /// A character with no pointer, woken where no interface exists, still animates.
+    /// </summary>
+    [Fact]
+    public void ACharacterWithoutPointerOrInterfaceStillAnimates()
+    {
+        using (new DataFolder())
+        {
+            Scenes.Register();
+            GameObject root = new GameObject("Extra");
+            root.SetActive(false);
+            Animator animator = root.AddComponent<Animator>();
+            Character extra = root.AddComponent<Character>();
+            extra.m_Identity = Identity.Albert;
+            extra.m_ItemAttachment = Assets.Child(root, "attach");
+            root.SetActive(true);
+
+            extra.AnimIsMove = true;
+            Assert.True(animator.GetBool("IsMove"));
+        }
+    }
 }
