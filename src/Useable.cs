@@ -263,11 +263,11 @@ public class Useable : SuccessAction, IPointerTarget
 
 				if (require.m_OverrideRequire != null) {
                     
-					// A single-line override is spoken by the ready character whose identity
-					// matches that line. First throws if no ready character has that identity.
+					// A single-line override is spoken by the character whose identity matches
+					// that line, ready or not.
 					if (require.m_OverrideRequire.m_Lines.Lines.Count == 1) {
 						Identity requireOn = require.m_OverrideRequire.m_Lines.Lines.First().Identity;
-						m_Ready.First(r => r.m_Identity == requireOn).Say(require.m_OverrideRequire, false);
+						Level.Instance.GetCharacter(requireOn).Say(require.m_OverrideRequire, false);
 					} 
 					else {
 						m_Ready.First().Say(require.m_OverrideRequire, false);
@@ -529,8 +529,8 @@ public class Useable : SuccessAction, IPointerTarget
                 Character c = optionalAlbert.ElementAt(i);
                 if (c.GetResource() == null) {
                     // The i-th user gets the i-th provided type, and only if their hands are
-                    // empty. A None entry leaves that user empty-handed.
-                    Resource.Type type = (i < m_Provides.Count) ? m_Provides[i] : Resource.Type.Invalid;
+                    // empty. A None entry, or none left for that user, leaves them empty-handed.
+                    Resource.Type type = (i < m_Provides.Count) ? m_Provides[i] : Resource.Type.None;
                     if (type != Resource.Type.None) {
                         Resource resource = Storyteller.Instance.ResourceFromType(type);
                         c.SetResource(resource, true);

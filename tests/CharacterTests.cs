@@ -1,5 +1,6 @@
 // Job 12 through the host's own ship scene: a character walks up to a useable, holds the primary
 // key to use it and takes the item it provides.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -131,6 +132,56 @@ public class CharacterTests
 
             extra.AnimIsMove = true;
             Assert.True(animator.GetBool("IsMove"));
+        }
+    }
+
+    /// <summary>
+    /// A use of an object that provides nothing leaves the user empty-handed, with no error.
+    /// </summary>
+    [Fact]
+    public void AUseThatProvidesNothingHandsNothing()
+    {
+        using (new DataFolder())
+        {
+            List<string> log = new List<string>();
+            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
+            Useable hatch = Ship(-1f, u => u.m_Provides.Clear());
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            hatch.AddReady(albert);
+            Engine.Frame();
+            Assert.Contains(albert, hatch.Using);
+
+            Application.logMessageReceived += record;
+            Events.Send(hatch.gameObject, "Success", hatch.gameObject);
+            Application.logMessageReceived -= record;
+            Assert.Null(albert.GetResource());
+            Assert.DoesNotContain(log, l => l.StartsWith("Error"));
+        }
+    }
+
+    /// <summary>
+    /// A missing requirement whose only line is Baxter's: when Albert alone tries the object, Baxter
+    /// says it and Albert's try ends.
+    /// </summary>
+    [Fact]
+    public void AMissingRequirementIsSaidByTheCharacterItsLineIsFor()
+    {
+        using (new DataFolder())
+        {
+            SpeechProperties needKey = ScriptableObject.CreateInstance<SpeechProperties>();
+            SpeechLine line = new SpeechLine();
+            Assets.Set(line, "m_PathId", "HandsFull");
+            Assets.Set(line, "m_Identity", Identity.Baxter);
+            needKey.m_Lines.Lines.Add(line);
+            Useable hatch = Ship(-1f, u => u.m_Require.Add(new RequireResource() { m_ResourceType = Resource.Type.Key, m_OverrideRequire = needKey }));
+            Character albert = Level.Instance.GetCharacter(Identity.Albert);
+            Character baxter = Level.Instance.GetCharacter(Identity.Baxter);
+
+            hatch.AddReady(albert);
+            Engine.Frame();
+            Assert.True(baxter.IsSpeaking);
+            Assert.Empty(hatch.Ready);
+            Assert.Empty(hatch.Using);
         }
     }
 }
