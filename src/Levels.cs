@@ -113,8 +113,11 @@ public class Pathfinding : MonoBehaviour
 				foreach(PathfindingNode connection in node.m_Connections)
 				{
 					connection.m_Connections.Remove(node);
-					connection.m_Connections.Add(mergeTo);
+					connection.m_Connections.AddOnce(mergeTo);
 				}
+				// A pair that was already connected would otherwise list the survivor as its own
+				// neighbour.
+				mergeTo.m_Connections.Remove(mergeTo);
 
 				nodes.RemoveAt(i);
 				Destroy(node.gameObject);

@@ -184,4 +184,38 @@ public class CharacterTests
             Assert.Empty(hatch.Using);
         }
     }
+
+    /// <summary>
+    /// Merging two connected floor nodes leaves one node joined once to the rest of the line, and
+    /// the line's end points are pulled in by the character width.
+    /// </summary>
+    [Fact]
+    public void MergedPathNodesKeepOneConnectionEach()
+    {
+        using (new DataFolder())
+        {
+            Pathfinding pathfinding = new GameObject("Level").AddComponent<Pathfinding>();
+            pathfinding.m_BakeCharacterWidth = 0.5f;
+            PathfindingNode[] nodes = new PathfindingNode[3];
+            float[] xs = { 0f, 0.1f, 2f };
+            for (int i = 0; i < 3; i++)
+            {
+                nodes[i] = Assets.Child(pathfinding.gameObject, "Floor").AddComponent<PathfindingNode>();
+                nodes[i].transform.position = new Vector3(xs[i], 0f, 0f);
+                nodes[i].m_Type.Add(PathfindingNode.Type.Floor);
+                nodes[i].m_Merge = i < 2;
+                if (i > 0)
+                {
+                    nodes[i].m_Connections.Add(nodes[i - 1]);
+                    nodes[i - 1].m_Connections.Add(nodes[i]);
+                }
+            }
+
+            pathfinding.RunMerge();
+            Assert.Equal(new[] { nodes[2] }, nodes[0].m_Connections);
+            Assert.Equal(new[] { nodes[0] }, nodes[2].m_Connections);
+            Assert.Equal(0.55f, nodes[0].Position.x, 4);
+            Assert.Equal(1.5f, nodes[2].Position.x, 4);
+        }
+    }
 }
