@@ -76,6 +76,8 @@ public class Arrangement : MonoBehaviour {
 	public void Order () {
 		if (m_Ordering == OrderBy.Alphabetical) {
 			m_Children = m_Children.OrderBy((c) => c.name).ToList();
+		} else if (m_Ordering == OrderBy.Random) {
+			Helpers.Shuffle<Transform>(m_Children);
 		}
 	}
 

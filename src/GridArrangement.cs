@@ -17,8 +17,8 @@ public class GridArrangement : Arrangement {
 			Vector2Int gridPos = GetGridCoordinates(i);
 
 			// Maps columns to -0.5..0.5 across the collider; with a grid of 3, columns land at
-			// -0.5, 0 and 0.5 times the width. A size of 1 on an axis divides by zero.
-			Vector2 distance = new Vector2(gridPos.x / ((float)m_GridSize.x - 1) - 0.5f, gridPos.y / ((float)m_GridSize.y - 1) - 0.5f);
+			// -0.5, 0 and 0.5 times the width. A size of 1 on an axis centres that axis.
+			Vector2 distance = new Vector2(m_GridSize.x > 1 ? gridPos.x / ((float)m_GridSize.x - 1) - 0.5f : 0f, m_GridSize.y > 1 ? gridPos.y / ((float)m_GridSize.y - 1) - 0.5f : 0f);
 
 			Vector2 scaledOffset = Vector2.Scale(distance, s) + offset;
 

@@ -1,6 +1,7 @@
 // Job 12 through the host's own ship scene: a character walks up to a useable, holds the primary
 // key to use it and takes the item it provides.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -216,6 +217,42 @@ public class CharacterTests
             Assert.Equal(new[] { nodes[0] }, nodes[2].m_Connections);
             Assert.Equal(0.55f, nodes[0].Position.x, 4);
             Assert.Equal(1.5f, nodes[2].Position.x, 4);
+        }
+    }
+
+    /// <summary>
+    /// A one-row grid lays its children along the middle of its box, and a random ordering
+    /// shuffles them out of hierarchy order.
+    /// </summary>
+    [Fact]
+    public void GridArrangementsPlaceARowAndShuffleARandomOne()
+    {
+        using (new DataFolder())
+        {
+            Random.InitState(1);
+            GridArrangement[] grids = new GridArrangement[2];
+            for (int g = 0; g < 2; g++)
+            {
+                GameObject grid = new GameObject("Grid");
+                grid.SetActive(false);
+                grids[g] = grid.AddComponent<GridArrangement>();
+                grids[g].m_GridSize = new Vector2Int(3, 1);
+                grids[g].m_Ordering = g == 0 ? Arrangement.OrderBy.Alphabetical : Arrangement.OrderBy.Random;
+                grids[g].size = new Vector2(3f, 1f);
+                foreach (string name in new[] { "A", "B", "C" })
+                {
+                    Assets.Child(grid, name);
+                }
+                grid.SetActive(true);
+            }
+            Engine.Frame();
+
+            Transform row = grids[0].transform;
+            Assert.Equal(new Vector3(-1.5f, 0f, 0f), row.GetChild(0).localPosition);
+            Assert.Equal(new Vector3(0f, 0f, 0f), row.GetChild(1).localPosition);
+            Assert.Equal(new Vector3(1.5f, 0f, 0f), row.GetChild(2).localPosition);
+            Transform shuffled = grids[1].transform;
+            Assert.NotEqual(new[] { -1.5f, 0f, 1.5f }, new[] { 0, 1, 2 }.Select(i => shuffled.GetChild(i).localPosition.x));
         }
     }
 }
