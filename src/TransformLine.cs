@@ -43,7 +43,7 @@ public class TransformLine : MonoBehaviour {
                         line.SetPosition(i, m_Transforms[i].position + offset);
                     } else {
                         line.SetPosition(cornerVertex++, m_Transforms[i].position + offset);
-                        if (i > 0) {
+                        if (i > 0 && m_Transforms[i-1] != null) {
                             // The extra vertex sits 0.01 units onward along the incoming segment.
                             Vector3 direction = (m_Transforms[i].position - m_Transforms[i-1].position).normalized * m_Epsilon;
                             line.SetPosition(cornerVertex++, m_Transforms[i].position + offset + direction);

@@ -255,4 +255,27 @@ public class CharacterTests
             Assert.NotEqual(new[] { -1.5f, 0f, 1.5f }, new[] { 0, 1, 2 }.Select(i => shuffled.GetChild(i).localPosition.x));
         }
     }
+
+    /// <summary>
+    /// A line with corner vertices passes over an empty slot and goes on drawing, with no exception.
+    /// </summary>
+    [Fact]
+    public void ACornerLineSkipsAnEmptySlot()
+    {
+        using (new DataFolder())
+        {
+            List<string> log = new List<string>();
+            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
+            TransformLine line = new GameObject("Line").AddComponent<TransformLine>();
+            line.m_AddCornerVertices = true;
+            line.m_Transforms.Add(new GameObject("Start").transform);
+            line.m_Transforms.Add(null);
+            line.m_Transforms.Add(new GameObject("End").transform);
+
+            Application.logMessageReceived += record;
+            Engine.Frame();
+            Application.logMessageReceived -= record;
+            Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+        }
+    }
 }
