@@ -12,8 +12,7 @@ public class ActionResource : MonoBehaviour
             return m_Character;
         }
 
-        // Setting null keeps the old proxy subscribed, since unsubscribing only happens when a new
-        // character is given.
+        // Setting null unhooks the old proxy, so a dropped tool no longer hears the character.
         set
         {
             m_Character = value;
@@ -29,6 +28,11 @@ public class ActionResource : MonoBehaviour
                 {
                     m_Proxy.OnEvent += AnimEvent;
                 }
+            }
+            else if(m_Proxy)
+            {
+                m_Proxy.OnEvent -= AnimEvent;
+                m_Proxy = null;
             }
         }
     }

@@ -145,6 +145,8 @@ public class PathBehaviour : CharacterBehaviour
 			if (a_Input.magnitude < m_MoveThreshold || pathfinder == null)
 			{
 				Character.AnimIsMove = false;
+				if (pathfinder == null)
+					return;
 			}
 		}
 

@@ -88,8 +88,8 @@ public class PointerHint : MonoBehaviour
 
     private void Update()
     {
-        this.m_Visibility.SetActiveT(this.m_Pointer.gameObject.activeSelfT());
-        // m_Visibility is set before the null check, so a destroyed pointer throws here.
+        this.m_Visibility.SetActiveT((bool)((UnityEngine.Object)this.m_Pointer) && this.m_Pointer.gameObject.activeSelfT());
+        // m_Visibility is set before the null check, so a destroyed pointer hides it.
         if (!((UnityEngine.Object)this.m_Pointer) || !this.m_Pointer.gameObject.activeSelfT())
             return;
         this.transform.position = this.m_Pointer.transform.position;

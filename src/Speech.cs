@@ -278,7 +278,7 @@ public class Speech : MonoBehaviour
 				// the offset, scaled by game time.
 				this.m_Bubble.AddForce(-a * this.m_FollowForce * GameTime.delta, ForceMode2D.Force);
 			}
-			else if (a.magnitude > this.m_MaxStretchDistance)
+			if (a.magnitude > this.m_MaxStretchDistance)
 			{
 				this.m_FollowCharacter.Say(null, false);
 			}
