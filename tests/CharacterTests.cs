@@ -144,17 +144,13 @@ public class CharacterTests
     {
         using (new DataFolder())
         {
-            List<string> log = new List<string>();
-            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
             Useable hatch = Ship(-1f, u => u.m_Provides.Clear());
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
             hatch.AddReady(albert);
             Engine.Frame();
             Assert.Contains(albert, hatch.Using);
 
-            Application.logMessageReceived += record;
-            Events.Send(hatch.gameObject, "Success", hatch.gameObject);
-            Application.logMessageReceived -= record;
+            List<string> log = Play.Logged(() => Events.Send(hatch.gameObject, "Success", hatch.gameObject));
             Assert.Null(albert.GetResource());
             Assert.DoesNotContain(log, l => l.StartsWith("Error"));
         }
@@ -264,17 +260,13 @@ public class CharacterTests
     {
         using (new DataFolder())
         {
-            List<string> log = new List<string>();
-            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
             TransformLine line = new GameObject("Line").AddComponent<TransformLine>();
             line.m_AddCornerVertices = true;
             line.m_Transforms.Add(new GameObject("Start").transform);
             line.m_Transforms.Add(null);
             line.m_Transforms.Add(new GameObject("End").transform);
 
-            Application.logMessageReceived += record;
-            Engine.Frame();
-            Application.logMessageReceived -= record;
+            List<string> log = Play.Logged(Engine.Frame);
             Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
         }
     }

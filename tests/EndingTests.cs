@@ -11,9 +11,6 @@ public class EndingTests
     {
         using (DataFolder data = new DataFolder())
         {
-            List<string> log = new List<string>();
-            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
-            Application.logMessageReceived += record;
             Play.Boot("Mars");
 
             // Either ending can be set; the ending scene asks for the landed one, which unlocks the
@@ -36,15 +33,16 @@ public class EndingTests
             Assets.Set(achievements, "m_SpeedrunFastSeconds", 1800);
             ending.SetActive(true);
             Engine.Frame();
-            log.Clear();
 
             // The exploded ending gets no answer; the landed one, in 2000 seconds, does.
-            Events.Send(ending, "Explode", ending);
-            Events.Send(ending, "End", ending);
-            GameState.Instance.SecondsElapsed = 2000f;
-            Events.Send(ending, "Land", ending);
-            Events.Send(ending, "End", ending);
-            Application.logMessageReceived -= record;
+            List<string> log = Play.Logged(() =>
+            {
+                Events.Send(ending, "Explode", ending);
+                Events.Send(ending, "End", ending);
+                GameState.Instance.SecondsElapsed = 2000f;
+                Events.Send(ending, "Land", ending);
+                Events.Send(ending, "End", ending);
+            });
 
             Assert.Contains("\"EndState\": 2", File.ReadAllText(data.File("SavedGame.39d")));
             // Steam took the unlocks: a refused one would have logged an error.

@@ -46,8 +46,6 @@ public class PauseTests
     {
         using (new DataFolder())
         {
-            List<string> log = new List<string>();
-            Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
             Play.Boot("Ship");
             Character albert = Level.Instance.GetCharacter(Identity.Albert);
             Play.Press(KeyCode.Space);
@@ -58,9 +56,7 @@ public class PauseTests
             albert.transform.parent = seat.transform;
             Play.Press(KeyCode.Escape);
             albert.transform.parent = Level.Instance.transform;
-            Application.logMessageReceived += record;
-            Play.Press(KeyCode.Escape);
-            Application.logMessageReceived -= record;
+            List<string> log = Play.Logged(() => Play.Press(KeyCode.Escape));
             Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
             PauseView pause = Object.FindObjectOfType<PauseView>();
             Assert.False(pause.IsViewActive);

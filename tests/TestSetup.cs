@@ -100,6 +100,19 @@ static class Play
     }
 
     /// <summary>
+    /// Runs a_Run and returns what it logged, a line each: the log type, a space, the message.
+    /// </summary>
+    public static List<string> Logged(Action a_Run)
+    {
+        List<string> log = new List<string>();
+        Application.LogCallback record = (a_Condition, a_Stack, a_Type) => log.Add(a_Type + " " + a_Condition);
+        Application.logMessageReceived += record;
+        a_Run();
+        Application.logMessageReceived -= record;
+        return log;
+    }
+
+    /// <summary>
     /// A co-op game in the region scene a_Scene: Albert joins on the keyboard's left half (WASD,
     /// Space), Baxter on its right half (arrows, Return).
     /// </summary>
