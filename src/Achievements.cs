@@ -22,24 +22,24 @@ public class Achievements : DeepSingleton<Achievements>
 
 	public uint IncrementStatistic(StatisticEnum a_Statistic)
 	{
-		uint v = Backend.IncrementStatistic(a_Statistic);
+		uint value = Backend.IncrementStatistic(a_Statistic);
 		// The analytics event is sent even when the backend refused the increment and returned 0.
-		DeepSingleton<Analytics>.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.ACHIEVEMENT, AchievementCategory.INCREMENT, a_Statistic.ToString()), v.ToString());
+		DeepSingleton<Analytics>.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.ACHIEVEMENT, AchievementCategory.INCREMENT, a_Statistic.ToString()), value.ToString());
 
 		// Each change is pushed to the cloud at once rather than batched.
 		SaveToCloud();
-		return v;
+		return value;
 	}
 
 	public uint ReadStatistic(StatisticEnum a_Statistic) => Backend.ReadStatistic(a_Statistic);
 
 	public bool UnlockAchievement(AchievementEnum a_Achievement)
 	{
-		bool r = Backend.UnlockAchievement(a_Achievement);
+		bool unlocked = Backend.UnlockAchievement(a_Achievement);
 		DeepSingleton<Analytics>.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.ACHIEVEMENT, AchievementCategory.UNLOCK), a_Achievement.ToString());
 
 		SaveToCloud();
-		return r;
+		return unlocked;
 	}
 
 	public void ResetAll(bool a_IncludeAchievements) => Backend.ResetAll(a_IncludeAchievements);
