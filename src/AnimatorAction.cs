@@ -79,9 +79,9 @@ public class AnimatorAction : SingleAction
             Useable useable = GetComponent<Useable>();
             if (useable != null && useable.Using.Count > 0)
             {
-                foreach (Character characters in useable.Using)
+                foreach (Character character in useable.Using)
                 {
-                    m_FoundAnimators.AddNotNull(characters.GetComponent<Animator>());
+                    m_FoundAnimators.AddNotNull(character.GetComponent<Animator>());
                 }
             }
         }

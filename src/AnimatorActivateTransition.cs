@@ -41,9 +41,9 @@ public class AnimatorActivateTransition : ActivateTransition {
         }
     }
 
-    public void OnAnimationEvent(string a_string) {
+    public void OnAnimationEvent(string a_Event) {
         // Only the "TransitionFinished" event ends a transition; others are ignored.
-        if (a_string == "TransitionFinished") {
+        if (a_Event == "TransitionFinished") {
             OnTransitionFinished();
         }
     }
