@@ -77,7 +77,7 @@ public static class AxisExtensions
 	/// </summary>
 	public static Axis ToAxis(this Vector2Int a_Vector)
 	{
-		return ToAxis((float)a_Vector.x, (float)a_Vector.y);
+		return ToAxis(a_Vector.x, a_Vector.y);
 	}
 
 	/// <summary>
