@@ -74,7 +74,7 @@ public class CameraController : MonoSingleton<CameraController>
 		m_CachedCharacters = a_Characters;
 	}
 
-	public void UpdatePosition(bool m_Snap = false)
+	public void UpdatePosition(bool a_Snap = false)
 	{
 		Vector2 _TargetPosition = Vector2.zero;
 		// The target angle starts as a base direction, and each character's facing is subtracted
@@ -107,7 +107,7 @@ public class CameraController : MonoSingleton<CameraController>
 		_TargetPosition += m_OffsetTarget;
 
 		// Snap also clears velocities, so SmoothDamp does not carry motion left over from before.
-		if (m_Snap)
+		if (a_Snap)
 		{
 			m_OffsetCurrent = _TargetPosition;
 			m_AngleCurrent = _TargetAngle;

@@ -23,8 +23,8 @@ public class CameraShakeFromProgress : MonoBehaviour {
 			return;
 		}
 		
-		CameraController cc = MonoSingleton<CameraController>.Instance;
-		if (m_Progress && cc) {
+		CameraController controller = MonoSingleton<CameraController>.Instance;
+		if (m_Progress && controller) {
 			// Progress is remapped so m_ShakeBetween.x gives no shake and .y or above gives full
 			// magnitude; InverseLerp clamps to 0..1.
 			float value = Mathf.InverseLerp(m_ShakeBetween.x, m_ShakeBetween.y, m_Progress.GetValue ());
@@ -32,7 +32,7 @@ public class CameraShakeFromProgress : MonoBehaviour {
 			m_ShakeTime += GameTime.delta;
 			// A new random shake is chosen only every m_ShakeDuration seconds and held in between.
 			if (m_ShakeTime > m_ShakeDuration) {
-				cc.Shake = (Vector2)(Helpers.RandomOnUnitCircle3d() * m_Magnitude * value);
+				controller.Shake = Helpers.RandomOnUnitCircle3d() * m_Magnitude * value;
 				m_ShakeTime = 0f;
 			}
 		}
