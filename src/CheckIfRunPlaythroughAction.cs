@@ -15,9 +15,9 @@ public class CheckIfRunPlaythroughAction : SingleAction
         }
 
         // check if playthrough mode is enabled
-        var args_as_string = System.Environment.GetCommandLineArgs().ToList();
+        var args = System.Environment.GetCommandLineArgs().ToList();
         // Runs when the playthrough flag is on the command line, or when the override is set.
-        if (args_as_string.Contains(Helpers.FlagPlaythrough) || m_OverrideAndRun)
+        if (args.Contains(Helpers.FlagPlaythrough) || m_OverrideAndRun)
         {
             DeepSingleton<Playthrough>.Instance.Run();
         }
