@@ -523,9 +523,8 @@ public class Controls : DeepSingleton<Controls> {
 	}
 
 	public void RestoreLastUsedController (Identity a_Identity) {
-		var last = m_LastUsedControllers;
 		IController controller = null;
-		if(last.TryGetValue(a_Identity, out controller)) {
+		if(m_LastUsedControllers.TryGetValue(a_Identity, out controller)) {
 			// The check on controller also rejects a destroyed Unity object or a null stored when
 			// no controller was left to hand out.
 			if(controller && controller.name != NullControllerName) {
@@ -583,24 +582,24 @@ public class Controls : DeepSingleton<Controls> {
 
 			IEnumerable<Character> search = coop.Concat(sp);
 
-			IController control1 = search.ElementAt(0).Controller.CoopController;
-			Identity  control1Character = search.ElementAt(0).m_Identity;
-			SetController(control1Character, control1);
+			IController firstController = search.ElementAt(0).Controller.CoopController;
+			Identity  firstIdentity = search.ElementAt(0).m_Identity;
+			SetController(firstIdentity, firstController);
 
 			bool found = false;
 			// The second character gets the first coop controller that differs from the first one,
 			// or the null controller if all of them match.
 			for(int i = 1; i < search.Count(); i++) {
-				IController control2 = search.ElementAt(i).Controller.CoopController;
-				if(control2 != control1) {
-					SetController(control1Character.Other(), control2);
+				IController secondController = search.ElementAt(i).Controller.CoopController;
+				if(secondController != firstController) {
+					SetController(firstIdentity.Other(), secondController);
 					found = true;
 					break;
 				}
 			}
 
 			if(!found) {
-				SetController(control1Character.Other(), Controls.Instance.NullController);
+				SetController(firstIdentity.Other(), Controls.Instance.NullController);
 			}
 
 		}
