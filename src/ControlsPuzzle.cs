@@ -176,8 +176,8 @@ public class ControlsPuzzle : MonoBehaviour {
                 // The gauge lamp lights only while the gauge value is rising and SetValue reports
                 // a change.
                 var onLampActive = input.Value >= m_Gauges[gaugeIndex].GetValue(false);
-                var isRestinged = m_Gauges[gaugeIndex].SetValue(input.Value, false);
-                m_GaugeLamps[gaugeIndex].SetActiveT(onLampActive && isRestinged);
+                var isChanged = m_Gauges[gaugeIndex].SetValue(input.Value, false);
+                m_GaugeLamps[gaugeIndex].SetActiveT(onLampActive && isChanged);
             }
             else if (input.Increment > 0) {
                 input.m_SpawnRecord.Wiggle();

@@ -17,11 +17,11 @@ public class IProgressBar : MonoBehaviour {
 	}
 
 	/// Returns true if value was different to current value.
-	public bool SetValue (float a_Value, bool m_Snap = false) {
+	public bool SetValue (float a_Value, bool a_Snap = false) {
 		float current = m_Value;
 		float clamped = Mathf.Clamp01(a_Value);
 		m_Value = clamped;
-		if (m_Smoothing == 0 || m_Snap) {
+		if (m_Smoothing == 0 || a_Snap) {
 			m_InternalValue = m_Value;
 			OnSetValue(m_Value);
 		}
