@@ -36,16 +36,16 @@ public class CounterAction : SingleAction
         if (m_UpdateText)
         {
             // %0 display the current total
-            string rt_count = string.Empty;
+            string countText = string.Empty;
             if (m_RandomChar)
-                rt_count = Helpers.GetCharFromInt(Helpers.RandomCharType.LIMITED_LETTER, m_Count);
+                countText = Helpers.GetCharFromInt(Helpers.RandomCharType.LIMITED_LETTER, m_Count);
             else
             {
-                rt_count = m_Count.ToString();
+                countText = m_Count.ToString();
             }
 
             // The count is shown as a letter when m_RandomChar is set, otherwise as digits.
-            m_UpdateText.text = Helpers.Replace(m_TextFormat, rt_count);
+            m_UpdateText.text = Helpers.Replace(m_TextFormat, countText);
         }
     }
 }

@@ -16,29 +16,29 @@ public class DebugAction : SingleAction
     /// </summary>
     public override void OnAction()
     {
-        Character m_Albert = MonoSingleton<Level>.Instance.GetCharacter(Identity.Albert);
+        Character albert = MonoSingleton<Level>.Instance.GetCharacter(Identity.Albert);
 
         if (m_WeakenSection || m_FailSection || m_FixSection)
         {
             // Finds the puzzle section within 2 units of Albert's head; only the first set flag
             // among weaken, fail and fix is applied.
-            PuzzleSection invisibleSection = Helpers.GetClosestChild<PuzzleSection>(MonoSingleton<Level>.Instance, m_Albert.m_Head.transform.position, 2f);
+            PuzzleSection closestSection = Helpers.GetClosestChild<PuzzleSection>(MonoSingleton<Level>.Instance, albert.m_Head.transform.position, 2f);
 
             if (m_WeakenSection)
-                invisibleSection.Weaken();
+                closestSection.Weaken();
             else if (m_FailSection)
-                invisibleSection.RecordAttempt(false);
+                closestSection.RecordAttempt(false);
             else if (m_FixSection)
-                invisibleSection.Fix();
+                closestSection.Fix();
         }
 
         if (m_UseableSuccess)
         {
-            Useable invisibleUse = Helpers.GetClosestChild<Useable>(MonoSingleton<Level>.Instance, m_Albert.m_Head.transform.position, 2f);
+            Useable closestUseable = Helpers.GetClosestChild<Useable>(MonoSingleton<Level>.Instance, albert.m_Head.transform.position, 2f);
 
 
             if (m_UseableSuccess)
-                Events.Send(this, invisibleUse.m_OnSuccessEvent, invisibleUse);
+                Events.Send(this, closestUseable.m_OnSuccessEvent, closestUseable);
         }
 
         if (m_NextTick)
