@@ -10,13 +10,13 @@ public class DialogueArrangement : GridArrangement {
 		// Scales by hierarchy index, not by the ordered list used for positions.
 		for (int i = 0; i < transform.childCount; i++) {
 			Vector2Int grid = GetGridCoordinates(i);
-			var g = transform.GetChild(i);
+			var child = transform.GetChild(i);
 			
 			// Set the child up to true size
-			g.localScale = Vector2.one;
+			child.localScale = Vector2.one;
 
 			// Get the childs size
-			Vector2 childSize = g.GetComponent<Renderer>().bounds.extents * 2; // Via bounds
+			Vector2 childSize = child.GetComponent<Renderer>().bounds.extents * 2; // Via bounds
 
 			// Initial scale is one; we will then scale this to fit into the grid.
 			Vector2 scale = Vector2.one;
@@ -28,7 +28,7 @@ public class DialogueArrangement : GridArrangement {
 			if (grid.y > 0 && grid.y < m_GridSize.y - 1) {
 				scale.y = (size.y - m_BorderSize * 2) / childSize.y;
 			}
-			g.localScale = scale;
+			child.localScale = scale;
 		}
 	}
 }

@@ -6,7 +6,7 @@ public class Diary : MonoBehaviour
 	/// <summary>
 	/// Ignores the voyage day and always returns the same fixed date string.
 	/// </summary>
-	public string GetDate(int m_VoyageDay)
+	public string GetDate(int a_VoyageDay)
 	{
 		return ("March 14th, 1876");
 	}

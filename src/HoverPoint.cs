@@ -23,8 +23,8 @@ public class HoverPoint : MonoBehaviour
 	public bool OverlapPoint(Vector2 a_Point)
 	{
 		// The test runs in local space, so the object's rotation and scale apply to the box.
-		Vector2 vector = base.transform.InverseTransformPoint(a_Point);
-		if (vector.x > -this.m_Size.x * 0.5f && vector.x < this.m_Size.x * 0.5f && vector.y > -this.m_Size.y * 0.5f && vector.y < this.m_Size.y * 0.5f)
+		Vector2 localPoint = base.transform.InverseTransformPoint(a_Point);
+		if (localPoint.x > -this.m_Size.x * 0.5f && localPoint.x < this.m_Size.x * 0.5f && localPoint.y > -this.m_Size.y * 0.5f && localPoint.y < this.m_Size.y * 0.5f)
 		{
 			return true;
 		}
