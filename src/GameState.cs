@@ -326,10 +326,10 @@ public class GameState : DeepSingleton<GameState>
         // regenerate story if it has not reached the final output
         DeepSingleton<Storyteller>.Instance.GenerateStory(false);
 
-        Fade mFade = CameraController.Instance.GetComponentInChildren<Fade>();
+        Fade fade = CameraController.Instance.GetComponentInChildren<Fade>();
         // The scene reload and restore start only once the fade-out finishes, so the player never
         // sees the rebuild.
-        mFade.FadeOut(() =>
+        fade.FadeOut(() =>
         {
             StartCoroutine(PostLoad());
         });
@@ -467,12 +467,12 @@ public class GameState : DeepSingleton<GameState>
         // Resources if the scene lacks one.
         if (Pigment > 0 && Region == GameRegion.Ship)
         {
-            KrakenInterface interfacePrefab = FindObjectOfType<KrakenInterface>();
-            if (!interfacePrefab)
+            KrakenInterface krakenInterface = FindObjectOfType<KrakenInterface>();
+            if (!krakenInterface)
             {
-                interfacePrefab = Instantiate(Resources.Load<KrakenInterface>("GameState/KrakenInterface"));
+                krakenInterface = Instantiate(Resources.Load<KrakenInterface>("GameState/KrakenInterface"));
             }
-            interfacePrefab.m_Encroach.SetValue(Pigment, true);
+            krakenInterface.m_Encroach.SetValue(Pigment, true);
         }
 
         // check for Tea and position.

@@ -120,10 +120,10 @@ public class GameStateStart : MonoBehaviour
 
     void SceneEntrypoint()
     {
-        SpawnCharacters SpawnCharacters = FindObjectOfType<SpawnCharacters>();
-        if (SpawnCharacters)
+        SpawnCharacters spawner = FindObjectOfType<SpawnCharacters>();
+        if (spawner)
         {
-            SpawnCharacters.Spawn();
+            spawner.Spawn();
         }
         else
         {
