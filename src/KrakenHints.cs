@@ -66,10 +66,10 @@ public class KrakenHints : SingleAction {
         if (m_AttackCount <= 2) {
             var controller = Controller;
             if (m_Debug) {
-                Debug.Log("Showing kraken attack hint for " + ((UnityEngine.Object)controller).name);
+                Debug.Log("Showing kraken attack hint for " + controller.name);
             }
             m_AttackHint.SetActiveT(true);
-            DeepSingleton<Analytics>.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.HINT, HintCategory.SHOW, HintShowCategory.ATTACK), ((UnityEngine.Object)controller).name);
+            DeepSingleton<Analytics>.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.HINT, HintCategory.SHOW, HintShowCategory.ATTACK), controller.name);
         }
         
         while (m_AttackCount <= 2) {
@@ -93,10 +93,10 @@ public class KrakenHints : SingleAction {
         if (m_DefendCount <= 2) {
             var controller = Controller;
             if (m_Debug) {
-                Debug.Log("Showing kraken defend hint for " + ((UnityEngine.Object)controller).name);
+                Debug.Log("Showing kraken defend hint for " + controller.name);
             }
             m_DefendHint.SetActiveT(true);
-            DeepSingleton<Analytics>.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.HINT, HintCategory.SHOW, HintShowCategory.DEFEND), ((UnityEngine.Object)controller).name);
+            DeepSingleton<Analytics>.Instance.SendDesignMessage(Analytics.AssembleEventID(EventCategory.HINT, HintCategory.SHOW, HintShowCategory.DEFEND), controller.name);
         }
 
         while (m_DefendCount <= 2) {
