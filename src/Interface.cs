@@ -46,8 +46,8 @@ public class Interface : SceneSingleton<Interface>
 	private void Start()
 	{
 		// The debug menu is enabled only by a command-line flag read at start-up.
-		List<string> list = System.Environment.GetCommandLineArgs().ToList<string>();
-		if (list.Contains(Helpers.FlagDebugMenu))
+		List<string> args = System.Environment.GetCommandLineArgs().ToList<string>();
+		if (args.Contains(Helpers.FlagDebugMenu))
 		{
 			this.m_DebugMenuEnabled = true;
 		}
@@ -77,22 +77,20 @@ public class Interface : SceneSingleton<Interface>
 
 	public GameObject CreateWarning(PuzzleSection a_PuzzleSection)
 	{
-		GameObject gameObject = this.CreateInterfaceElement(this.m_WarningTemplate, this.m_WarningGroup, (a_PuzzleSection.name + "Warning"));
+		GameObject warning = this.CreateInterfaceElement(this.m_WarningTemplate, this.m_WarningGroup, (a_PuzzleSection.name + "Warning"));
 		// Places the warning at the section position plus its 2D warning offset.
-		gameObject.transform.position = a_PuzzleSection.transform.position + (Vector3)a_PuzzleSection.m_WarningLocation;
-		return gameObject;
+		warning.transform.position = a_PuzzleSection.transform.position + (Vector3)a_PuzzleSection.m_WarningLocation;
+		return warning;
 	}
 
 	public Description CreateDescription(Useable a_Useable)
 	{
-		Description result = this.CreateInterfaceElement<Description>(this.m_DescriptionTemplate.gameObject, this.m_DialogueGroup, (a_Useable.name + "Description"));
-		return result;
+		return this.CreateInterfaceElement<Description>(this.m_DescriptionTemplate.gameObject, this.m_DialogueGroup, (a_Useable.name + "Description"));
 	}
 
 	public Speech CreateSpeech()
 	{
-		Speech result = this.CreateInterfaceElement<Speech>(this.m_SpeechTemplate.gameObject, this.m_DialogueGroup, "Unnamed");
-		return result;
+		return this.CreateInterfaceElement<Speech>(this.m_SpeechTemplate.gameObject, this.m_DialogueGroup, "Unnamed");
 	}
 
 	public void RemoveWarning(GameObject a_Warning)
@@ -102,19 +100,19 @@ public class Interface : SceneSingleton<Interface>
 
 	private GameObject CreateInterfaceElement(GameObject a_Template, Transform a_Parent, string a_Name = "Unnamed")
 	{
-		GameObject gameObject = Instantiate<GameObject>(a_Template);
+		GameObject element = Instantiate<GameObject>(a_Template);
 		// Sets parent directly, keeping the world position from the template.
-		gameObject.transform.parent = a_Parent;
-		gameObject.name = a_Name;
-		return gameObject;
+		element.transform.parent = a_Parent;
+		element.name = a_Name;
+		return element;
 	}
 
 	private T CreateInterfaceElement<T>(GameObject a_Template, Transform a_Parent, string a_Name = "Unnamed") where T : MonoBehaviour
 	{
-		GameObject gameObject = Instantiate<GameObject>(a_Template);
-		gameObject.transform.parent = a_Parent;
-		gameObject.name = a_Name;
-		T component = gameObject.GetComponent<T>();
+		GameObject element = Instantiate<GameObject>(a_Template);
+		element.transform.parent = a_Parent;
+		element.name = a_Name;
+		T component = element.GetComponent<T>();
 		// Logs the error and returns null if the template lacks the component.
 		if (component == null)
 		{
