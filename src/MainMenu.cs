@@ -35,7 +35,7 @@ public class MainMenu : Menu
 		if(Helpers.IsDemoMode)
 		{
 			// Hide certain menu options in Demo
-			m_MenuItems.Where (m => m.HideInDemoMode).ToList ().ForEach (m => { var mi = m; mi.IsVisible = false; });
+			m_MenuItems.Where (m => m.HideInDemoMode).ToList ().ForEach (m => { m.IsVisible = false; });
 		}
 
 		// Attach the cup and pages to the characters' bones
