@@ -40,24 +40,24 @@ public class Level : MonoSingleton<Level>
 	{
 		// Only selection points within MaximumUseableDistance of the position count; with
 		// Resource.Type.None the requirement check is skipped.
-		System.Collections.Generic.List<SelectionPoint> useables = new System.Collections.Generic.List<SelectionPoint>(MonoSingleton<Level>.Instance.GetComponentsInChildren<SelectionPoint>());
-		useables = useables.FindAll(s => s.m_Useable.gameObject.activeInHierarchy &&
+		System.Collections.Generic.List<SelectionPoint> points = new System.Collections.Generic.List<SelectionPoint>(MonoSingleton<Level>.Instance.GetComponentsInChildren<SelectionPoint>());
+		points = points.FindAll(s => s.m_Useable.gameObject.activeInHierarchy &&
 			Vector3.Distance(s.transform.position, a_Position) < MaximumUseableDistance &&
 			(s.m_Useable.m_Require.FirstOrDefault(r => Resource.MatchTypes(r.m_ResourceType, a_FilterType)) != null || a_FilterType == Resource.Type.None));
-		if (useables.Count <= 0)
+		if (points.Count <= 0)
 		{
 			return null;
 		}
 		// Keeps the point with the smallest distance; on equal distances the later point wins.
-		return useables.Aggregate((s1, s2) => (Vector3.Distance(s1.transform.position, a_Position) < Vector3.Distance(s2.transform.position, a_Position)) ? s1 : s2).m_Useable;
+		return points.Aggregate((s1, s2) => (Vector3.Distance(s1.transform.position, a_Position) < Vector3.Distance(s2.transform.position, a_Position)) ? s1 : s2).m_Useable;
 	}
 
 	public Useable GetHoveredUseable(Vector2 a_Position, Resource.Type a_FilterType = Resource.Type.Any)
 	{
-		System.Collections.Generic.List<HoverPoint> useables = new System.Collections.Generic.List<HoverPoint>(MonoSingleton<Level>.Instance.GetComponentsInChildren<HoverPoint>());
+		System.Collections.Generic.List<HoverPoint> points = new System.Collections.Generic.List<HoverPoint>(MonoSingleton<Level>.Instance.GetComponentsInChildren<HoverPoint>());
 		// Returns the first hover zone containing the point, not a nearest one, so overlapping
 		// zones resolve by hierarchy order.
-		HoverPoint hovered = useables.FirstOrDefault(h => h.m_Useable.gameObject.activeInHierarchy &&
+		HoverPoint hovered = points.FirstOrDefault(h => h.m_Useable.gameObject.activeInHierarchy &&
 						h.OverlapPoint(a_Position) &&
 						(h.m_Useable.m_Require.FirstOrDefault(r => Resource.MatchTypes(r.m_ResourceType, a_FilterType)) != null || a_FilterType == Resource.Type.None));
 		return hovered ? hovered.m_Useable : null;
@@ -65,15 +65,15 @@ public class Level : MonoSingleton<Level>
 
 	public bool Attack(Vector2 a_Position, GameObject a_Attacker)
 	{
-		bool deadLikeMe = false;
+		bool isHit = false;
 		Hitbox[] hitboxes = GetComponentsInChildren<Hitbox>();
 		foreach(Hitbox hitbox in hitboxes)
 		{
 			// Every hitbox is tested, with no early exit, so one attack can hit several zones; the
 			// result is true if any reported a hit.
-			deadLikeMe |= hitbox.IsHit(a_Position, a_Attacker, true);
+			isHit |= hitbox.IsHit(a_Position, a_Attacker, true);
 		}
-		return deadLikeMe;
+		return isHit;
 	}
 }
 public class PathfindingSection
@@ -176,8 +176,8 @@ public class Pathfinding : MonoBehaviour
 
 	public Vector2 ClosestPointOnPath(Vector2 a_Point, System.Collections.Generic.List<PathfindingNode.Type> a_TypeFilter, Identity a_IdentityFilter)
 	{
-		PathfindingNode temp1 = null, temp2 = null;
-		return ClosestPointOnPath(a_Point, out temp1, out temp2, a_TypeFilter, a_IdentityFilter);
+		PathfindingNode closestNode = null, otherNode = null;
+		return ClosestPointOnPath(a_Point, out closestNode, out otherNode, a_TypeFilter, a_IdentityFilter);
 	}
 
 	public Vector2 ClosestPointOnPath(Vector2 a_Point, out PathfindingNode o_ClosestNode, out PathfindingNode o_OtherNode, System.Collections.Generic.List<PathfindingNode.Type> a_TypeFilter, Identity a_IdentityFilter)
