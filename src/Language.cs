@@ -59,12 +59,12 @@ public class Language : DeepSingleton<Language> {
         // The header row is read with comments kept, while LoadDictionaryFromCSV strips them, so
         // the first line here must be the column header and never a comment.
         List<string> lines = Helpers.GetLines(m_LocalizationCSV.text, false);
-        List<string> identities = lines.First().Split(Delimiter).ToList();
+        List<string> languageCodes = lines.First().Split(Delimiter).ToList();
 
         // Drops the leading ID column so that index 0 of m_SupportedLanguages lines up with column
         // 1 of every table row; LoadDictionaryFromCSV relies on that offset.
-        identities.RemoveAt(0);
-        m_SupportedLanguages = identities;
+        languageCodes.RemoveAt(0);
+        m_SupportedLanguages = languageCodes;
     }
 
     /// <summary>
@@ -141,9 +141,9 @@ public class Language : DeepSingleton<Language> {
         List<string> arguments = Environment.GetCommandLineArgs().ToList();
         // Expects the flag and its value as separate arguments, e.g. "-language fr"; a trailing
         // flag with no value, or an unsupported code, falls through to the next step.
-        var language = arguments.IndexOf(Helpers.FlagLanguage);
-        if (language != -1 && arguments.Count > language + 1) {
-            string code = arguments[language + 1];
+        var flagIndex = arguments.IndexOf(Helpers.FlagLanguage);
+        if (flagIndex != -1 && arguments.Count > flagIndex + 1) {
+            string code = arguments[flagIndex + 1];
             if (m_SupportedLanguages.Contains(code)) {
                 Debug.Log("Selected language " + code + " from command line argument.");
                 return code;
