@@ -21,7 +21,7 @@ public class MicroChest : MonoBehaviour
 	bool m_Match = false;
 	float m_TargetLampTime = 0.0f;
 	float m_TargetLampWait = 0.0f;
-	float m_TargetLampInternal = 0.0f;
+	float m_PreviousProgress = 0.0f;
 	float m_TargetLampMaxWait = 1.4f;
 	float m_TargetLampFlash = 0.2f;
 	float m_TargetLampSpeedup = 0.3f;
@@ -62,8 +62,8 @@ public class MicroChest : MonoBehaviour
 		int value = 0;
 		for (int i = 0; i < m_Values.Count; ++i)
 		{
-			bool valuesEnabled = m_Values[i].activeSelfT();
-			value += valuesEnabled ? GetValue(i) : 0;
+			bool leverActive = m_Values[i].activeSelfT();
+			value += leverActive ? GetValue(i) : 0;
 		}
 		m_CurrentValue = value;
 		m_TargetLampTime -= GameTime.delta;
@@ -81,17 +81,17 @@ public class MicroChest : MonoBehaviour
 		}
 		m_Current.SetValue((float)m_CurrentValue / (float)m_MaximumValue, false);
 		// Reset timer when the current value crosses the target.
-		float current = m_TargetLampInternal;
+		float previous = m_PreviousProgress;
 		float next = m_Current.GetValue(true);
 		float target = (float)m_TargetValue / (float)m_MaximumValue;
 		// Crossing the target from either side resets wait and time so the lamp flashes fast
 		// again.
-		if ((current <= target && next > target) || (next <= target && current > target))
+		if ((previous <= target && next > target) || (next <= target && previous > target))
 		{
 			m_TargetLampWait = 0;
 			m_TargetLampTime = 0;
 		}
-		m_TargetLampInternal = m_Current.GetValue(true);
+		m_PreviousProgress = m_Current.GetValue(true);
 		bool matches = m_CurrentValue == m_TargetValue;
 		// Events fire only on a change between matching and not matching, not every frame.
 		if (matches && !m_Match)
