@@ -53,14 +53,14 @@ public class AttachedMonitor : ContinuousAction
     protected override bool TestState()
     {
         bool isAttached = true;
-        List<bool> testObjects = new List<bool>();
+        List<bool> targetsAttached = new List<bool>();
 
         foreach (GameObject o in m_Targets)
         {
             SnapPoint[] snaps = o.GetComponents<SnapPoint>();
             if (snaps.Length > 0)
             {
-                testObjects.Add(snaps.Any(s => s.IsAttached));
+                targetsAttached.Add(snaps.Any(s => s.IsAttached));
             }
         }
 
@@ -68,7 +68,7 @@ public class AttachedMonitor : ContinuousAction
         {
             // Only true when at least one such target exists and all of them are attached; with
             // m_TestAllConnected off this always returns false.
-            return testObjects.Count > 0 && testObjects.All(b => b == isAttached);
+            return targetsAttached.Count > 0 && targetsAttached.All(b => b == isAttached);
         }
 
         return false;
@@ -194,14 +194,14 @@ public class ParticleCollisionMonitor : PhysicsMonitor
     /// <summary>
     /// Only reacts to particles, and treats any particle collision as an enter.
     /// </summary>
-    void OnParticleCollision(GameObject gameObject)
+    void OnParticleCollision(GameObject other)
     {
-        ParticleSystem particleSyste = gameObject.GetComponent<ParticleSystem>();
-        if (particleSyste)
+        ParticleSystem particleSystem = other.GetComponent<ParticleSystem>();
+        if (particleSystem)
         {
             if (m_SendOn == EnterExit.Enter || m_SendOn == EnterExit.Both)
             {
-                OnTrigger(gameObject);
+                OnTrigger(other);
             }
         }
     }
@@ -238,11 +238,11 @@ public class PhysicsMonitor : MonoBehaviour
     /// m_TriggeredOn is stored even when the name filter fails. An empty m_NameContains matches
     /// every name.
     /// </summary>
-    protected bool OnTrigger(GameObject m_Other)
+    protected bool OnTrigger(GameObject a_Other)
     {
-        m_TriggeredOn = m_Other;
+        m_TriggeredOn = a_Other;
 
-        if (m_Other.name.Contains(m_NameContains))
+        if (a_Other.name.Contains(m_NameContains))
         {
             var target = gameObject;
             if (m_EventTarget)
@@ -254,13 +254,13 @@ public class PhysicsMonitor : MonoBehaviour
 
             if (m_SendEventToCollider)
             {
-                Events.Send(gameObject, m_SendEvent, m_Other);
+                Events.Send(gameObject, m_SendEvent, a_Other);
             }
 
             if (m_Deactivate)
             {
                 // The object that was hit is deactivated, not this one.
-                m_Other.SetActiveT(false);
+                a_Other.SetActiveT(false);
             }
 
             return true;
@@ -283,7 +283,7 @@ public class PlaytestMonitor : MonoBehaviour
 
 public class PositionMonitor : ContinuousAction
 {
-    public Identity m_Character = 0;
+    public Identity m_Character = Identity.None;
     public Transform m_Transform;
     public Collider2D m_Collider;
 
@@ -300,7 +300,7 @@ public class PositionMonitor : ContinuousAction
             {
                 return m_Collider.OverlapPoint(m_Transform.position);
             }
-            else if (m_Character != 0)
+            else if (m_Character != Identity.None)
             {
                 // The character list is fetched once and reused, and is fetched again only while
                 // it stays empty.
