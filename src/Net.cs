@@ -52,14 +52,14 @@ public class Net : ActionResource
         });
     }
 
-    public void Capture(Octopus m_Octopus)
+    public void Capture(Octopus a_Octopus)
     {
         if (m_Captured == null)
         {
-            m_Captured = m_Octopus;
-            m_Octopus.Captured = true;
-            m_Octopus.transform.SetParent(m_CapturedTransform);
-            m_Octopus.transform.localPosition = Vector3.zero;
+            m_Captured = a_Octopus;
+            a_Octopus.Captured = true;
+            a_Octopus.transform.SetParent(m_CapturedTransform);
+            a_Octopus.transform.localPosition = Vector3.zero;
             Character.GetResource().m_Type = Resource.Type.FullNet;
             m_CatchSound.Play(transform.position, SoundOrigin.Level);
         }
