@@ -156,8 +156,8 @@ public class PathBehaviour : CharacterBehaviour
 		Vector2 next = origin + a_Input.normalized * m_SearchDistance;
 
 		PathfindingNode node = null;
-		PathfindingNode node2 = null;
-		Vector2 closest = pathfinder.ClosestPointOnPath(next, out node, out node2, PathfindingNode.FloorAndLadder, Character.m_Identity);
+		PathfindingNode otherNode = null;
+		Vector2 closest = pathfinder.ClosestPointOnPath(next, out node, out otherNode, PathfindingNode.FloorAndLadder, Character.m_Identity);
 		Vector2 delta = closest - origin;
 
 		bool blocked = pathfinder.IntersectsPath(origin, closest, PathfindingNode.Blocked, Character.m_Identity);
@@ -191,14 +191,14 @@ public class PathBehaviour : CharacterBehaviour
 			Character.AnimMoveFactor = moveFactor > 0.1f ? moveFactor : 0f;
 			Character.AnimIsMove = Character.AnimMoveFactor > 0f ? true : false;
 
-			if (node2 == null)
+			if (otherNode == null)
 			{
 				m_Surface = node.m_FootstepSurfaces.FirstOrDefault();
 			}
 			else
 			{
 				// Between two nodes, only a surface shared by both is used, or null if none match.
-				m_Surface = node.m_FootstepSurfaces.Intersect(node2.m_FootstepSurfaces).FirstOrDefault();
+				m_Surface = node.m_FootstepSurfaces.Intersect(otherNode.m_FootstepSurfaces).FirstOrDefault();
 			}
 		}
 		else
@@ -212,7 +212,7 @@ public class PathBehaviour : CharacterBehaviour
 		}
 
 		// If we're on a ladder, we are also climbing. Allows movement while on a ladder, painlessly
-		if (node && node2 && node.IsType(PathfindingNode.Type.Ladder) && node2.IsType(PathfindingNode.Type.Ladder))
+		if (node && otherNode && node.IsType(PathfindingNode.Type.Ladder) && otherNode.IsType(PathfindingNode.Type.Ladder))
 		{
 			// We are on a ladder
 			Character.AnimIsClimb = true;
