@@ -185,8 +185,8 @@ public class Pipes : MicroGrid
         for (int i = 1; i < iterate.Count; ++i)
         {
             var pipePath = iterate[i];
-            var pipe1 = iterate[i - 1];
-            Vector2 direction = pipe1.transform.position - iterate[i].transform.position;
+            var previousPipe = iterate[i - 1];
+            Vector2 direction = previousPipe.transform.position - iterate[i].transform.position;
             Vector2 rotated = Helpers.Rotate(direction, -Helpers.GetAngle(pipePath.transform));
             Vector2Int directionInt = Helpers.ToVector2Int(rotated.normalized);
             Axis axis = directionInt.ToAxis();
