@@ -94,11 +94,11 @@ public class MiningArmBehaviour : CharacterBehaviour
 			{
 				// Only colliders on the mining layer count; rocks are told apart by name
 				// substring.
-				Collider2D[] cols = Physics2D.OverlapCircleAll(m_Vehicle.m_Pickup.transform.position, m_Vehicle.m_Pickup.radius, (1 << LayerMask.NameToLayer(m_Layer)));
+				Collider2D[] colliders = Physics2D.OverlapCircleAll(m_Vehicle.m_Pickup.transform.position, m_Vehicle.m_Pickup.radius, (1 << LayerMask.NameToLayer(m_Layer)));
 
-				Collider2D big = cols.FirstOrDefault(c => c.name.Contains(m_Break));
-				Collider2D coal = cols.FirstOrDefault(c => c.name.Contains(m_Hold));
-				Collider2D notcoal = cols.FirstOrDefault(c => c.name.Contains(m_NotCoal));
+				Collider2D big = colliders.FirstOrDefault(c => c.name.Contains(m_Break));
+				Collider2D coal = colliders.FirstOrDefault(c => c.name.Contains(m_Hold));
+				Collider2D notcoal = colliders.FirstOrDefault(c => c.name.Contains(m_NotCoal));
 
 				// Big rocks take priority over coal and medium rocks in the same circle.
 				if (big)
@@ -220,10 +220,10 @@ public class MiningArmBehaviour : CharacterBehaviour
 
 	void SpawnRock(GameObject a_Prefab, Vector3 a_Position)
 	{
-		GameObject medium = Object.Instantiate(a_Prefab);
-		medium.transform.position = a_Position;
-		Helpers.SetAngle(medium.transform, Dice.Range(0, 360), false);
-		medium.transform.parent = m_Vehicle.m_RockParent;
+		GameObject rock = Object.Instantiate(a_Prefab);
+		rock.transform.position = a_Position;
+		Helpers.SetAngle(rock.transform, Dice.Range(0, 360), false);
+		rock.transform.parent = m_Vehicle.m_RockParent;
 	}
 
 	void SayUsOrAlbert(SpeechLines a_Speech)
