@@ -92,13 +92,13 @@ public class PauseView : ViewLayer
 		{
 			// Only behaviours enabled at pause time are recorded, so ones already disabled stay
 			// disabled on resume.
-			List<CharacterBehaviour> list = a_Character.GetComponents<CharacterBehaviour> ()
+			List<CharacterBehaviour> enabledBehaviours = a_Character.GetComponents<CharacterBehaviour> ()
 												.Where (b => b.enabled)
 												.ToList ();
-			m_SuspendedBehaviours[a_Character.m_Identity] = list;
+			m_SuspendedBehaviours[a_Character.m_Identity] = enabledBehaviours;
 
-			list.ForEach (b => { b.enabled = false; });
-			PrintList (list);
+			enabledBehaviours.ForEach (b => { b.enabled = false; });
+			PrintList (enabledBehaviours);
 		}
 	}
 
@@ -115,13 +115,13 @@ public class PauseView : ViewLayer
 		}
 	}
 
-	private void PrintList (List<CharacterBehaviour> list)
+	private void PrintList (List<CharacterBehaviour> a_Behaviours)
 	{
 		if (m_Debug)
 		{
-			string s = "[";
-			list.ForEach (l => { s += l.GetType ().Name + ","; });
-			Debug.Log (s + "]");
+			string message = "[";
+			a_Behaviours.ForEach (b => { message += b.GetType ().Name + ","; });
+			Debug.Log (message + "]");
 		}
 	}
 }
