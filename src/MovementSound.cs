@@ -34,8 +34,8 @@ public class MovementSound : MonoBehaviour
 		// each frame's distance is given a weight of 0.16.
 		m_Velocity = m_Velocity * Mathf.Clamp01(1.0f - GameTime.delta * m_Reactivity) + distance * Mathf.Clamp01(GameTime.delta * m_Reactivity);
 		// Maps the smoothed per-frame distance onto the range, then scales by the asset volume.
-		var v = Mathf.InverseLerp(m_VelocityRange.x, m_VelocityRange.y, m_Velocity) * m_InitialVolume;
-		if (v > 0)
+		var volume = Mathf.InverseLerp(m_VelocityRange.x, m_VelocityRange.y, m_Velocity) * m_InitialVolume;
+		if (volume > 0)
 		{
 			if (m_Source == null)
 			{
@@ -49,7 +49,7 @@ public class MovementSound : MonoBehaviour
 			if (m_Source != null)
 			{
 				m_Source.UnPause();
-				m_Source.SetVolume(v);
+				m_Source.SetVolume(volume);
 			}
 		}
 		else if (m_Source != null)

@@ -37,9 +37,9 @@ public class Outline : MonoBehaviour {
 	void Update () {
 		// Width eases toward its target at 0.75 units per second of game time, and rescales only
 		// while it changes.
-		float v = Mathf.MoveTowards(m_Width, m_TargetWidth, m_ChangeSpeed * GameTime.delta);
-		if (v != m_Width) {
-			m_Width = v;
+		float width = Mathf.MoveTowards(m_Width, m_TargetWidth, m_ChangeSpeed * GameTime.delta);
+		if (width != m_Width) {
+			m_Width = width;
 			UpdateInternal();
 		}
 	}
