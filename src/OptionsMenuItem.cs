@@ -105,12 +105,12 @@ public class OptionsMenuItem : MenuItem  {
 		
 		if(characters.Exists(c => !c.Controller.PointerInLevels && c.Controller.PrimaryDown(Separation.Combined))) {
 			// Assumes the list is not empty; with no entries this index is out of range.
-			MenuObject m = m_MenuObjects[m_Selected];
-			if(m.m_SelectSound) {
-				m.m_SelectSound.Play(SoundOrigin.Menu, 0f);
+			MenuObject menuObject = m_MenuObjects[m_Selected];
+			if(menuObject.m_SelectSound) {
+				menuObject.m_SelectSound.Play(SoundOrigin.Menu, 0f);
 			}
-			if(m.m_OnClick != null) {
-				m.m_OnClick.Invoke();
+			if(menuObject.m_OnClick != null) {
+				menuObject.m_OnClick.Invoke();
 			}
 		}
 	}
