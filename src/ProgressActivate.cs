@@ -10,6 +10,6 @@ public class ProgressActivate : IProgressBar
   protected override void OnSetValue(float a_Value)
   {
       for (int index = 0; index < this.transform.childCount; ++index)
-          this.transform.GetChild(index).gameObject.SetActiveT((double)(float)index / (double)Mathf.Max(1f, (float)this.transform.childCount - 1f) < (double)a_Value);
+          this.transform.GetChild(index).gameObject.SetActiveT((double)index / Mathf.Max(1f, this.transform.childCount - 1f) < a_Value);
   }
 }

@@ -13,14 +13,14 @@ public class ProgressAngle : IProgressBar
 
   protected override void Awake()
   {
-      if ((UnityEngine.Object) this.m_Target == (UnityEngine.Object) null)
+      if (this.m_Target == null)
           this.m_Target = this.transform;
       base.Awake();
   }
 
   protected override void OnSetValue(float a_Value)
   {
-      if (!(bool) ((UnityEngine.Object) this.m_Target))
+      if (!this.m_Target)
           return;
       // Linear mix of the angles, e.g. 0 to 90 at 0.5 gives 45.
       this.m_Target.SetAngle(this.m_Start + (this.m_End - this.m_Start) * a_Value, this.m_LocalAngle);
@@ -29,8 +29,8 @@ public class ProgressAngle : IProgressBar
   private void OnDrawGizmos()
   {
       Gizmos.color = Color.green;
-      Gizmos.DrawLine(((Component) this).transform.position, ((Component) this).transform.position + (Vector3) Helpers.Vector2FromAngle(this.m_Start));
+      Gizmos.DrawLine(this.transform.position, this.transform.position + (Vector3) Helpers.Vector2FromAngle(this.m_Start));
       Gizmos.color = Color.red;
-      Gizmos.DrawLine(((Component) this).transform.position, ((Component) this).transform.position + (Vector3) Helpers.Vector2FromAngle(this.m_End));
+      Gizmos.DrawLine(this.transform.position, this.transform.position + (Vector3) Helpers.Vector2FromAngle(this.m_End));
   }
 }

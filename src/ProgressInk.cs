@@ -6,19 +6,19 @@ public class ProgressInk : IProgressBar
   protected override void Awake()
   {
     base.Awake();
-    InkRenderer component = this.GetComponent<InkRenderer>();
-    if (!(bool) ((Object) component))
+    InkRenderer inkRenderer = this.GetComponent<InkRenderer>();
+    if (!inkRenderer)
       return;
     // Starts from the renderer's current percent so the first update does not jump.
-    this.m_Value = component.m_Percent;
-    this.m_InternalValue = component.m_Percent;
+    this.m_Value = inkRenderer.m_Percent;
+    this.m_InternalValue = inkRenderer.m_Percent;
   }
 
   protected override void OnSetValue(float a_Value)
   {
-    InkRenderer component = this.GetComponent<InkRenderer>();
-    if (!(bool) ((Object) component))
+    InkRenderer inkRenderer = this.GetComponent<InkRenderer>();
+    if (!inkRenderer)
       return;
-    component.m_Percent = a_Value;
+    inkRenderer.m_Percent = a_Value;
   }
 }

@@ -7,7 +7,7 @@ public class ProgressPosition : IProgressBar
 
   protected override void OnSetValue(float a_Value)
   {
-      if (!(bool) ((Object) this.m_Target))
+      if (!this.m_Target)
           return;
       // Target is placed at this position plus Direction times value, so value 1 reaches the
       // gizmo's end.
@@ -17,6 +17,6 @@ public class ProgressPosition : IProgressBar
   private void OnDrawGizmos()
   {
     Gizmos.color = Color.yellow;
-    Gizmos.DrawLine(((Component) this).transform.position, ((Component) this).transform.position + (Vector3) this.m_Direction);
+    Gizmos.DrawLine(this.transform.position, this.transform.position + (Vector3) this.m_Direction);
   }
 }

@@ -7,7 +7,7 @@ public class ProgressRope : IProgressBar
 
   protected override void OnSetValue(float a_Value)
   {
-    if (!(bool) ((Object) this.m_Rope))
+    if (!this.m_Rope)
       return;
     // Maps 0..1 onto m_Range, for example (0,1) at 0.25 gives length 0.25.
     this.m_Rope.Length = Mathf.Lerp(this.m_Range.x, this.m_Range.y, a_Value);
@@ -15,10 +15,10 @@ public class ProgressRope : IProgressBar
 
   private void OnDrawGizmos()
   {
-    if (!(bool) ((Object) this.m_Rope))
+    if (!this.m_Rope)
       return;
     Gizmos.color = Color.yellow;
     // Drawn straight down from the rope, whatever its real direction.
-    Gizmos.DrawLine(((Component) this.m_Rope).transform.position + Vector3.down * this.m_Range.x, ((Component) this.m_Rope).transform.position + Vector3.down * this.m_Range.y);
+    Gizmos.DrawLine(this.m_Rope.transform.position + Vector3.down * this.m_Range.x, this.m_Rope.transform.position + Vector3.down * this.m_Range.y);
   }
 }
