@@ -16,7 +16,7 @@ public class PointerGraphic : MonoBehaviour
   {
     set
     {
-      if (!(bool) ((UnityEngine.Object) this.m_Animator) || !this.m_Animator.gameObject.activeSelf || !((UnityEngine.Object) this.m_Animator.runtimeAnimatorController != (UnityEngine.Object) null))
+      if (!this.m_Animator || !this.m_Animator.gameObject.activeSelf || this.m_Animator.runtimeAnimatorController == null)
         return;
       this.m_Animator.SetBool("IsHover", value);
     }
@@ -27,23 +27,19 @@ public class PointerGraphic : MonoBehaviour
 
   public void Setup(Identity a_Identity)
   {
-      using (List<PointerGraphicPair>.Enumerator enumerator = this.m_PointerGraphics.GetEnumerator())
+      foreach (PointerGraphicPair curGraphic in this.m_PointerGraphics)
       {
-          while (enumerator.MoveNext())
-          {
-              PointerGraphicPair curGraphic = enumerator.Current;
-              // Each pair shows its objects only for a matching identity, so every object ends up
-              // shown or hidden.
-              curGraphic.m_Show.ForEach((Action<GameObject>)(g => g.SetActiveT(Helpers.Match(a_Identity, curGraphic.m_Identity))));
-          }
+          // Each pair shows its objects only for a matching identity, so every object ends up
+          // shown or hidden.
+          curGraphic.m_Show.ForEach(g => g.SetActiveT(Helpers.Match(a_Identity, curGraphic.m_Identity)));
       }
-      SpriteRenderer[] componentsInChildren = this.GetComponentsInChildren<SpriteRenderer>();
-      PointerGraphicPair pointerGraphicPair = this.m_PointerGraphics.Find((Predicate<PointerGraphicPair>)(p => Helpers.Match(p.m_Identity, a_Identity)));
-      if (pointerGraphicPair != null)
+      SpriteRenderer[] renderers = this.GetComponentsInChildren<SpriteRenderer>();
+      PointerGraphicPair matchingPair = this.m_PointerGraphics.Find(p => Helpers.Match(p.m_Identity, a_Identity));
+      if (matchingPair != null)
       {
-          int depthOffset = pointerGraphicPair.m_DepthOffset;
+          int depthOffset = matchingPair.m_DepthOffset;
           // The offset is added, not set, so each Setup call stacks on the current sorting orders.
-          foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+          foreach (SpriteRenderer spriteRenderer in renderers)
               spriteRenderer.sortingOrder += depthOffset;
       }
       this.IsHoverAnim = false;
