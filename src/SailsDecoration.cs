@@ -12,12 +12,12 @@ public class SailsDecoration : MajorDecoration
 	{
 		// On empty input, FirstOrDefault yields a default pair with a null Value, so the check
 		// below fails.
-		var topMaxY = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YPositive)).OrderByDescending(kvp => kvp.Key.y).FirstOrDefault().Value;
-		if (topMaxY)
+		var topPlacement = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YPositive)).OrderByDescending(kvp => kvp.Key.y).FirstOrDefault().Value;
+		if (topPlacement)
 		{
-			m_TopTransform.position = topMaxY.GetDecorationPosition(Axis.YPositive);
+			m_TopTransform.position = topPlacement.GetDecorationPosition(Axis.YPositive);
 			// Marking the edge keeps later decorations from choosing the same spot.
-			topMaxY.m_ExcludeDecorationEdges.AddOnce(Axis.YPositive);
+			topPlacement.m_ExcludeDecorationEdges.AddOnce(Axis.YPositive);
 		}
 		else
 		{
@@ -25,11 +25,11 @@ public class SailsDecoration : MajorDecoration
 			m_TopTransform.gameObject.SetActiveT(false);
 		}
 
-		var topMinY = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YNegative)).OrderBy(kvp => kvp.Key.y).FirstOrDefault().Value;
-		if (topMinY)
+		var lowerPlacement = a_Placed.Where(kvp => !kvp.Value.m_ExcludeDecorationEdges.Contains(Axis.YNegative)).OrderBy(kvp => kvp.Key.y).FirstOrDefault().Value;
+		if (lowerPlacement)
 		{
-			m_LowerTransform.position = topMinY.GetDecorationPosition(Axis.YNegative);
-			topMinY.m_ExcludeDecorationEdges.AddOnce(Axis.YNegative);
+			m_LowerTransform.position = lowerPlacement.GetDecorationPosition(Axis.YNegative);
+			lowerPlacement.m_ExcludeDecorationEdges.AddOnce(Axis.YNegative);
 		}
 		else
 		{
@@ -40,15 +40,15 @@ public class SailsDecoration : MajorDecoration
 		var placements = a_ShipLayout.GetComponentsInChildren<Placement>();
 		// LINQ sorts are stable, so the y order survives only as a tiebreak: highest x wins, and
 		// ties go to the lowest y.
-		var topXScale = placements
+		var forePlacement = placements
 			.Where(p => !p.m_ExcludeDecorationEdges.Contains(Axis.XPositive))
 			.OrderBy(p => p.transform.position.y)
 			.OrderByDescending(p => p.transform.position.x)
 			.FirstOrDefault();
-		if (topXScale)
+		if (forePlacement)
 		{
-			m_ForeTransform.position = topXScale.GetDecorationPosition(Axis.XPositive);
-			topXScale.m_ExcludeDecorationEdges.AddOnce(Axis.XPositive);
+			m_ForeTransform.position = forePlacement.GetDecorationPosition(Axis.XPositive);
+			forePlacement.m_ExcludeDecorationEdges.AddOnce(Axis.XPositive);
 		}
 		else
 		{
