@@ -19,19 +19,17 @@ public class RandomEventAction : SingleAction
 
 	public override void OnAction()
 	{
-		Transform[] componentsInChildren = m_Parent.GetComponentsInChildren<Transform>(m_IncludeInactive);
-		Transform[] array = componentsInChildren;
-		foreach (Transform transform in array)
+		foreach (Transform child in m_Parent.GetComponentsInChildren<Transform>(m_IncludeInactive))
 		{
 			// A child matches by component type name or by exact object name; either filter alone
 			// is enough.
-			if (transform.GetComponent(m_ComponentFilter) != null || transform.gameObject.name == m_NameFilter)
+			if (child.GetComponent(m_ComponentFilter) != null || child.gameObject.name == m_NameFilter)
 			{
-				float value = Dice.Value();
+				float roll = Dice.Value();
 				// Dice values at or below m_Percent fire, so 0.5 fires for about half the matches.
-				if (!(value > m_Percent))
+				if (!(roll > m_Percent))
 				{
-					Events.Send(base.gameObject, m_SendEvent, transform.gameObject);
+					Events.Send(base.gameObject, m_SendEvent, child.gameObject);
 				}
 			}
 		}

@@ -11,9 +11,9 @@ public class RemoveControllerAction : SingleAction
 	public override void OnAction()
 	{
 		base.OnAction();
-		foreach (Character item in MonoSingleton<Level>.Instance.GetCharacters(m_Identity))
+		foreach (Character character in MonoSingleton<Level>.Instance.GetCharacters(m_Identity))
 		{
-			DeepSingleton<Controls>.Instance.SetController(item.m_Identity, DeepSingleton<Controls>.Instance.NullController);
+			DeepSingleton<Controls>.Instance.SetController(character.m_Identity, DeepSingleton<Controls>.Instance.NullController);
 		}
 		// Clears the last used controller for all identities, not only those changed here.
 		DeepSingleton<Controls>.Instance.ClearLastUsedController(Identity.All);

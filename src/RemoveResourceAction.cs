@@ -8,11 +8,11 @@ public class RemoveResourceAction : SingleAction
 	{
 		// Every character holding that resource type drops it.
 		List<Character> characters = MonoSingleton<Level>.Instance.GetCharacters(Identity.All);
-		foreach (Character item in characters)
+		foreach (Character character in characters)
 		{
-			if (item.HasResource(m_ResourceType))
+			if (character.HasResource(m_ResourceType))
 			{
-				item.RemoveResource(true, true);
+				character.RemoveResource(true, true);
 			}
 		}
 	}

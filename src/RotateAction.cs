@@ -18,7 +18,7 @@ public class RotateAction : SingleAction
 
 	public override void OnAction()
 	{
-		if ((bool)m_Target)
+		if (m_Target)
 		{
 			// Adds m_Angle to the current angle, so repeated actions accumulate.
 			Helpers.AddAngle(m_Target.transform, m_Angle);

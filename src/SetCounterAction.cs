@@ -6,7 +6,7 @@ public class SetCounterAction : SingleAction
 
 	public override void OnAction()
 	{
-		if ((bool)m_CounterAction)
+		if (m_CounterAction)
 		{
 			// Sets the count directly and refreshes the display, with no event or clamping.
 			m_CounterAction.m_Count = m_SetToCount;

@@ -33,40 +33,40 @@ public class SetPhysicsAction : SingleAction
 
 	public override void OnAction()
 	{
-		List<Rigidbody2D> list = new List<Rigidbody2D>();
-		if ((bool)m_Target)
+		List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+		if (m_Target)
 		{
 			if (m_AllChildren)
 			{
 				// With m_AllChildren, the target's own body is included along with every child
 				// body.
-				list.AddRange(new List<Rigidbody2D>(m_Target.GetComponentsInChildren<Rigidbody2D>()));
+				bodies.AddRange(new List<Rigidbody2D>(m_Target.GetComponentsInChildren<Rigidbody2D>()));
 			}
 			else
 			{
-				list.AddNotNull(m_Target.GetComponent<Rigidbody2D>());
+				bodies.AddNotNull(m_Target.GetComponent<Rigidbody2D>());
 			}
 		}
 		// A body found on the target and also in m_Targets gets the same settings twice, which is
 		// harmless.
-		list.AddRange(m_Targets);
+		bodies.AddRange(m_Targets);
 		if (m_SetVelocity)
 		{
-			list.ForEach(delegate (Rigidbody2D t)
+			bodies.ForEach(delegate (Rigidbody2D t)
 			{
 				t.velocity = m_Velocity;
 			});
 		}
 		if (m_SetAngularVelocity)
 		{
-			list.ForEach(delegate (Rigidbody2D t)
+			bodies.ForEach(delegate (Rigidbody2D t)
 			{
 				t.angularVelocity = m_AngularVelocity;
 			});
 		}
 		if (m_SetKinematic)
 		{
-			list.ForEach(delegate (Rigidbody2D t)
+			bodies.ForEach(delegate (Rigidbody2D t)
 			{
 				// m_IsKinematic matters only when m_SetKinematic is on.
 				t.bodyType = (m_IsKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic);
@@ -74,7 +74,7 @@ public class SetPhysicsAction : SingleAction
 		}
 		if (m_SetCollision)
 		{
-			list.ForEach(delegate (Rigidbody2D t)
+			bodies.ForEach(delegate (Rigidbody2D t)
 			{
 				t.collisionDetectionMode = m_CollisionMode;
 			});

@@ -27,7 +27,7 @@ public class SetProgressAction : SingleAction
 
 	public override void OnAction()
 	{
-		if ((bool)m_Progress)
+		if (m_Progress)
 		{
 			if (m_Incremental)
 			{
