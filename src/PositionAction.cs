@@ -36,23 +36,23 @@ public class PositionAction : SingleAction
 		// Cancelling first stops tweens from an earlier call from fighting the new ones or firing
 		// a stale finished event.
 		Cancel();
-		GameObject gameObject = (m_MoveObject ? m_MoveObject : base.gameObject);
-		Vector2 vector = Vector2.zero;
-		Vector2 vector2 = Vector2.one;
-		float z = 0f;
+		GameObject moveObject = (m_MoveObject ? m_MoveObject : base.gameObject);
+		Vector2 position = Vector2.zero;
+		Vector2 scale = Vector2.one;
+		float angle = 0f;
 		// With neither target nor region set, the destination is the origin with unit scale and
 		// zero angle.
-		if ((bool)m_TargetObject)
+		if (m_TargetObject)
 		{
-			vector = (m_Local ? ((Vector2)m_TargetObject.transform.localPosition) : ((Vector2)m_TargetObject.transform.position));
-			vector2 = m_TargetObject.transform.localScale;
-			z = Helpers.GetAngle(m_TargetObject.transform);
+			position = (m_Local ? ((Vector2)m_TargetObject.transform.localPosition) : ((Vector2)m_TargetObject.transform.position));
+			scale = m_TargetObject.transform.localScale;
+			angle = Helpers.GetAngle(m_TargetObject.transform);
 		}
-		else if ((bool)m_TargetRegion)
+		else if (m_TargetRegion)
 		{
 			// A region only supplies a position; scale and rotation keep the defaults of one and
 			// zero.
-			vector = m_TargetRegion.RandomPoint();
+			position = m_TargetRegion.RandomPoint();
 		}
 		// A zero or negative time applies everything at once and sends the finished event in the
 		// same call.
@@ -62,46 +62,46 @@ public class PositionAction : SingleAction
 			{
 				if (m_Local)
 				{
-					gameObject.transform.localPosition = vector;
+					moveObject.transform.localPosition = position;
 				}
 				else
 				{
-					gameObject.transform.position = vector;
+					moveObject.transform.position = position;
 				}
 			}
 			if (m_LocalScale)
 			{
-				gameObject.transform.localScale = vector2;
+				moveObject.transform.localScale = scale;
 			}
 			if (m_Rotation)
 			{
-				Helpers.SetAngle(gameObject.transform, z);
+				Helpers.SetAngle(moveObject.transform, angle);
 			}
 			OnComplete();
 		}
 		else
 		{
-			LTDescr lTDescr = null;
+			LTDescr tween = null;
 			if (m_Position)
 			{
-				lTDescr = (m_Local ? LeanTween.moveLocal(gameObject, vector, m_Time).setEase(m_Easing) : LeanTween.move(gameObject, vector, m_Time).setEase(m_Easing));
-				m_CurrentTweens.Add(lTDescr);
+				tween = (m_Local ? LeanTween.moveLocal(moveObject, position, m_Time).setEase(m_Easing) : LeanTween.move(moveObject, position, m_Time).setEase(m_Easing));
+				m_CurrentTweens.Add(tween);
 			}
 			if (m_LocalScale)
 			{
-				lTDescr = LeanTween.scale(gameObject, vector2, m_Time).setEase(m_Easing);
-				m_CurrentTweens.Add(lTDescr);
+				tween = LeanTween.scale(moveObject, scale, m_Time).setEase(m_Easing);
+				m_CurrentTweens.Add(tween);
 			}
 			if (m_Rotation)
 			{
-				lTDescr = LeanTween.rotateZ(gameObject, z, m_Time).setEase(m_Easing);
-				m_CurrentTweens.Add(lTDescr);
+				tween = LeanTween.rotateZ(moveObject, angle, m_Time).setEase(m_Easing);
+				m_CurrentTweens.Add(tween);
 			}
 			// Only the last tween started gets the completion callback; all share m_Time, so they
 			// finish together. If no channel is enabled, no event is ever sent.
-			if (lTDescr != null)
+			if (tween != null)
 			{
-				lTDescr.setOnComplete(OnComplete);
+				tween.setOnComplete(OnComplete);
 			}
 		}
 	}

@@ -88,7 +88,7 @@ public class SceneAction : SingleAction
 		}
 		SceneManager.LoadScene(m_SceneName);
 		// m_Fade is set only when fading out, so without a fade no fade-in runs.
-		if ((bool)m_Fade)
+		if (m_Fade)
 		{
 			m_Fade.FadeIn();
 		}
