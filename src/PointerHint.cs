@@ -7,11 +7,11 @@ using UnityEngine;
 /// </summary>
 public class PointerHint : MonoBehaviour
 {
-    public GameObject m_Visibility = (GameObject) null;
-    public GameObject m_Movement = (GameObject) null;
-    public GameObject m_Primary = (GameObject) null;
-    public TextMesh m_MovementText = (TextMesh) null;
-    public TextMesh m_PrimaryText = (TextMesh) null;
+    public GameObject m_Visibility = null;
+    public GameObject m_Movement = null;
+    public GameObject m_Primary = null;
+    public TextMesh m_MovementText = null;
+    public TextMesh m_PrimaryText = null;
     private Pointer m_Pointer;
     private float m_TimeToMoveHint;
     private float m_TimeToPrimaryHint;
@@ -32,19 +32,19 @@ public class PointerHint : MonoBehaviour
     public void Create(Pointer a_Pointer)
     {
         this.m_Pointer = a_Pointer;
-        this.m_Pointer.m_Character.ControllerChanged += new Action(this.Reset);
+        this.m_Pointer.m_Character.ControllerChanged += this.Reset;
         if (DeepSingleton<Language>.Instantiated)
-            DeepSingleton<Language>.Instance.OnLanguageChanged += new Action(this.OnLanguageChanged);
+            DeepSingleton<Language>.Instance.OnLanguageChanged += this.OnLanguageChanged;
         this.Reset();
     }
 
     private void OnDestroy()
     {
         // Unsubscribes to match Create.
-        this.m_Pointer.m_Character.ControllerChanged -= new Action(this.Reset);
+        this.m_Pointer.m_Character.ControllerChanged -= this.Reset;
         if (!DeepSingleton<Language>.Instantiated)
             return;
-        DeepSingleton<Language>.Instance.OnLanguageChanged -= new Action(this.OnLanguageChanged);
+        DeepSingleton<Language>.Instance.OnLanguageChanged -= this.OnLanguageChanged;
     }
 
     private void Reset()
@@ -55,10 +55,10 @@ public class PointerHint : MonoBehaviour
         this.m_HasPrimary = false;
         // A saved key of controller name plus "PointerHint" means both hints were already
         // dismissed, and the hint is destroyed.
-        if (DeepSingleton<GameState>.Instantiated && DeepSingleton<GameState>.Instance.ActionData.Exists((Predicate<PersistenceActionData>)(a => a.Key == this.Key + "PointerHint")))
+        if (DeepSingleton<GameState>.Instantiated && DeepSingleton<GameState>.Instance.ActionData.Exists(a => a.Key == this.Key + "PointerHint"))
         {
             if (this.m_Debug)
-                Debug.Log((object)("Hint already dismissed for " + this.Key));
+                Debug.Log("Hint already dismissed for " + this.Key);
             this.BothDismissed();
         }
         else
@@ -77,10 +77,10 @@ public class PointerHint : MonoBehaviour
                 if (DeepSingleton<Controls>.Instantiated && this.m_Pointer.m_Character.Controller.PointerHintMove == string.Empty)
                     this.m_HasMoved = true;
                 if (this.m_Debug)
-                    Debug.Log((object)("Showing hint for " + this.Key));
+                    Debug.Log("Showing hint for " + this.Key);
                 this.m_TimeToMoveHint = 14f;
                 this.m_TimeToPrimaryHint = 20f;
-                this.m_PointerStart = (Vector2)this.m_Pointer.transform.position;
+                this.m_PointerStart = this.m_Pointer.transform.position;
                 this.gameObject.SetActiveT(true);
             }
         }
@@ -88,15 +88,15 @@ public class PointerHint : MonoBehaviour
 
     private void Update()
     {
-        this.m_Visibility.SetActiveT((bool)((UnityEngine.Object)this.m_Pointer) && this.m_Pointer.gameObject.activeSelfT());
+        this.m_Visibility.SetActiveT(this.m_Pointer && this.m_Pointer.gameObject.activeSelfT());
         // m_Visibility is set before the null check, so a destroyed pointer hides it.
-        if (!((UnityEngine.Object)this.m_Pointer) || !this.m_Pointer.gameObject.activeSelfT())
+        if (!this.m_Pointer || !this.m_Pointer.gameObject.activeSelfT())
             return;
         this.transform.position = this.m_Pointer.transform.position;
         if (!this.m_HasMoved)
         {
             this.m_TimeToMoveHint -= GameTime.delta;
-            if ((double)this.m_TimeToMoveHint <= 0.0 && !this.m_Movement.activeSelfT())
+            if (this.m_TimeToMoveHint <= 0.0f && !this.m_Movement.activeSelfT())
             {
                 this.m_MovementText.text = this.m_Pointer.m_Character.Controller.PointerHintMove;
                 this.m_Movement.SetActiveT(true);
@@ -104,7 +104,7 @@ public class PointerHint : MonoBehaviour
             }
             // Moving more than 2 units from the start spot counts as having moved, even before the
             // hint appears.
-            if ((double)Vector2.Distance(this.m_PointerStart, (Vector2)this.m_Pointer.transform.position) > (double)this.m_MoveThreshold)
+            if (Vector2.Distance(this.m_PointerStart, this.m_Pointer.transform.position) > this.m_MoveThreshold)
             {
                 this.m_HasMoved = true;
                 this.m_Movement.SetActiveT(false);
@@ -116,7 +116,7 @@ public class PointerHint : MonoBehaviour
         if (!this.m_HasPrimary)
         {
             this.m_TimeToPrimaryHint -= GameTime.delta;
-            if ((double)this.m_TimeToPrimaryHint <= 0.0 && !this.m_Primary.activeSelfT())
+            if (this.m_TimeToPrimaryHint <= 0.0f && !this.m_Primary.activeSelfT())
             {
                 this.m_PrimaryText.text = this.m_Pointer.m_Character.Controller.PointerHintPrimary;
                 this.m_Primary.SetActiveT(true);
@@ -140,11 +140,11 @@ public class PointerHint : MonoBehaviour
     private void BothDismissed()
     {
         if (this.m_Debug)
-            Debug.Log((object)("Dismissed both for key " + this.Key));
+            Debug.Log("Dismissed both for key " + this.Key);
         // Unsubscribes early, because Destroy takes effect only after this frame.
-        this.m_Pointer.m_Character.ControllerChanged -= new Action(this.Reset);
+        this.m_Pointer.m_Character.ControllerChanged -= this.Reset;
         DeepSingleton<GameState>.Instance.SetActionDataKey(this.Key + "PointerHint", false);
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+        UnityEngine.Object.Destroy(this.gameObject);
     }
 
     private void OnLanguageChanged()
