@@ -88,31 +88,31 @@ public class ShipIntroCutsceneAction : SingleAction
 		{
 			return;
 		}
-		float shipIntroTime = DeepSingleton<GameState>.Instance.ShipIntroTime;
+		float timeBefore = DeepSingleton<GameState>.Instance.ShipIntroTime;
 		// Times from before and after this frame's advance let each event fire exactly once, when
 		// its time falls between them.
 		DeepSingleton<GameState>.Instance.ShipIntroTime += GameTime.delta;
-		float shipIntroTime2 = DeepSingleton<GameState>.Instance.ShipIntroTime;
-		if (shipIntroTime < m_Speech1Time && shipIntroTime2 >= m_Speech1Time)
+		float timeAfter = DeepSingleton<GameState>.Instance.ShipIntroTime;
+		if (timeBefore < m_Speech1Time && timeAfter >= m_Speech1Time)
 		{
 			MonoSingleton<Level>.Instance.GetCharacter(Identity.Albert).Say(m_Speech, true);
 			if (m_Debug)
 			{
-				Debug.Log("Speech1 " + shipIntroTime2);
+				Debug.Log("Speech1 " + timeAfter);
 			}
 		}
 		// The second line is spoken only in coop, and by Baxter.
-		if (shipIntroTime < m_Speech2Time && shipIntroTime2 >= m_Speech2Time && DeepSingleton<GameState>.Instance.Coop == CoopType.Multiplayer)
+		if (timeBefore < m_Speech2Time && timeAfter >= m_Speech2Time && DeepSingleton<GameState>.Instance.Coop == CoopType.Multiplayer)
 		{
 			MonoSingleton<Level>.Instance.GetCharacter(Identity.Baxter).Say(m_Speech, true);
 			if (m_Debug)
 			{
-				Debug.Log("Speech2 " + shipIntroTime2);
+				Debug.Log("Speech2 " + timeAfter);
 			}
 		}
 		if (DeepSingleton<GameState>.Instance.Coop == CoopType.Singleplayer)
 		{
-			if (shipIntroTime < m_BallonsDepositTime && shipIntroTime2 >= m_BallonsDepositTime)
+			if (timeBefore < m_BallonsDepositTime && timeAfter >= m_BallonsDepositTime)
 			{
 				Character character = MonoSingleton<Level>.Instance.GetCharacter(Identity.Baxter);
 				character.RemoveBehaviour("PercivalFloatBehaviour");
@@ -120,25 +120,25 @@ public class ShipIntroCutsceneAction : SingleAction
 			}
 			// Balloon path has two parts: start to mid over [0, deposit time], then mid to end up
 			// to end time. With deposit 4 and end 10, time 7 gives t = 0.5 on the second part.
-			if (shipIntroTime2 < m_BallonsDepositTime)
+			if (timeAfter < m_BallonsDepositTime)
 			{
-				float t = shipIntroTime2 / m_BallonsDepositTime;
+				float t = timeAfter / m_BallonsDepositTime;
 				m_Balloons.transform.position = Vector3.Lerp(m_BalloonsStart.position, m_BalloonsMid.position, t);
 			}
 			else
 			{
 				// Lerp clamps t, so the balloons stay at the end point once time passes
 				// m_BallonsEndTime.
-				float t2 = (shipIntroTime2 - m_BallonsDepositTime) / (m_BallonsEndTime - m_BallonsDepositTime);
-				m_Balloons.transform.position = Vector3.Lerp(m_BalloonsMid.position, m_BalloonsEnd.position, t2);
+				float t = (timeAfter - m_BallonsDepositTime) / (m_BallonsEndTime - m_BallonsDepositTime);
+				m_Balloons.transform.position = Vector3.Lerp(m_BalloonsMid.position, m_BalloonsEnd.position, t);
 			}
 		}
 		// Singleplayer ends after the balloon end time; coop ends after the second speech time.
-		if (DeepSingleton<GameState>.Instance.Coop == CoopType.Singleplayer && shipIntroTime2 > m_BallonsEndTime)
+		if (DeepSingleton<GameState>.Instance.Coop == CoopType.Singleplayer && timeAfter > m_BallonsEndTime)
 		{
 			EndCutscene();
 		}
-		else if (DeepSingleton<GameState>.Instance.Coop == CoopType.Multiplayer && shipIntroTime2 > m_Speech2Time)
+		else if (DeepSingleton<GameState>.Instance.Coop == CoopType.Multiplayer && timeAfter > m_Speech2Time)
 		{
 			EndCutscene();
 		}
