@@ -22,11 +22,11 @@ public class Pointer : MonoBehaviour
   {
       // Old target and drag state are captured first because both are overwritten before the leave
       // and release calls below need them.
-      IPointerTarget target = this.m_Target;
-      bool drag = this.m_Drag;
+      IPointerTarget previousTarget = this.m_Target;
+      bool wasDragging = this.m_Drag;
       this.m_Target = a_Target;
       this.m_Drag = false;
-      if (this.m_Target != null && this.m_Target != target && this.m_Target.CanPointerInteract(this))
+      if (this.m_Target != null && this.m_Target != previousTarget && this.m_Target.CanPointerInteract(this))
       {
           if (a_SetIcon)
           {
@@ -40,12 +40,12 @@ public class Pointer : MonoBehaviour
       }
       // A drag still running on the old target is ended with a pointer-up, so it never sees a drag
       // without a release.
-      if (target != null && a_Target != target)
+      if (previousTarget != null && a_Target != previousTarget)
       {
-          target.OnPointerLeave(this);
-          if (drag)
+          previousTarget.OnPointerLeave(this);
+          if (wasDragging)
           {
-              target.OnPointerUp(this);
+              previousTarget.OnPointerUp(this);
           }
       }
   }
@@ -79,7 +79,7 @@ public class Pointer : MonoBehaviour
   {
     set
     {
-      if (!(this.m_Graphic != null))
+      if (this.m_Graphic == null)
         return;
       this.m_Graphic.IsHoverAnim = value;
     }
@@ -106,20 +106,20 @@ public class Pointer : MonoBehaviour
       if (this.m_Icon == value)
         return;
       this.m_Icon = value;
-      PointerIconPair pointerIconPair = this.m_IconSprites.Find((Predicate<PointerIconPair>) (i => i.m_Icon == value));
-      if (pointerIconPair != null)
+      PointerIconPair iconPair = this.m_IconSprites.Find(i => i.m_Icon == value);
+      if (iconPair != null)
       {
         // Old graphics are removed, but any child named "GlitchSpawner" is kept across icon
         // changes.
         this.transform.DestroyChildren(false, new List<string>() { "GlitchSpawner" });
-        this.m_Graphic = Instantiate<PointerGraphic>(pointerIconPair.m_GraphicPrefab, Vector3.zero, Quaternion.identity);
+        this.m_Graphic = Instantiate<PointerGraphic>(iconPair.m_GraphicPrefab, Vector3.zero, Quaternion.identity);
         this.m_Graphic.transform.SetParent(this.transform, false);
         this.m_Graphic.Setup(this.m_Character.m_Identity);
         // The new graphic takes this pointer's current layer so it renders with the right camera.
         this.m_Graphic.gameObject.SetLayer(this.gameObject.layer, true);
       }
       else
-        this.m_Graphic = (PointerGraphic) null;
+        this.m_Graphic = null;
     }
   }
 
@@ -137,15 +137,15 @@ public class Pointer : MonoBehaviour
     {
       // Anchors are stored relative to the connected body; these accessors convert to and from
       // world space.
-      if ((UnityEngine.Object) this.Joint)
-        return (Vector2) this.Joint.connectedBody.transform.TransformPoint((Vector3) this.Joint.connectedAnchor);
+      if (this.Joint)
+        return this.Joint.connectedBody.transform.TransformPoint(this.Joint.connectedAnchor);
       return Vector2.zero;
     }
     set
     {
-      if (!((UnityEngine.Object) this.Joint))
+      if (!this.Joint)
         return;
-      this.Joint.connectedAnchor = (Vector2) this.Joint.connectedBody.transform.InverseTransformPoint((Vector3) value);
+      this.Joint.connectedAnchor = this.Joint.connectedBody.transform.InverseTransformPoint(value);
     }
   }
 
@@ -158,11 +158,11 @@ public class Pointer : MonoBehaviour
   public List<PointerIconPair> m_IconSprites = new List<PointerIconPair>();
   private PointerLayer m_Layer = PointerLayer.Unknown;
   private bool m_DebugLayer = false;
-  private IPointerTarget m_Target = (IPointerTarget) null;
+  private IPointerTarget m_Target = null;
   private bool m_Drag = false;
   private float m_WalkHoverDistance = 0.4f;
   private bool m_Visible = true;
-  private PointerGraphic m_Graphic = (PointerGraphic) null;
+  private PointerGraphic m_Graphic = null;
   /// <summary>
   /// Starts as Invalid so the first Icon assignment is never skipped by the same-value check.
   /// </summary>
@@ -171,14 +171,14 @@ public class Pointer : MonoBehaviour
   private void Awake()
   {
       // Clears any target before the first icon assignment.
-      this.SetTarget((IPointerTarget)null, true);
+      this.SetTarget(null, true);
       this.Icon = PointerIcon.Default;
   }
 
   private void Start()
   {
-      PointerHint component = UnityEngine.Object.Instantiate<PointerHint>(this.m_PointerHintPrefab, this.transform.position, this.transform.rotation, SceneSingleton<Interface>.Instance.m_PointerGroup).GetComponent<PointerHint>();
-      component.Create(this);
+      PointerHint hint = UnityEngine.Object.Instantiate<PointerHint>(this.m_PointerHintPrefab, this.transform.position, this.transform.rotation, SceneSingleton<Interface>.Instance.m_PointerGroup).GetComponent<PointerHint>();
+      hint.Create(this);
   }
 
   /// <summary>
@@ -188,24 +188,24 @@ public class Pointer : MonoBehaviour
   /// </summary>
   public void UpdateLayer(PointerLayer a_ToLayer = PointerLayer.Unknown)
   {
-      MicroBehaviour component1 = this.m_Character.GetComponent<MicroBehaviour>();
-      Micro micro = (bool)((UnityEngine.Object)component1) ? component1.Micro : (Micro)null;
+      MicroBehaviour microBehaviour = this.m_Character.GetComponent<MicroBehaviour>();
+      Micro micro = microBehaviour ? microBehaviour.Micro : null;
       // The pointer shows only when controls exist and the controller wants pointers in levels.
-      bool flag = DeepSingleton<Controls>.Instantiated && this.m_Character.Controller.PointerInLevels;
+      bool pointerInLevels = DeepSingleton<Controls>.Instantiated && this.m_Character.Controller.PointerInLevels;
       if (this.m_DebugLayer)
-          Debug.Log((object)("Updating pointer layer for " + this.m_Character.name));
+          Debug.Log("Updating pointer layer for " + this.m_Character.name);
       if (a_ToLayer == PointerLayer.Unknown)
       {
           a_ToLayer = PointerLayer.Level;
           if (DeepSingleton<GameTime>.Instantiated && DeepSingleton<GameTime>.Instance.IsPaused)
               a_ToLayer = PointerLayer.Pause;
-          if ((bool)((UnityEngine.Object)component1) && component1.isActiveAndEnabled)
+          if (microBehaviour && microBehaviour.isActiveAndEnabled)
               a_ToLayer = PointerLayer.Micro;
           if (this.m_DebugLayer)
-              Debug.Log((object)("Guessing layer " + a_ToLayer.ToString()));
+              Debug.Log("Guessing layer " + a_ToLayer.ToString());
       }
       if (this.m_DebugLayer)
-          Debug.Log((object)("Setting to layer " + a_ToLayer.ToString()));
+          Debug.Log("Setting to layer " + a_ToLayer.ToString());
       if (a_ToLayer == PointerLayer.Pause)
       {
           this.gameObject.SetLayer(LayerMask.NameToLayer("Pause"), true);
@@ -213,29 +213,29 @@ public class Pointer : MonoBehaviour
           // its position.
           if (this.m_Layer == PointerLayer.Level)
               this.transform.position = MonoSingleton<CameraController>.Instance.LevelToMicro((Vector2)this.transform.position);
-          this.gameObject.SetActiveT(flag);
+          this.gameObject.SetActiveT(pointerInLevels);
       }
       else if (a_ToLayer == PointerLayer.Micro)
       {
           this.gameObject.SetLayer(LayerMask.NameToLayer("Micros"), true);
-          if (flag)
+          if (pointerInLevels)
           {
               if (this.m_Layer == PointerLayer.Level)
                   this.transform.position = MonoSingleton<CameraController>.Instance.LevelToMicro((Vector2)this.transform.position);
           }
-          else if ((UnityEngine.Object)micro != (UnityEngine.Object)null)
+          else if (micro != null)
           {
-              Vector3 pointerStart = (Vector3)micro.PointerStart(this.m_Character.m_Identity);
+              Vector3 pointerStart = micro.PointerStart(this.m_Character.m_Identity);
               this.transform.position = pointerStart;
           }
-          this.gameObject.SetActiveT((UnityEngine.Object)micro && micro.m_Interaction);
+          this.gameObject.SetActiveT(micro && micro.m_Interaction);
       }
       else
       {
           this.gameObject.SetLayer(LayerMask.NameToLayer("Default"), true);
-          if (this.m_Layer != PointerLayer.Level && (bool)MonoSingleton<CameraController>.Instantiated)
+          if (this.m_Layer != PointerLayer.Level && MonoSingleton<CameraController>.Instantiated)
               this.transform.position = MonoSingleton<CameraController>.Instance.MicroToLevel((Vector2)this.transform.position);
-          this.gameObject.SetActiveT(flag && this.m_Visible);
+          this.gameObject.SetActiveT(pointerInLevels && this.m_Visible);
       }
       // Must come last: the conversions above compare against the previous layer.
       this.m_Layer = a_ToLayer;
@@ -270,115 +270,115 @@ public class Pointer : MonoBehaviour
           this.MoveAbsolute();
       else
           this.MoveRelativeWithinScreen(true);
-      PathBehaviour component = this.m_Character.GetComponent<PathBehaviour>();
+      PathBehaviour pathBehaviour = this.m_Character.GetComponent<PathBehaviour>();
       // Only the aiming movement runs while path control is off; hover and click handling are
       // skipped.
-      if (!component.enabled)
+      if (!pathBehaviour.enabled)
           return;
-      Useable useable1 = (Useable)null;
-      bool flag = false;
-      Collider2D collider2D = Physics2D.OverlapPoint((Vector2)this.transform.position, 1 << LayerMask.NameToLayer("Dialogue"));
-      if ((bool)((UnityEngine.Object)collider2D))
+      Useable useable = null;
+      bool walkToPopup = false;
+      Collider2D dialogueHit = Physics2D.OverlapPoint((Vector2)this.transform.position, 1 << LayerMask.NameToLayer("Dialogue"));
+      if (dialogueHit)
       {
-          Popup componentInParent = collider2D.GetComponentInParent<Popup>();
-          if ((bool)((UnityEngine.Object)componentInParent))
+          Popup popup = dialogueHit.GetComponentInParent<Popup>();
+          if (popup)
           {
-              useable1 = componentInParent.m_PopupPoint.Useable;
+              useable = popup.m_PopupPoint.Useable;
               // A popup not hovered by this character stands for a walk-to spot, not for
               // interaction.
-              flag = !componentInParent.GetHover().Contains(this.m_Character.m_Identity);
+              walkToPopup = !popup.GetHover().Contains(this.m_Character.m_Identity);
           }
       }
-      if (useable1 == (UnityEngine.Object)null)
-          useable1 = MonoSingleton<Level>.Instance.GetHoveredUseable((Vector2)this.transform.position, this.m_Character.GetResourceType());
-      if ((bool)((UnityEngine.Object)useable1) && !flag)
+      if (useable == null)
+          useable = MonoSingleton<Level>.Instance.GetHoveredUseable((Vector2)this.transform.position, this.m_Character.GetResourceType());
+      if (useable && !walkToPopup)
       {
-          this.SetTarget((IPointerTarget)useable1, true);
+          this.SetTarget(useable, true);
       }
       else
       {
-          this.SetTarget((IPointerTarget)null, false);
-          PathfindingNode end1 = (PathfindingNode)null;
-          PathfindingNode start1 = (PathfindingNode)null;
-          Vector2 vector2_1 = Vector2.zero;
-          if (flag)
+          this.SetTarget(null, false);
+          PathfindingNode end = null;
+          PathfindingNode start = null;
+          Vector2 walkPoint = Vector2.zero;
+          if (walkToPopup)
           {
-              vector2_1 = (Vector2)useable1.SelectionPoint.transform.position;
+              walkPoint = (Vector2)useable.SelectionPoint.transform.position;
           }
           else
           {
               Pathfinding pathfinding = MonoSingleton<Level>.Instance.Pathfinding;
-              vector2_1 = pathfinding.ClosestPointOnPath((Vector2)this.transform.position, out end1, out start1, PathfindingNode.FloorAndLadder, this.m_Character.m_Identity);
+              walkPoint = pathfinding.ClosestPointOnPath((Vector2)this.transform.position, out end, out start, PathfindingNode.FloorAndLadder, this.m_Character.m_Identity);
           }
           // Walk is shown only within m_WalkHoverDistance (0.4) of walkable floor or ladder, or
           // over a walk-to popup.
-          if ((bool)(UnityEngine.Object)end1 && (double)Vector2.Distance(vector2_1, (Vector2)this.transform.position) < (double)this.m_WalkHoverDistance || flag)
+          if (end && Vector2.Distance(walkPoint, (Vector2)this.transform.position) < this.m_WalkHoverDistance || walkToPopup)
               this.Icon = PointerIcon.Walk;
           else
               this.Icon = PointerIcon.Dot;
       }
       // A click only acts when there is a target or a Walk icon, and the path is under active
       // control.
-      if (!this.m_Character.Controller.PrimaryDown(Separation.Individual) || !(this.Target != null) && this.Icon != PointerIcon.Walk || !component.ActiveControl)
+      if (!this.m_Character.Controller.PrimaryDown(Separation.Individual) || this.Target == null && this.Icon != PointerIcon.Walk || !pathBehaviour.ActiveControl)
           return;
       Vector2 endPosition = (Vector2)this.transform.position;
-      component.EndFacing = Facing.None;
-      if ((UnityEngine.Object)useable1 == (UnityEngine.Object)null)
-          useable1 = this.Target as Useable;
-      if ((bool)((UnityEngine.Object)useable1))
+      pathBehaviour.EndFacing = Facing.None;
+      if (useable == null)
+          useable = this.Target as Useable;
+      if (useable)
       {
           // Uses the first MoveTo matching this identity for the end point and facing; otherwise
           // the selection point.
-          MoveTo moveTo = ((IEnumerable<MoveTo>)useable1.m_MoveTo).FirstOrDefault<MoveTo>((Func<MoveTo, bool>)(m => Helpers.Match(m.m_Identity, this.m_Character.m_Identity)));
+          MoveTo moveTo = useable.m_MoveTo.FirstOrDefault(m => Helpers.Match(m.m_Identity, this.m_Character.m_Identity));
           if (moveTo != null)
           {
               endPosition = moveTo.Position;
-              component.EndFacing = moveTo.m_Facing;
+              pathBehaviour.EndFacing = moveTo.m_Facing;
           }
           else
-              endPosition = (Vector2)useable1.SelectionPoint.transform.position;
+              endPosition = (Vector2)useable.SelectionPoint.transform.position;
       }
-      component.MoveShortestPath(endPosition);
+      pathBehaviour.MoveShortestPath(endPosition);
   }
 
   private void UpdateInMicro()
   {
       if (!this.gameObject.activeSelfT())
           return;
-      MicroObject microObject = (MicroObject)null;
-      int num = LayerMask.NameToLayer("MicroSelection");
-      Collider2D collider2D = Physics2D.OverlapPoint((Vector2)this.transform.position, 1 << num);
-      if ((bool)((UnityEngine.Object)collider2D))
+      MicroObject microObject = null;
+      int selectionLayer = LayerMask.NameToLayer("MicroSelection");
+      Collider2D selectionHit = Physics2D.OverlapPoint((Vector2)this.transform.position, 1 << selectionLayer);
+      if (selectionHit)
       {
-          MicroObject componentInParent = collider2D.gameObject.GetComponentInParent<MicroObject>();
-          if ((bool)((UnityEngine.Object)componentInParent) && componentInParent.CanPointerInteract(this) && componentInParent.m_Selectable && Helpers.Match(componentInParent.m_SelectableBy, this.m_Character.m_Identity))
-              microObject = componentInParent;
+          MicroObject candidate = selectionHit.gameObject.GetComponentInParent<MicroObject>();
+          if (candidate && candidate.CanPointerInteract(this) && candidate.m_Selectable && Helpers.Match(candidate.m_SelectableBy, this.m_Character.m_Identity))
+              microObject = candidate;
       }
       // While dragging, the target is kept even if the pointer leaves its collider.
-      if ((UnityEngine.Object)microObject != this.Target as MicroObject && !this.IsDragging)
-          this.SetTarget((IPointerTarget)microObject, true);
-      bool flag1 = this.m_Character.Controller.PrimaryDown(Separation.Individual);
-      if (flag1 && this.Target != null)
+      if (microObject != this.Target as MicroObject && !this.IsDragging)
+          this.SetTarget(microObject, true);
+      bool primaryDown = this.m_Character.Controller.PrimaryDown(Separation.Individual);
+      if (primaryDown && this.Target != null)
       {
           this.Target.OnPointerDown(this);
           this.m_Drag = true;
       }
       // Release clears the target, and SetTarget sends the up event for the drag.
       if (this.m_Character.Controller.PrimaryUp(Separation.Individual))
-          this.SetTarget((IPointerTarget)null, true);
-      bool flag2 = false;
+          this.SetTarget(null, true);
+      bool handled = false;
       if (this.Target != null)
       {
           if (this.IsDragging)
-              flag2 |= this.Target.OnPointerDrag(this, this.m_Character.Controller);
+              handled |= this.Target.OnPointerDrag(this, this.m_Character.Controller);
           else if (this.Target.CanPointerInteract(this))
-              flag2 |= this.Target.OnPointerHover(this, this.m_Character.Controller);
+              handled |= this.Target.OnPointerHover(this, this.m_Character.Controller);
           // A target whose object was deactivated is dropped so no stale drag stays.
-          if (this.Target.GetGameObject() != (UnityEngine.Object)null && !this.Target.GetGameObject().activeSelfT())
-              this.SetTarget((IPointerTarget)null, true);
+          if (this.Target.GetGameObject() != null && !this.Target.GetGameObject().activeSelfT())
+              this.SetTarget(null, true);
       }
       // A target that handled drag or hover this frame also takes over the pointer's movement.
-      if (flag2)
+      if (handled)
           return;
       if (this.m_Character.Controller.PointerType != InputPointerType.Absolute)
           this.MoveRelativeWithinRegion();
@@ -392,32 +392,32 @@ public class Pointer : MonoBehaviour
 
   private void MoveRelativeWithinScreen(bool a_LevelSpace)
   {
-    Vector2 vector2 = this.m_Character.Controller.Direction(Separation.Individual) * this.m_Speed * Time.deltaTime;
-    this.transform.position = (Vector3) MonoSingleton<CameraController>.Instance.ClampToScreen((Vector2) this.transform.position + vector2, a_LevelSpace, true);
+    Vector2 move = this.m_Character.Controller.Direction(Separation.Individual) * this.m_Speed * Time.deltaTime;
+    this.transform.position = MonoSingleton<CameraController>.Instance.ClampToScreen((Vector2) this.transform.position + move, a_LevelSpace, true);
   }
 
   private void MoveRelativeWithinRegion()
   {
     // Uses game-time delta, unlike screen movement, which uses Time.deltaTime.
-    float num = this.m_Speed * GameTime.delta;
-    Vector2 v = this.m_Character.Controller.Direction(Separation.Individual) * num + (Vector2) this.transform.position;
-    Vector2 vector2_1 = v - (Vector2) this.transform.position;
-    int num1 = 1 << LayerMask.NameToLayer("PointerRegion");
-    if ((bool) ((UnityEngine.Object) Physics2D.OverlapPoint(v, num1)))
+    float step = this.m_Speed * GameTime.delta;
+    Vector2 newPosition = this.m_Character.Controller.Direction(Separation.Individual) * step + (Vector2) this.transform.position;
+    Vector2 move = newPosition - (Vector2) this.transform.position;
+    int regionMask = 1 << LayerMask.NameToLayer("PointerRegion");
+    if (Physics2D.OverlapPoint(newPosition, regionMask))
     {
-      this.transform.position = (Vector3) v;
+      this.transform.position = newPosition;
     }
     else
     {
       // Outside any region: cast back along the move to find the edge, then cast along its normal
       // to slide the pointer back inside. Without a region hit the distances are zero and the
       // pointer stays at the new spot.
-      RaycastHit2D raycastHit2D = Physics2D.Raycast(v, -vector2_1, float.MaxValue, num1);
-      RaycastHit2D result = Physics2D.Raycast(v, -raycastHit2D.normal, float.MaxValue, num1);
-      if ((UnityEngine.Object) result.collider != (UnityEngine.Object) null && (double) result.distance <= (double) raycastHit2D.distance)
-        this.transform.position = (Vector3) (v - raycastHit2D.normal * result.distance);
+      RaycastHit2D edgeHit = Physics2D.Raycast(newPosition, -move, float.MaxValue, regionMask);
+      RaycastHit2D normalHit = Physics2D.Raycast(newPosition, -edgeHit.normal, float.MaxValue, regionMask);
+      if (normalHit.collider != null && normalHit.distance <= edgeHit.distance)
+        this.transform.position = newPosition - edgeHit.normal * normalHit.distance;
       else
-        this.transform.position = (Vector3) (v - vector2_1.normalized * raycastHit2D.distance);
+        this.transform.position = newPosition - move.normalized * edgeHit.distance;
     }
   }
 
@@ -426,12 +426,12 @@ public class Pointer : MonoBehaviour
       Vector2 screenPosition = this.m_Character.Controller.Position();
       if (this.InMicro)
           screenPosition = MonoSingleton<CameraController>.Instance.LevelToMicro(screenPosition);
-      this.transform.position = (Vector3)screenPosition;
+      this.transform.position = screenPosition;
   }
 
   private void OnDrawGizmos()
   {
     Gizmos.color = Color.magenta;
-    Gizmos.DrawWireSphere(((Component) this).transform.position, this.m_Radius);
+    Gizmos.DrawWireSphere(this.transform.position, this.m_Radius);
   }
 }
