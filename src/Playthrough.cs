@@ -705,12 +705,12 @@ public class Playthrough : DeepSingleton<Playthrough>
     {
         // Assumes we are in accept.
         yield return new WaitForSeconds(SceneChangeTime);
-        GameObject giveup = FindObjectsOfType<GameObject>().FirstOrDefault(n => n.name == "Tab Accept");
-        var tab = giveup.transform.GetChild(0).position;
-        yield return PointerTo(A, tab);
+        GameObject acceptTab = FindObjectsOfType<GameObject>().FirstOrDefault(n => n.name == "Tab Accept");
+        var tabPosition = acceptTab.transform.GetChild(0).position;
+        yield return PointerTo(A, tabPosition);
         // HACK: Might not be neccessary but if the tab is new the click might be swallowed by focus event.
         yield return new WaitForSeconds(1f);
-        yield return PointerTo(A, tab);
+        yield return PointerTo(A, tabPosition);
         yield return PressPrimary(A);
         // Wait for scene transition.
         yield return new WaitForSeconds(SceneChangeTime);
@@ -824,7 +824,7 @@ public class Playthrough : DeepSingleton<Playthrough>
     private IEnumerator PointerTo(Identity a_Identity, Vector2 a_Position)
     {
         Pointer pointer = MonoSingleton<Level>.Instance.GetCharacter(a_Identity).m_Pointer;
-        Transform pointerPos = pointer.transform;
+        Transform pointerTransform = pointer.transform;
 
         // Ensure the pointer is out.
         while (pointer.Visible == false)
@@ -833,14 +833,14 @@ public class Playthrough : DeepSingleton<Playthrough>
             yield return new WaitForEndOfFrame();
         }
 
-        Vector2 diff = (Vector2)pointerPos.position - a_Position;
+        Vector2 diff = (Vector2)pointerTransform.position - a_Position;
 
         // Steers by axis value in proportion to the distance left, times -5: 0.4 units off gives
         // an axis of 2.0 toward the target. Only Albert's axis is driven, so another identity's
         // pointer is left untouched.
         while (diff.magnitude > m_PointerEpsilon)
         {
-            diff = (Vector2)pointerPos.position - a_Position;
+            diff = (Vector2)pointerTransform.position - a_Position;
 
             // HACK: Steam controller can't move so fast hence this multiply factor.
             if (a_Identity == Identity.Albert)
@@ -924,8 +924,8 @@ public class Playthrough : DeepSingleton<Playthrough>
     private void Log(string a_String)
     {
         // Only hours, minutes and seconds are shown, so runs past a day wrap the hour.
-        TimeSpan ttt = TimeSpan.FromSeconds(Time.realtimeSinceStartup);
-        string time = string.Format("{0:D2}h:{1:D2}m:{2:D2}s", ttt.Hours, ttt.Minutes, ttt.Seconds);
+        TimeSpan elapsed = TimeSpan.FromSeconds(Time.realtimeSinceStartup);
+        string time = string.Format("{0:D2}h:{1:D2}m:{2:D2}s", elapsed.Hours, elapsed.Minutes, elapsed.Seconds);
         string s = time + " " + a_String;
         // Each line opens and closes the file, so the log survives a crash right after it.
         StreamWriter sw = File.AppendText(Path());
