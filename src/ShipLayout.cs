@@ -405,7 +405,7 @@ public class ShipLayout : MonoBehaviour
 
 	void PlaceConnector(Connector a_Connector, Vector2Int a_Position, Placement a_PlacementPrefab)
 	{
-		Vector3 t_PositionOffest = Vector3.zero;
+		Vector3 t_PositionOffset = Vector3.zero;
 
 		Placement t_BasePlacement = null;
 
@@ -415,7 +415,7 @@ public class ShipLayout : MonoBehaviour
 		{
 			// When the left cell exists, the connector sits to its right at half-widths apart.
 			// Otherwise it is aligned from the right neighbour's centre instead.
-			t_PositionOffest = new Vector3(t_BasePlacement.Size.x * 0.5f + a_PlacementPrefab.Size.x * 0.5f, 0.0f, 0.0f);
+			t_PositionOffset = new Vector3(t_BasePlacement.Size.x * 0.5f + a_PlacementPrefab.Size.x * 0.5f, 0.0f, 0.0f);
 		}
 		else
 		{
@@ -423,7 +423,7 @@ public class ShipLayout : MonoBehaviour
 
 			if (t_BasePlacement)
 			{
-				t_PositionOffest = new Vector3(-t_BasePlacement.Size.x * 0.5f + a_PlacementPrefab.Size.x * 0.5f, 0.0f, 0.0f);
+				t_PositionOffset = new Vector3(-t_BasePlacement.Size.x * 0.5f + a_PlacementPrefab.Size.x * 0.5f, 0.0f, 0.0f);
 			}
 			else
 			{
@@ -437,7 +437,7 @@ public class ShipLayout : MonoBehaviour
 		Placement t_Final = Instantiate<Placement>(a_PlacementPrefab);
 
 		t_Final.transform.parent = transform;
-		t_Final.transform.position = t_BasePlacement.transform.position + t_PositionOffest;
+		t_Final.transform.position = t_BasePlacement.transform.position + t_PositionOffset;
 
 		if (m_Placed.TryGetValue(a_Position, out t_BasePlacement))
 		{
@@ -704,9 +704,9 @@ public class ShipLayout : MonoBehaviour
 	{
 		Placement[] placements = GetComponentsInChildren<Placement>();
 
-		List<Axis> t_AxisDone = new List<Axis>() { Axis.XNegative, Axis.XPositive };
+		List<Axis> t_WallAxes = new List<Axis>() { Axis.XNegative, Axis.XPositive };
 
-		t_AxisDone.ForEach(axis =>
+		t_WallAxes.ForEach(axis =>
 		{
 			placements.Where(p => p.m_ExcludeWallEdges.Contains(axis) == false).ToList().ForEach(placement =>
 			{
@@ -747,19 +747,18 @@ public class ShipLayout : MonoBehaviour
 
 	public Vector2Int GetPlacedExtentsX()
 	{
-		// The names are swapped: x holds the minimum and y the maximum. On an empty m_Placed, Min
-		// throws.
-		int t_PositiveMin = m_Placed.Min(k => k.Key.x);
-		int t_NegativeMax = m_Placed.Max(k => k.Key.x);
+		// x holds the minimum and y the maximum. On an empty m_Placed, Min throws.
+		int t_Min = m_Placed.Min(k => k.Key.x);
+		int t_Max = m_Placed.Max(k => k.Key.x);
 
-		return new Vector2Int(t_PositiveMin, t_NegativeMax);
+		return new Vector2Int(t_Min, t_Max);
 	}
 	public Vector2Int GetPlacedExtentsY()
 	{
-		int t_PositiveMin = m_Placed.Min(k => k.Key.y);
-		int t_NegativeMax = m_Placed.Max(k => k.Key.y);
+		int t_Min = m_Placed.Min(k => k.Key.y);
+		int t_Max = m_Placed.Max(k => k.Key.y);
 
-		return new Vector2Int(t_PositiveMin, t_NegativeMax);
+		return new Vector2Int(t_Min, t_Max);
 	}
 
 	bool IsPartOfHardLink(Vector2Int a_Position)
@@ -947,12 +946,12 @@ public class ShipLayout : MonoBehaviour
 		{
 			for (float y = -3.0f; y <= 3.0f; y += 1.2f)
 			{
-				GameObject t_Cube = GameObject.CreatePrimitive(PrimitiveType.Sphere);
-				t_Cube.transform.parent = transform;
+				GameObject t_Sphere = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+				t_Sphere.transform.parent = transform;
 				float t_Noise = GetNoise(new Vector2(x, y), a_NoiseOffset, a_Scale);
 
-				t_Cube.transform.localScale = new Vector3(t_Noise, t_Noise, t_Noise);
-				t_Cube.transform.position = new Vector3(x, y, 0.0f);
+				t_Sphere.transform.localScale = new Vector3(t_Noise, t_Noise, t_Noise);
+				t_Sphere.transform.position = new Vector3(x, y, 0.0f);
 			}
 		}
 	}
