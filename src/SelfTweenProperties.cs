@@ -16,7 +16,7 @@ public class SelfTweenProperties : TargetedTweenProperties
   public override void Tween(GameObject a_Object, Action a_Callback = null)
   {
     // Runs the tween with this object's own initial and target values and no target transform.
-    this.Tween(a_Object, this.m_Action, a_Callback, (Transform) null, this.m_TargetVector, this.m_TargetValue, (Transform) null, this.m_InitialVector, this.m_InitialValue);
+    this.Tween(a_Object, this.m_Action, a_Callback, null, this.m_TargetVector, this.m_TargetValue, null, this.m_InitialVector, this.m_InitialValue);
   }
 
   public override void OnDrawGizmos(GameObject a_Object)
