@@ -5,10 +5,10 @@ public class ShipMotionAction : SingleAction
 	public override void OnAction()
 	{
 		// Does nothing if the level has no ShipMotion.
-		ShipMotion component = MonoSingleton<Level>.Instance.GetComponent<ShipMotion>();
-		if ((bool)component)
+		ShipMotion shipMotion = MonoSingleton<Level>.Instance.GetComponent<ShipMotion>();
+		if (shipMotion)
 		{
-			component.State = m_TargetState;
+			shipMotion.State = m_TargetState;
 		}
 	}
 }

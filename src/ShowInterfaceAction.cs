@@ -8,15 +8,15 @@ public class ShowInterfaceAction : SingleAction
 
 	public override void OnAction()
 	{
-		Transform transform = MonoSingleton<CameraController>.Instance.CameraInterface.transform;
-		for (int i = 0; i < transform.childCount; i++)
+		Transform cameraInterface = MonoSingleton<CameraController>.Instance.CameraInterface.transform;
+		for (int i = 0; i < cameraInterface.childCount; i++)
 		{
-			GameObject gameObject = transform.GetChild(i).gameObject;
+			GameObject child = cameraInterface.GetChild(i).gameObject;
 			// An empty filter affects every direct child of the camera interface; nested children
 			// are not visited.
-			if (m_FilterBy == string.Empty || gameObject.name.Contains(m_FilterBy))
+			if (m_FilterBy == string.Empty || child.name.Contains(m_FilterBy))
 			{
-				gameObject.SetActiveT(m_SetToState);
+				child.SetActiveT(m_SetToState);
 			}
 		}
 	}

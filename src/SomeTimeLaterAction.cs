@@ -40,27 +40,27 @@ public class SomeTimeLaterAction : SingleAction
 
 	private void SwitchScene()
 	{
-		string text = string.Empty;
+		string sceneName = string.Empty;
 		// Other regions leave the name empty and log an error, and the screen stays faded out.
 		switch (DeepSingleton<GameState>.Instance.GameRegion)
 		{
 		case GameRegion.Introduction:
-			text = m_IntroductionScene;
+			sceneName = m_IntroductionScene;
 			break;
 		case GameRegion.Kraken:
-			text = m_KrakenScene;
+			sceneName = m_KrakenScene;
 			break;
 		case GameRegion.Mars:
-			text = m_MarsScene;
+			sceneName = m_MarsScene;
 			break;
 		case GameRegion.Ship:
-			text = m_ShipScene;
+			sceneName = m_ShipScene;
 			break;
 		}
-		if (text != string.Empty)
+		if (sceneName != string.Empty)
 		{
 			DeepSingleton<SoundSystem>.Instance.Stop(SoundSystem.Sounds, 0f);
-			SceneManager.LoadScene(text);
+			SceneManager.LoadScene(sceneName);
 			// The fade object sits under the camera controller and fades in after the load call.
 			m_Fade.FadeIn();
 		}

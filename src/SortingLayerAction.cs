@@ -19,25 +19,25 @@ public class SortingLayerAction : SingleAction
 	public override void OnAction()
 	{
 		base.OnAction();
-		foreach (GameObject @object in m_Objects)
+		foreach (GameObject target in m_Objects)
 		{
-			List<Renderer> list = new List<Renderer>();
+			List<Renderer> renderers = new List<Renderer>();
 			if (m_Children)
 			{
 				// Inactive children are included as well, so hidden renderers change layer too.
-				list.AddRange(from sr in @object.GetComponentsInChildren<SpriteRenderer>(true)
+				renderers.AddRange(from sr in target.GetComponentsInChildren<SpriteRenderer>(true)
 					      select sr);
-				list.AddRange(from sr in @object.GetComponentsInChildren<LineRenderer>(true)
+				renderers.AddRange(from sr in target.GetComponentsInChildren<LineRenderer>(true)
 					      select sr);
 			}
 			else
 			{
 				// Without m_Children, only renderers on the object itself; AddNotNull skips the
 				// missing ones.
-				list.AddNotNull(@object.GetComponent<SpriteRenderer>());
-				list.AddNotNull(@object.GetComponent<LineRenderer>());
+				renderers.AddNotNull(target.GetComponent<SpriteRenderer>());
+				renderers.AddNotNull(target.GetComponent<LineRenderer>());
 			}
-			list.ForEach(delegate (Renderer r)
+			renderers.ForEach(delegate (Renderer r)
 			{
 				r.sortingLayerName = m_SetToLayer;
 			});

@@ -10,9 +10,9 @@ public class SpeechAction : SingleAction
 
 	public override void OnAction()
 	{
-		List<Character> list = MonoSingleton<Level>.Instance.GetCharacters(m_Identity);
+		List<Character> characters = MonoSingleton<Level>.Instance.GetCharacters(m_Identity);
 		// The same speech is given to every matching character, all speaking at once.
-		list.ForEach(delegate (Character c)
+		characters.ForEach(delegate (Character c)
 		{
 			c.Say(m_SpeechProperties, m_SpeechStay);
 		});

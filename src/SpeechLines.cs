@@ -31,12 +31,12 @@ public class SpeechLines
 	/// </summary>
 	public SpeechLine Get(Identity a_Identity)
 	{
-		List<SpeechLine> list = this.Lines.Where((SpeechLine l) => Helpers.Match(l.Identity, a_Identity)).ToList<SpeechLine>();
-		if (list.Count > 1)
+		List<SpeechLine> matches = this.Lines.Where((SpeechLine l) => Helpers.Match(l.Identity, a_Identity)).ToList<SpeechLine>();
+		if (matches.Count > 1)
 		{
-			Debug.LogError("Found " + list.Count + " lines for identity " + a_Identity + " in " + Helpers.First<SpeechLine>(list).PathId + ". Expected 1.");
+			Debug.LogError("Found " + matches.Count + " lines for identity " + a_Identity + " in " + Helpers.First<SpeechLine>(matches).PathId + ". Expected 1.");
 			return null;
 		}
-		return Helpers.First<SpeechLine>(list);
+		return Helpers.First<SpeechLine>(matches);
 	}
 }

@@ -23,7 +23,7 @@ public class TestNameMonitor : ObjectAction
 		if (m_TestObjects.Count == 0)
 			return;
 		
-		int num = 0;
+		int passed = 0;
 		foreach (GameObject o in m_TestObjects)
 		{
 			if (o != null)
@@ -33,14 +33,14 @@ public class TestNameMonitor : ObjectAction
 				if (m_Contains && o.name.Contains(m_TestName) || 
 				!m_Contains && o.name == m_TestName)
 				{
-					num++;
+					passed++;
 				}
 			}
 		}
 		
 		// True only when every tested object passes, for example 3 of 3. With 2 of 3 the false
 		// event is sent.
-		if (num == m_TestObjects.Count)
+		if (passed == m_TestObjects.Count)
 		{
 			Events.Send( gameObject, m_TrueEvent, m_TrueTarget != null ? m_TrueTarget : gameObject );
 		}
