@@ -51,87 +51,86 @@ public class SpawnAction : SingleAction
 		for (int i = 0; i < m_SpawnCount; i++)
 		{
 			// If no template can be picked, SpawnInstance returns null and this copy is skipped.
-			GameObject gameObject = SpawnInstance(i);
-			if (!(bool)gameObject)
+			GameObject instance = SpawnInstance(i);
+			if (!instance)
 			{
 				continue;
 			}
 			// Parent priority: explicit transform, then level, then this object's parent, then
 			// this object.
-			if ((bool)m_ParentTransform)
+			if (m_ParentTransform)
 			{
-				gameObject.transform.parent = m_ParentTransform;
+				instance.transform.parent = m_ParentTransform;
 			}
 			else if (m_LevelAsParent)
 			{
-				gameObject.transform.parent = MonoSingleton<Level>.Instance.transform;
+				instance.transform.parent = MonoSingleton<Level>.Instance.transform;
 			}
 			else if (m_ParentAsParent)
 			{
-				gameObject.transform.parent = base.transform.parent;
+				instance.transform.parent = base.transform.parent;
 			}
 			else
 			{
-				gameObject.transform.parent = base.transform;
+				instance.transform.parent = base.transform;
 			}
 			// Position priority: region, grid, spawn transform, then this object's position.
-			if ((bool)m_SpawnRegion)
+			if (m_SpawnRegion)
 			{
-				gameObject.transform.position = m_SpawnRegion.RandomPoint();
+				instance.transform.position = m_SpawnRegion.RandomPoint();
 			}
-			else if ((bool)m_SpawnGrid)
+			else if (m_SpawnGrid)
 			{
-				gameObject.transform.position = m_SpawnGrid.NextPoint();
+				instance.transform.position = m_SpawnGrid.NextPoint();
 			}
-			else if ((bool)m_SpawnTransform)
+			else if (m_SpawnTransform)
 			{
-				gameObject.transform.position = m_SpawnTransform.position;
+				instance.transform.position = m_SpawnTransform.position;
 			}
 			else
 			{
-				gameObject.transform.position = base.transform.position;
+				instance.transform.position = base.transform.position;
 			}
 			// Path spawning overrides the position above and reparents onto the chosen node.
 			if (m_SpawnOnPath)
 			{
 				PathfindingNode node = null;
-				gameObject.transform.position = MonoSingleton<Level>.Instance.Pathfinding.RandomPointOnPath(m_PathFilter, out node);
-				if ((bool)node)
+				instance.transform.position = MonoSingleton<Level>.Instance.Pathfinding.RandomPointOnPath(m_PathFilter, out node);
+				if (node)
 				{
-					gameObject.transform.parent = node.transform;
+					instance.transform.parent = node.transform;
 				}
 			}
 			if (m_AddSpawnAngle)
 			{
-				Helpers.AddAngle(gameObject.transform, Dice.Random(m_SpawnAngleRange));
+				Helpers.AddAngle(instance.transform, Dice.Random(m_SpawnAngleRange));
 			}
 			// m_Scale multiplies the template's own scale, not replacing it.
-			gameObject.transform.localScale = Vector3.Scale(gameObject.transform.localScale, m_Scale);
+			instance.transform.localScale = Vector3.Scale(instance.transform.localScale, m_Scale);
 			// Rounding runs after the random angle; with increments of 90, 130 degrees becomes 90.
 			// A zero increment divides by zero.
 			if (m_RoundSpawnAngle)
 			{
-				float angle = Helpers.GetAngle(gameObject.transform);
+				float angle = Helpers.GetAngle(instance.transform);
 				angle = Mathf.Round(angle / m_RoundAngleIncrements) * m_RoundAngleIncrements;
-				Helpers.SetAngle(gameObject.transform, angle);
+				Helpers.SetAngle(instance.transform, angle);
 			}
-			Rigidbody2D component = gameObject.GetComponent<Rigidbody2D>();
-			if ((bool)component)
+			Rigidbody2D body = instance.GetComponent<Rigidbody2D>();
+			if (body)
 			{
 				// Base velocity plus a random offset up to m_AddRandomVelocity in any direction.
-				component.velocity = m_Velocity + Dice.InsideUnitCircle() * m_AddRandomVelocity;
+				body.velocity = m_Velocity + Dice.InsideUnitCircle() * m_AddRandomVelocity;
 			}
 		}
 	}
 
 	private GameObject SpawnInstance(int a_Index)
 	{
-		GameObject gameObject = null;
 		// In-order mode cycles templates by index; otherwise one is drawn by spawn chance.
-		gameObject = (m_SpawnInOrder ? m_Templates[a_Index % m_Templates.Count].m_Object : GameObjectSpawnChance.Get(m_Templates));
-		if ((bool)gameObject)
+		GameObject template = (m_SpawnInOrder ? m_Templates[a_Index % m_Templates.Count].m_Object : GameObjectSpawnChance.Get(m_Templates));
+		if (template)
 		{
-			return Object.Instantiate(gameObject);
+			return Object.Instantiate(template);
 		}
 		Debug.LogWarning("Could not spawn instance!", this);
 		return null;

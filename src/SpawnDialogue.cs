@@ -16,23 +16,23 @@ public class SpawnDialogue : MonoBehaviour
   /// </summary>
   private void Awake()
   {
-      if ((bool)((UnityEngine.Object)this.m_DialoguePrefab))
+      if (this.m_DialoguePrefab)
       {
           this.m_Dialogue = UnityEngine.Object.Instantiate<DialogueArrangement>(this.m_DialoguePrefab);
           // Setting parent keeps world position, so localPosition is set afterwards.
           this.m_Dialogue.transform.parent = this.transform;
-          this.m_Dialogue.transform.localPosition = (Vector3)this.m_Centre;
+          this.m_Dialogue.transform.localPosition = this.m_Centre;
           // The prefab must have a BoxCollider2D, or this throws.
           this.m_Dialogue.GetComponent<BoxCollider2D>().size = this.m_Size;
-          this.m_Anchors.ForEach((Action<Anchor>)(a => a.m_Target = this.m_Dialogue.gameObject));
+          this.m_Anchors.ForEach(a => a.m_Target = this.m_Dialogue.gameObject);
       }
       else
-          Debug.LogWarning((object)"Spawn Dialogue had no prefab template.");
+          Debug.LogWarning("Spawn Dialogue had no prefab template.");
   }
 
   private void OnDrawGizmos()
   {
     Gizmos.color = Color.white;
-    Gizmos.DrawWireCube(this.m_Centre.ToVector3() + ((Component) this).transform.position, this.m_Size.ToVector3());
+    Gizmos.DrawWireCube(this.m_Centre.ToVector3() + this.transform.position, this.m_Size.ToVector3());
   }
 }
