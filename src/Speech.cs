@@ -128,7 +128,7 @@ public class Speech : MonoBehaviour
 		this.m_Animator.SetBool("IsShowing", true);
 		// Subscribes on every Show; Hide removes one subscription, so Show and Hide should be
 		// called in pairs.
-		DeepSingleton<Language>.Instance.OnLanguageChanged += new System.Action(this.OnLanguageChanged);
+		DeepSingleton<Language>.Instance.OnLanguageChanged += this.OnLanguageChanged;
 	}
 
 	public void Hide()
@@ -137,7 +137,7 @@ public class Speech : MonoBehaviour
 		{
 			this.m_Animator.SetBool("IsShowing", false);
 		}
-		DeepSingleton<Language>.Instance.OnLanguageChanged -= new System.Action(this.OnLanguageChanged);
+		DeepSingleton<Language>.Instance.OnLanguageChanged -= this.OnLanguageChanged;
 	}
 
 	/// <summary>
@@ -160,7 +160,7 @@ public class Speech : MonoBehaviour
 		// exists.
 		if (DeepSingleton<Language>.Instantiated)
 		{
-			DeepSingleton<Language>.Instance.OnLanguageChanged -= new System.Action(this.OnLanguageChanged);
+			DeepSingleton<Language>.Instance.OnLanguageChanged -= this.OnLanguageChanged;
 		}
 	}
 
@@ -170,45 +170,44 @@ public class Speech : MonoBehaviour
 	/// </summary>
 	public void SmartPlacement()
 	{
-		Vector2 a = this.m_Bubble.transform.position;
+		Vector2 bubblePosition = this.m_Bubble.transform.position;
 		if (((Vector2)this.m_Bubble.transform.position - (Vector2)this.m_FollowTransform.position).magnitude > this.m_TrailDistance)
 		{
-			a = this.m_FollowTransform.position + CameraController.Instance.transform.up * this.m_PlacementDistance;
+			bubblePosition = this.m_FollowTransform.position + CameraController.Instance.transform.up * this.m_PlacementDistance;
 		}
-		this.m_Bubble.transform.position = a;
+		this.m_Bubble.transform.position = bubblePosition;
 		this.RotateToCamera();
 		if (this.m_Rope && this.m_Rope.m_Transforms.Count >= 2)
 		{
-			Vector2 a2 = this.m_FollowTransform.position;
-			Vector2 b = a;
+			Vector2 headPosition = this.m_FollowTransform.position;
 			// Only inner links are moved; the ends stay attached to head and bubble. Link i sits
 			// at i/Count, so with 5 links they land at 0.2, 0.4 and 0.6 of the way.
 			for (int i = 1; i < this.m_Rope.m_Transforms.Count - 1; i++)
 			{
-				Rigidbody2D component = this.m_Rope.m_Transforms[i].GetComponent<Rigidbody2D>();
-				if (component)
+				Rigidbody2D link = this.m_Rope.m_Transforms[i].GetComponent<Rigidbody2D>();
+				if (link)
 				{
-					Vector2 vector = Vector2.Lerp(a2, b, (float)i / (float)this.m_Rope.m_Transforms.Count);
-					component.MovePosition(vector);
+					Vector2 linkPosition = Vector2.Lerp(headPosition, bubblePosition, (float)i / (float)this.m_Rope.m_Transforms.Count);
+					link.MovePosition(linkPosition);
 					// Sets the transform directly as well as calling MovePosition, so the jump
 					// shows this frame, and zeroes velocity so the links don't spring back.
-					component.transform.position = vector;
-					component.velocity = Vector2.zero;
+					link.transform.position = linkPosition;
+					link.velocity = Vector2.zero;
 				}
 			}
-			TransformSpline component2 = this.m_Rope.GetComponent<TransformSpline>();
-			if (component2)
+			TransformSpline spline = this.m_Rope.GetComponent<TransformSpline>();
+			if (spline)
 			{
 				// Rebuilds the spline now so the drawn rope matches the new link positions.
-				component2.Update();
+				spline.Update();
 			}
 		}
 	}
 
 	private void RotateToCamera()
 	{
-		Rigidbody2D component = this.m_Bubble.GetComponent<Rigidbody2D>();
-		if (component)
+		Rigidbody2D body = this.m_Bubble.GetComponent<Rigidbody2D>();
+		if (body)
 		{
 			float angle = Helpers.GetAngle(CameraController.Instance.transform);
 			this.m_Bubble.MoveRotation(angle);
@@ -229,8 +228,8 @@ public class Speech : MonoBehaviour
 		this.m_SpeechLine = a_Line;
 		this.m_SpeechStay = a_SpeechStay;
 		this.m_SpeechTime = 0f;
-		string a_Text = a_Line.Get();
-		this.SetText(a_Text);
+		string text = a_Line.Get();
+		this.SetText(text);
 	}
 
 	/// <summary>
@@ -239,16 +238,16 @@ public class Speech : MonoBehaviour
 	/// </summary>
 	private void SetText(string a_Text)
 	{
-		TextMesh component = this.m_TextMeshController.GetComponent<TextMesh>();
-		component.text = a_Text;
+		TextMesh textMesh = this.m_TextMeshController.GetComponent<TextMesh>();
+		textMesh.text = a_Text;
 		this.m_TextMeshController.Update();
 		if (this.m_Rope && MonoSingleton<Level>.Instance)
 		{
-			LineRenderer component2 = this.m_Rope.GetComponent<LineRenderer>();
-			if (component2)
+			LineRenderer line = this.m_Rope.GetComponent<LineRenderer>();
+			if (line)
 			{
-				component2.startColor = MonoSingleton<Level>.Instance.m_SpeechColor;
-				component2.endColor = MonoSingleton<Level>.Instance.m_SpeechColor;
+				line.startColor = MonoSingleton<Level>.Instance.m_SpeechColor;
+				line.endColor = MonoSingleton<Level>.Instance.m_SpeechColor;
 			}
 		}
 		if (this.m_Dialogue)
@@ -256,8 +255,8 @@ public class Speech : MonoBehaviour
 			// Bubble size is the text size plus the border. The bubble is then raised by half its
 			// height less half the border, so its bottom sits half a border below the text.
 			Vector2 sizeDelta = new Vector2(this.m_TextMeshController.TextWidth + this.m_Border.x, this.m_TextMeshController.TextHeight + this.m_Border.y);
-			Vector3 b = new Vector3(0f, sizeDelta.y * 0.5f - this.m_Border.y * 0.5f, 0f);
-			this.m_Dialogue.transform.localPosition = component.transform.localPosition + b;
+			Vector3 lift = new Vector3(0f, sizeDelta.y * 0.5f - this.m_Border.y * 0.5f, 0f);
+			this.m_Dialogue.transform.localPosition = textMesh.transform.localPosition + lift;
 			this.m_Dialogue.sizeDelta = sizeDelta;
 		}
 		// Pop time grows with text length: with base 1 and 0.05 per character, 40 characters give
@@ -271,14 +270,14 @@ public class Speech : MonoBehaviour
 		{
 			this.m_StemStart.position = this.m_FollowTransform.position;
 			// Measured from the character's root transform, not the head.
-			Vector2 a = this.m_Bubble.transform.position - this.Follow.transform.position;
-			if (a.magnitude > this.m_TrailDistance)
+			Vector2 offset = this.m_Bubble.transform.position - this.Follow.transform.position;
+			if (offset.magnitude > this.m_TrailDistance)
 			{
 				// Outside trail distance the bubble is pulled back with a force proportional to
 				// the offset, scaled by game time.
-				this.m_Bubble.AddForce(-a * this.m_FollowForce * GameTime.delta, ForceMode2D.Force);
+				this.m_Bubble.AddForce(-offset * this.m_FollowForce * GameTime.delta, ForceMode2D.Force);
 			}
-			if (a.magnitude > this.m_MaxStretchDistance)
+			if (offset.magnitude > this.m_MaxStretchDistance)
 			{
 				this.m_FollowCharacter.Say(null, false);
 			}
