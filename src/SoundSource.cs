@@ -259,11 +259,11 @@ public class SoundSource : MonoBehaviour
 	private void OnDrawGizmos()
 	{
 		Gizmos.color = Color.yellow;
-		var topLeft = new Vector3(-0.05f, -0.05f, 0);
-		var topRight = new Vector3(-0.05f, 0.05f, 0);
+		var bottomLeft = new Vector3(-0.05f, -0.05f, 0);
+		var topLeft = new Vector3(-0.05f, 0.05f, 0);
 		var right = new Vector3(0.05f, 0.0f, 0);
-		Gizmos.DrawLine(transform.position + topLeft, transform.position + topRight);
-		Gizmos.DrawLine(transform.position + topRight, transform.position + right);
-		Gizmos.DrawLine(transform.position + right, transform.position + topLeft);
+		Gizmos.DrawLine(transform.position + bottomLeft, transform.position + topLeft);
+		Gizmos.DrawLine(transform.position + topLeft, transform.position + right);
+		Gizmos.DrawLine(transform.position + right, transform.position + bottomLeft);
 	}
 }

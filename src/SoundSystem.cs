@@ -290,11 +290,11 @@ public class SoundSystem : DeepSingleton<SoundSystem> {
 
     void Update() {
         foreach (var kvp in m_Ducking) {
-            var layer = kvp.Value;
-            if (layer.m_Volume != layer.m_TargetVolume) {
+            var ducking = kvp.Value;
+            if (ducking.m_Volume != ducking.m_TargetVolume) {
 
                 // So, we're time division swapping - if we get back to step by delta time enough times we will reach our target.
-                layer.m_Volume = Mathf.MoveTowards(layer.m_Volume, layer.m_TargetVolume, Time.deltaTime / layer.m_FadeTime);
+                ducking.m_Volume = Mathf.MoveTowards(ducking.m_Volume, ducking.m_TargetVolume, Time.deltaTime / ducking.m_FadeTime);
             }
         }
     }
