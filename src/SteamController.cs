@@ -284,17 +284,17 @@ public class SteamController : IController
 		{
 			// Only the first origin found is shown in the hint.
 			EControllerActionOrigin[] _Origins = new EControllerActionOrigin[8];
-			int _Origin = 0;
+			int _OriginCount = 0;
 			if (a_Analogue)
 			{
-				_Origin = Steamworks.SteamController.GetAnalogActionOrigins(m_ControllerHandle, m_ActionSetHandle, (ControllerAnalogActionHandle_t)a_Handle, _Origins);
+				_OriginCount = Steamworks.SteamController.GetAnalogActionOrigins(m_ControllerHandle, m_ActionSetHandle, (ControllerAnalogActionHandle_t)a_Handle, _Origins);
 			}
 			else
 			{
-				_Origin = Steamworks.SteamController.GetDigitalActionOrigins(m_ControllerHandle, m_ActionSetHandle, (ControllerDigitalActionHandle_t)a_Handle, _Origins);
+				_OriginCount = Steamworks.SteamController.GetDigitalActionOrigins(m_ControllerHandle, m_ActionSetHandle, (ControllerDigitalActionHandle_t)a_Handle, _Origins);
 			}
 
-			if (_Origin > 0)
+			if (_OriginCount > 0)
 			{
 				return Steamworks.SteamController.GetStringForActionOrigin(_Origins[0]);
 			}
