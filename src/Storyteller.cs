@@ -367,13 +367,13 @@ public class Storyteller : DeepSingleton<Storyteller>
 		return false;
 	}
 
-	public void SwitchLevel(string m_LevelName)
+	public void SwitchLevel(string a_LevelName)
 	{
 		// The first request wins; later calls are ignored while a name is pending, and the name is
 		// never cleared here.
 		if (m_NextLevelName == string.Empty)
 		{
-			m_NextLevelName = m_LevelName;
+			m_NextLevelName = a_LevelName;
 
 			Fade fade = Camera.main.GetComponent<Fade>();
 
