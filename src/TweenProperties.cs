@@ -177,10 +177,9 @@ public class TweenProperties
 			}
 		}
 		// determine tween action
-		TweenAction tweenAction = this.mt_Action;
 		Renderer renderer = this.GetRenderer(this.mt_Object);
-		Material material = (bool)renderer ? renderer.material : null;
-		switch (tweenAction)
+		Material material = renderer ? renderer.material : null;
+		switch (this.mt_Action)
 		{
 		case TweenAction.AlphaX:
 		{
@@ -200,17 +199,17 @@ public class TweenProperties
 		}
 		case TweenAction.TextAlphaX:
 		{
-			TextMesh component = this.mt_Object.GetComponent<TextMesh>();
-			this.m_ResetValue = component.color.a;
+			TextMesh textMesh = this.mt_Object.GetComponent<TextMesh>();
+			this.m_ResetValue = textMesh.color.a;
 			if (!this.m_UseTarget)
 			{
 				this.mt_TargetValue = this.m_ResetValue;
 			}
 			if (this.m_UseInitial)
 			{
-				Color color = component.color;
+				Color color = textMesh.color;
 				color.a = this.mt_InitialValue;
-				component.color = color;
+				textMesh.color = color;
 			}
 			this.m_Tween = LeanTween.textAlpha(this.mt_Object, this.mt_TargetValue, this.m_Time);
 			break;
@@ -354,10 +353,10 @@ public class TweenProperties
 				break;
 			case TweenAction.TextAlphaX:
 			{
-				TextMesh component = this.mt_Object.GetComponent<TextMesh>();
-				Color color = component.color;
+				TextMesh textMesh = this.mt_Object.GetComponent<TextMesh>();
+				Color color = textMesh.color;
 				color.a = this.m_ResetValue;
-				component.color = color;
+				textMesh.color = color;
 				break;
 			}
 			case TweenAction.MoveX:
