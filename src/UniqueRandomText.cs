@@ -23,9 +23,9 @@ public class UniqueRandomText : Unique
     /// </summary>
     public override void OnValueUpdated()
     {
-        RandomText text = GetComponent<RandomText>();
-        text.m_ReadFromIndex = CompareValue;
-        text.Refresh();
+        RandomText randomText = GetComponent<RandomText>();
+        randomText.m_ReadFromIndex = CompareValue;
+        randomText.Refresh();
 
         base.OnValueUpdated();
     }
