@@ -133,16 +133,16 @@ public class VehicleBehaviour : CharacterBehaviour
             // of settling.
             float angle = Mathf.SmoothDampAngle(curAngle, desiredAngle, ref m_CurrentAngularVelocity, m_RotateSmoothTime, float.MaxValue, GameTime.delta);
 
-            float deltaAngle2 = angle - curAngle;
+            float angleStep = angle - curAngle;
 
             // Torque equals the smoothed angle step in degrees, so rotation is driven by physics
             // rather than set directly.
-            m_RigidBody.AddTorque(deltaAngle2);
+            m_RigidBody.AddTorque(angleStep);
 
             // rotate object
             if (m_Vehicle.m_RotateObject)
             {
-                Helpers.AddAngle(m_Vehicle.m_RotateObject, deltaAngle2 * m_Vehicle.m_RotateObjectSpeed);
+                Helpers.AddAngle(m_Vehicle.m_RotateObject, angleStep * m_Vehicle.m_RotateObjectSpeed);
             }
         }
 

@@ -93,9 +93,9 @@ public class VehicleEVA : Vehicle
 		m_TimeRemaining.SetValue(1);
 	}
 
-	protected override Fsm.StateDelegate StateWaiting(Fsm.Step step_)
+	protected override Fsm.StateDelegate StateWaiting(Fsm.Step a_Step)
 	{
-		if (step_ == Fsm.Step.UPDATE)
+		if (a_Step == Fsm.Step.UPDATE)
 		{
 			// Driving needs an assigned oxygen bar, because the driving update reads it every
 			// frame.
@@ -107,9 +107,9 @@ public class VehicleEVA : Vehicle
 		return null;
 	}
 	
-	protected override Fsm.StateDelegate StateDriving(Fsm.Step step_)
+	protected override Fsm.StateDelegate StateDriving(Fsm.Step a_Step)
 	{
-		if (step_ == Fsm.Step.ENTER)
+		if (a_Step == Fsm.Step.ENTER)
 		{
 			// Re-enables physics on objects the last reset parked as kinematic.
 			m_ResetPairs.ForEach(r => r.SetPhysics(true));
@@ -131,7 +131,7 @@ public class VehicleEVA : Vehicle
 				m_AirEscapeSource.SetVolume(m_AirEscapeVolume.x);
 			}
 		}
-		else if (step_ == Fsm.Step.UPDATE)
+		else if (a_Step == Fsm.Step.UPDATE)
 		{
 			// The bar runs from 1 to 0 over m_TotalSeconds; with 60 seconds each second drains
 			// 1/60.
@@ -193,7 +193,7 @@ public class VehicleEVA : Vehicle
 
 			UpdateHints();
 		}
-		else if (step_ == Fsm.Step.EXIT)
+		else if (a_Step == Fsm.Step.EXIT)
 		{
 			if (m_AirEscapeSource)
 			{
@@ -203,12 +203,12 @@ public class VehicleEVA : Vehicle
 		}
 
 		// The base driving state still runs for every step after the oxygen logic.
-		return base.StateDriving(step_);
+		return base.StateDriving(a_Step);
 	}
 
-	private Fsm.StateDelegate StateResetFadeOut(Fsm.Step step_)
+	private Fsm.StateDelegate StateResetFadeOut(Fsm.Step a_Step)
 	{
-		if (step_ == Fsm.Step.UPDATE)
+		if (a_Step == Fsm.Step.UPDATE)
 		{
 			// Fade rises linearly, taking m_EndFadeTime seconds from clear to black.
 			float fade = GetFade() + (GameTime.delta / m_EndFadeTime);
@@ -221,9 +221,9 @@ public class VehicleEVA : Vehicle
 		return null;
 	}
 
-	private Fsm.StateDelegate StateResetFadeIn(Fsm.Step step_)
+	private Fsm.StateDelegate StateResetFadeIn(Fsm.Step a_Step)
 	{
-		if (step_ == Fsm.Step.ENTER)
+		if (a_Step == Fsm.Step.ENTER)
 		{
 			m_CompassVisuals.ForEach(c => Helpers.SetActiveT(c, false));
 			m_DropoffVisuals.ForEach(d => Helpers.SetActiveT(d, false));
@@ -246,7 +246,7 @@ public class VehicleEVA : Vehicle
 
 			MonoSingleton<CameraController>.Instance.UpdatePosition(true);
 		}
-		else if (step_ == Fsm.Step.UPDATE)
+		else if (a_Step == Fsm.Step.UPDATE)
 		{
 			float fade = GetFade() - (GameTime.delta / m_EndFadeTime);
 			SetFade(fade);
@@ -256,7 +256,7 @@ public class VehicleEVA : Vehicle
 				return StateWaiting;
 			}
 		}
-		else if (step_ == Fsm.Step.EXIT)
+		else if (a_Step == Fsm.Step.EXIT)
 		{
 			// Sent on exit, after the screen is clear again.
 			Events.Send(gameObject, m_SendSuccess ? m_SuccessEvent : m_FailureEvent, m_UseableTarget);

@@ -42,10 +42,10 @@ public class VehicleLanding : Vehicle
 
 		// Assumes the planet anchor sits below zero locally, so the divisor is positive; the
 		// distance becomes a fraction of that depth scaled to miles.
-		float altitudeMax = (Mathf.Abs(transform.position.y - m_Mars.m_MarsTransform.transform.localPosition.y) / -m_Mars.m_MarsTransform.transform.localPosition.y);
-		altitudeMax *= m_AltitudeMi;
+		float altitude = (Mathf.Abs(transform.position.y - m_Mars.m_MarsTransform.transform.localPosition.y) / -m_Mars.m_MarsTransform.transform.localPosition.y);
+		altitude *= m_AltitudeMi;
 		// Clamped at zero so the readout never shows a negative altitude.
-		m_AltitudeText.text = Mathf.FloorToInt(Mathf.Max(0.0f, altitudeMax)).ToString() + " mi.";
+		m_AltitudeText.text = Mathf.FloorToInt(Mathf.Max(0.0f, altitude)).ToString() + " mi.";
 	}
 
 	private void OnCollisionEnter2D(Collision2D collision)
