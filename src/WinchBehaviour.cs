@@ -43,7 +43,7 @@ public class WinchBehaviour : CharacterBehaviour
 
     void UpdateMovement(Vector2 a_Input)
     {
-        bool gameplay = m_Character.Controller.Primary(Separation.Individual);
+        bool isGripped = m_Character.Controller.Primary(Separation.Individual);
 
         UpdateAnimIsWinch();
 
@@ -53,7 +53,7 @@ public class WinchBehaviour : CharacterBehaviour
         a_Input.Normalize();
 
         // Without primary held the handle moves freely; either way only on mostly vertical input.
-        if ((!gameplay || m_Cage.CanBeMovedBy(Character.m_Identity)) && Mathf.Abs(a_Input.y) > Mathf.Abs(a_Input.x))
+        if ((!isGripped || m_Cage.CanBeMovedBy(Character.m_Identity)) && Mathf.Abs(a_Input.y) > Mathf.Abs(a_Input.x))
         {
             Character.AnimMoveFactor = a_Input.y;
 
@@ -80,7 +80,7 @@ public class WinchBehaviour : CharacterBehaviour
             axis = Axis.YPositive;
         }
 
-        m_Cage.SetGripMovement(gameplay, axis, winchValue * Mathf.Sign(m_MoveSpeed), Character.m_Identity);
+        m_Cage.SetGripMovement(isGripped, axis, winchValue * Mathf.Sign(m_MoveSpeed), Character.m_Identity);
     }
 
     public override void Enter()
