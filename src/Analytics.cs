@@ -1,131 +1,72 @@
-//------------------------------------------------------------------------------
-public static class AnalyticsCategory
-{
-    public static string DESIGN = "design";
-    public static string USER = "user";
-}
+using System.Collections.Generic;
+using UnityEngine;
 
-//------------------------------------------------------------------------------
-public static class EventCategory
+/// <summary>
+/// Sends the game's design events to the analytics service. An event id is its category parts
+/// joined with ':' (e.g. "useable:use:Chest"); the value is an optional string.
+/// </summary>
+public class Analytics : DeepSingleton<Analytics>
 {
-    public static string USEABLE = "useable";
-    public static string CONTROLS = "controls";
-    public static string SECTION = "section";
-	public static string HINT = "hint";
-    public static string STORY = "story";
-    public static string MICRO = "micro";
-    public static string ACHIEVEMENT = "achievement";
-    public static string ERROR = "error";
-    public static string CONFIGURATION = "config";
-    public static string MARKETING = "marketing";
-}
+	/// <summary>
+	/// Separates the parts of a design event id.
+	/// </summary>
+	public const string EventSeparator = ":";
+	/// <summary>
+	/// Separates the parts of an assembled value; not ':' so a value never reads as more id parts.
+	/// </summary>
+	public const string ValueSeparator = "|";
 
-//------------------------------------------------------------------------------
-public static class MarketingCategory
-{
-    public static string DEMO = "demo";
-}
+	[SerializeField] private bool m_Enabled = true;
+	[SerializeField] private bool m_Debug = false;
 
-//------------------------------------------------------------------------------
-public static class DemoCategory
-{
-    public static string START = "start";
-    public static string COMPLETE = "complete";
-}
+	/// <summary>
+	/// Joins the non-empty parts with ':'.
+	/// </summary>
+	public static string AssembleEventID(params string[] a_Parts)
+	{
+		return Join(EventSeparator, a_Parts);
+	}
 
-//------------------------------------------------------------------------------
-public static class ConfigurationCategory
-{
-    public static string AUDIO = "audio";
-    public static string LANGUAGE = "language";
-    public static string RESOLUTION = "resolution";
-    public static string UPDATE = "update";
-}
+	/// <summary>
+	/// Joins the non-empty values with '|', e.g. a snap point and the piece attached to it.
+	/// </summary>
+	public static string AssembleValue(params string[] a_Parts)
+	{
+		return Join(ValueSeparator, a_Parts);
+	}
 
-//------------------------------------------------------------------------------
-public static class UpdateCategory
-{
-    public static string REQUIRED = "required";
-    public static string CLIENT = "client";
-    public static string WEBSITE = "website";
-    public static string IGNORE = "ignore";
-}
+	/// <summary>
+	/// Hands one design event to the analytics service.
+	/// </summary>
+	public void SendDesignMessage(string a_EventID, string a_Value = null)
+	{
+		if (!m_Enabled || string.IsNullOrEmpty(a_EventID))
+		{
+			return;
+		}
 
-//------------------------------------------------------------------------------
-public static class ControlsCategory
-{
-    public static string SWITCH = "switch";
-    public static string ASSIGN = "assign";
-    public static string INSTRUCTIONS = "instructions";
-    public static string REMAP = "remap";
-}
+		if (m_Debug)
+		{
+			Debug.Log("Analytics " + a_EventID + " = " + a_Value, gameObject);
+		}
+		AnalyticsService.SendDesignEvent(a_EventID, a_Value);
+	}
 
-//------------------------------------------------------------------------------
-public static class UseableCategory
-{
-    public static string DESCRIBE = "describe";
-    public static string USE = "use";
-    public static string DENY = "deny";
-    public static string SUCCESS = "success";
-    public static string FAILURE = "failure";
-    public static string CANCEL = "cancel";
-}
+	private static string Join(string a_Separator, string[] a_Parts)
+	{
+		if (a_Parts == null)
+		{
+			return string.Empty;
+		}
 
-//------------------------------------------------------------------------------
-public static class SectionCategory
-{
-    public static string WEAKEN = "weaken";
-    public static string BREAK = "break";
-    public static string FIX = "fix";
-    public static string ATTEMPT = "attempt";
-}
-
-//------------------------------------------------------------------------------
-public static class HintCategory
-{
-	public static string SHOW = "show";
-	public static string HIDE = "hide";
-}
-
-//------------------------------------------------------------------------------
-public static class HintShowCategory
-{
-	public static string MOVE = "move";
-	public static string PRIMARY = "primary";
-	public static string ATTACK = "attack";
-	public static string DEFEND = "defend";
-	public static string MAW = "maw";
-}
-
-//------------------------------------------------------------------------------
-public static class StoryCategory
-{
-    public static string ENDING = "ending";
-    public static string SEED = "seed";
-    public static string REGION = "region";
-    public static string COOP = "coop";
-}
-
-//------------------------------------------------------------------------------
-public static class MicroCategory
-{
-    public static string DESCENT = "descent";
-    public static string CONTROLS = "controls";
-    public static string SNAP = "snap";
-}
-
-//------------------------------------------------------------------------------
-public static class AchievementCategory
-{
-    public static string UNLOCK = "unlock";
-    public static string INCREMENT = "increment";
-}
-
-//------------------------------------------------------------------------------
-public static class PlatformCategory
-{
-    public static string STEAM = "steam";
-    public static string STANDALONE = "standalone";
-    public static string ITCH = "itch";
-    public static string GOG = "gog";
+		List<string> parts = new List<string>();
+		foreach (string part in a_Parts)
+		{
+			if (!string.IsNullOrEmpty(part))
+			{
+				parts.Add(part);
+			}
+		}
+		return string.Join(a_Separator, parts.ToArray());
+	}
 }
